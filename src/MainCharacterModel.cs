@@ -1,0 +1,437 @@
+using UnityEngine;
+
+public class MainCharacterModel : MonoBehaviour
+{
+	public CharacterEquipments equipments;
+
+	public PlayerCostume costume;
+
+	public ActionSoundLibrary soundLibrary;
+
+	public PlayerCostume defaultCostume;
+
+	public PlayerCostume forceCostume;
+
+	public static PlayerCostume selectedCostume;
+
+	public static bool randomCharacter = false;
+
+	private float spinRotation;
+
+	/// <summary>
+	/// Plays one clip chosen at random. With an empty collection or sound turned off, nothing
+	/// plays.
+	/// </summary>
+	public void PlaySound(AudioClip[] soundCollection)
+	{
+		if (soundCollection.Length != 0 && GameSettings.GetSound())
+		{
+			audio.PlayOneShot(soundCollection[Random.Range(0, soundCollection.Length)]);
+		}
+	}
+
+	public void PlaySound(AudioClip[] soundCollection, bool canNotPlay)
+	{
+		if (soundCollection.Length != 0 && GameSettings.GetSound())
+		{
+			audio.PlayOneShot(soundCollection[Random.Range(0, soundCollection.Length)]);
+		}
+	}
+
+	/// <summary>
+	/// Costume priority is the static selectedCostume (shared by every model), then forceCostume,
+	/// then defaultCostume.
+	/// </summary>
+	public void Init()
+	{
+		PlayerCostume playerCostume;
+		if (selectedCostume != null)
+		{
+			playerCostume = selectedCostume;
+		}
+		else if (forceCostume != null)
+		{
+			playerCostume = forceCostume;
+		}
+		else
+		{
+			playerCostume = defaultCostume;
+		}
+		GameObject gameObject = (GameObject)Object.Instantiate(playerCostume.gameObject);
+		// Reparenting keeps world values, so the prefab's local offsets are copied back to place
+		// the copy relative to this model.
+		gameObject.transform.parent = base.transform;
+		gameObject.transform.localPosition = playerCostume.transform.localPosition;
+		gameObject.transform.localRotation = playerCostume.transform.localRotation;
+		gameObject.transform.localScale = playerCostume.transform.localScale;
+		// Points at the spawned copy, not the prefab, so Update rotation and voice clips act on
+		// the instance.
+		costume = gameObject.GetComponent<PlayerCostume>();
+		equipments.Init(costume);
+	}
+
+	private void Update()
+	{
+		// Z leans against the tilt. Y yaws at three times the tilt, or during a skid eases toward
+		// 90 times the direction at rate 5/s. With spin 0, direction 1 and deltaTime 0.02, the
+		// first frame gives 9°.
+		Vector3 zero = Vector3.zero;
+		zero.z -= RunnerHero.current.tiltRotation;
+		if (RunnerHero.current.skidTurnDirection != 0)
+		{
+			zero.y = (spinRotation = Mathf.Lerp(spinRotation, 90 * RunnerHero.current.skidTurnDirection, Time.deltaTime * 5f));
+		}
+		else
+		{
+			// Zeroing the spin makes the next skid ease in from 0 again.
+			spinRotation = 0f;
+			zero.y += RunnerHero.current.tiltRotation * 3f;
+		}
+		costume.transform.localRotation = Quaternion.Euler(zero);
+	}
+
+	private void OnControllerColliderHit(ControllerColliderHit hit)
+	{
+		CollideWithObjects(hit.collider);
+	}
+
+	private void OnCollisionEnter(Collision hit)
+	{
+		CollideWithObjects(hit.collider);
+	}
+
+	private void OnCollisionExit(Collision hit)
+	{
+		CollideWithObjects(hit.collider, exit: true);
+	}
+
+	private void OnCollisionStay(Collision hit)
+	{
+	}
+
+	/// <summary>
+	/// Shared by collision and trigger callbacks; exit is true only from the exit callbacks. A null
+	/// collider, or a hit while the hero is dying, is ignored.
+	/// </summary>
+	private void CollideWithObjects(Collider hit, bool exit = false)
+	{
+		if (!(hit == null))
+		{
+			if (RunnerHero.current.isDying)
+			{
+				return;
+			}
+			Transform transform = hit.transform;
+			// Dispatch is by the hit object's tag; any other tag does nothing.
+			switch (hit.transform.tag)
+			{
+			case "Enemy":
+			{
+				RunnerEnemy component2 = hit.transform.GetComponent<RunnerEnemy>();
+				component2.SlashDeath();
+				break;
+			}
+			case "JumpTrigger":
+				// Destroyed before jumping so OnTriggerStay, which calls this every frame, jumps
+				// only once.
+				Object.Destroy(hit.transform.gameObject);
+				RunnerHero.current.Jump();
+				break;
+			case "TutorialEnder":
+			{
+				TutorialEnder componentInChildren = hit.transform.GetComponentInChildren<TutorialEnder>();
+				componentInChildren.tutorialParent.FinishTutorial();
+				break;
+			}
+			case "Collectable":
+			{
+				CollectableObject component3 = hit.transform.GetComponent<CollectableObject>();
+				if (component3 != null)
+				{
+					RunnerHero.current.AddCollectable(component3.GetCollectable());
+				}
+				else
+				{
+					CollectableBuffObject component4 = hit.transform.GetComponent<CollectableBuffObject>();
+					if (component4 != null)
+					{
+						RunnerHero.current.ChangeBuff(component4.buffSkill);
+						component4.GetCollectable();
+					}
+				}
+				break;
+			}
+			case "Pitfall":
+				if (!RunnerHero.current.BackwardScene())
+				{
+					// Disabling the collider stops stay callbacks from calling KillMe again.
+					hit.enabled = false;
+					RunnerHero.current.KillMe(PlayerDeath.Pitfall);
+				}
+				break;
+			case "NewSection":
+				RunnerHero.current.ActivateSection(hit.transform);
+				// Removed after activation so each section trigger activates once.
+				Object.Destroy(hit.gameObject);
+				break;
+			case "Spikes":
+			case "EnemyProjectile":
+			{
+				// Spikes do nothing in a backward scene, but projectiles still kill there.
+				if (hit.transform.tag == "Spikes" && RunnerHero.current.BackwardScene())
+				{
+					break;
+				}
+				PlayerDeath playerDeath = PlayerDeath.TrapStatic;
+				// Lookups, hiding and the death reference use the parent when there is one.
+				if (transform.parent != null)
+				{
+					transform = transform.parent;
+				}
+				if (hit.transform.tag == "EnemyProjectile")
+				{
+					playerDeath = PlayerDeath.Projectile;
+					MoveScriptLocalEnemy component = transform.GetComponent<MoveScriptLocalEnemy>();
+					if (component != null)
+					{
+						component.SpawnDeathObject();
+					}
+					// Hidden only after its death object has been spawned from the same transform.
+					transform.gameObject.SetActive(value: false);
+				}
+				RunnerEnemy.RemoveRemainingEnemiesToKill(transform.gameObject);
+				RunnerHero.current.KillMe(playerDeath, transform);
+				break;
+			}
+			case "PlatformKill":
+				if (!RunnerHero.current.BackwardScene())
+				{
+					RunnerHero.current.EnterPitfall(hit: false);
+					RunnerHero.current.KillMe(PlayerDeath.TrapStatic);
+				}
+				break;
+			case "RampUp":
+				break;
+			case "Stunnable":
+			case "SpikeParent":
+			{
+				// In auto-platform the hero jumps over any Stunnable or SpikeParent obstacle
+				// instead of resolving it.
+				if (RunnerHero.current.AutoPlatform())
+				{
+					RunnerHero.current.Jump(ignoreChecks: true);
+					break;
+				}
+				PlatformObject component2 = transform.transform.GetComponent<PlatformObject>();
+				RunnerEnemy component7 = transform.transform.GetComponent<RunnerEnemy>();
+				// With no RunnerEnemy, a PlatformObject always kills. With one, the death kind
+				// follows the obstacle's state; otherwise an enemy that canAttack kills and is
+				// removed.
+				if (component2 != null)
+				{
+					if (component7 == null)
+					{
+						RunnerHero.current.KillMe(PlayerDeath.TrapStatic, transform);
+					}
+					else if (component2.platformState == RunnerHero.current.platformState || component2.platformState == PlatformState.Run)
+					{
+						PlayerDeath death = PlayerDeath.TrapStatic;
+						if (component2.platformState == PlatformState.Jump)
+						{
+							death = PlayerDeath.TrapJump;
+						}
+						if (component2.platformState == PlatformState.Slide)
+						{
+							death = PlayerDeath.TrapSlide;
+						}
+						// On exit, a jump or slide obstacle adds to the HUD platforming count.
+						if (exit)
+						{
+							if (component2.platformState == PlatformState.Jump)
+							{
+								RunnerHero.current.hudSystem.AddPlatforming(includeJump: true);
+							}
+							if (component2.platformState == PlatformState.Slide)
+							{
+								RunnerHero.current.hudSystem.AddPlatforming(includeJump: false);
+							}
+						}
+						RunnerHero.current.KillMe(death, transform);
+					}
+					else if (component7.canAttack)
+					{
+						RunnerHero.current.KillMe(component7.playerDeath, transform, deathItemExists: true);
+						component7.KillImmediate();
+					}
+					break;
+				}
+				// Without a PlatformObject, the collider is read as PlatformObjectStatic. A
+				// pitfall sets the pitfall state on contact, and OnTriggerExit clears it.
+				PlatformObjectStatic component8 = transform.transform.GetComponent<PlatformObjectStatic>();
+				if (component8.pitfall)
+				{
+					RunnerHero.current.EnterPitfall(hit: true);
+				}
+				// A matching state, or a Run obstacle, counts as passed. A Run crate stuns the
+				// hero and is smashed unless it is a pillar. On a mismatch, a pitfall kills, a
+				// crate smashes and stuns, and anything else kills with a death kind from its
+				// state.
+				if (component8.platformState == RunnerHero.current.platformState || component8.platformState == PlatformState.Run)
+				{
+					if (component8.platformState == PlatformState.Run && component8.crate)
+					{
+						if (!component8.IsPillar())
+						{
+							component8.Smash();
+						}
+						RunnerHero.current.Groggy(component8);
+					}
+					if (exit)
+					{
+						if (component8.platformState == PlatformState.Jump)
+						{
+							RunnerHero.current.hudSystem.AddPlatforming(includeJump: true);
+						}
+						if (component8.platformState == PlatformState.Slide)
+						{
+							RunnerHero.current.hudSystem.AddPlatforming(includeJump: false);
+						}
+					}
+				}
+				else if (component8.pitfall)
+				{
+					RunnerHero.current.KillMe(PlayerDeath.Pitfall);
+				}
+				else if (component8.crate)
+				{
+					component8.Smash();
+					RunnerHero.current.Groggy(component8);
+				}
+				else
+				{
+					PlayerDeath death2 = PlayerDeath.TrapStatic;
+					if (component8.platformState == PlatformState.Jump)
+					{
+						death2 = PlayerDeath.TrapJump;
+					}
+					if (component8.platformState == PlatformState.Slide)
+					{
+						death2 = PlayerDeath.TrapSlide;
+					}
+					RunnerHero.current.KillMe(death2);
+				}
+				break;
+			}
+			}
+		}
+	}
+
+	private void OnTriggerStay(Collider hit)
+	{
+		CollideWithObjects(hit);
+	}
+
+	private void OnTriggerExit(Collider hit)
+	{
+		CollideWithObjects(hit, exit: true);
+		// Runs after the shared handler: leaving a static pitfall clears the state set on entry.
+		switch (hit.transform.tag)
+		{
+		case "Stunnable":
+		case "SpikeParent":
+		{
+			PlatformObjectStatic component = hit.transform.GetComponent<PlatformObjectStatic>();
+			if (component.pitfall)
+			{
+				RunnerHero.current.EnterPitfall(hit: false);
+			}
+			break;
+		}
+		}
+	}
+
+	private void OnTriggerEnter(Collider hit)
+	{
+		CollideWithObjects(hit);
+	}
+
+	public void Slide()
+	{
+		PlaySound(soundLibrary.slide);
+	}
+
+	public void Jump()
+	{
+		// Jump sounds stay silent in backward scenes.
+		if (!RunnerHero.current.BackwardScene())
+		{
+			PlaySound(soundLibrary.jump);
+		}
+	}
+
+	public void SwitchLane()
+	{
+		PlaySound(soundLibrary.switchLane);
+	}
+
+	public void SlashHit()
+	{
+		// Two clips play together, each picked at random from its own collection.
+		PlaySound(soundLibrary.slashHit);
+		PlaySound(soundLibrary.hitConfirm);
+	}
+
+	public void SlashMiss()
+	{
+		PlaySound(soundLibrary.slashMiss);
+	}
+
+	public void VoiceAttack()
+	{
+		// Voice clips come from the costume instance, so Init must have run first.
+		PlaySound(costume.soundLibrary.voiceAttack, canNotPlay: true);
+	}
+
+	public void VoiceDeath()
+	{
+		PlaySound(costume.soundLibrary.voiceDeath, canNotPlay: true);
+	}
+
+	public void VoiceDodge()
+	{
+		PlaySound(costume.soundLibrary.voiceDodge, canNotPlay: true);
+	}
+
+	public void VoiceJump()
+	{
+		if (!RunnerHero.current.BackwardScene())
+		{
+			PlaySound(costume.soundLibrary.voiceJump, canNotPlay: true);
+		}
+	}
+
+	public void VoiceRevive()
+	{
+		PlaySound(costume.soundLibrary.voiceRevive, canNotPlay: true);
+	}
+
+	public void VoiceSlash()
+	{
+		PlaySound(costume.soundLibrary.voiceSlash, canNotPlay: true);
+	}
+
+	public void VoiceSlide()
+	{
+		PlaySound(costume.soundLibrary.voiceSlide, canNotPlay: true);
+	}
+
+	public void VoiceThrowShuriken()
+	{
+		PlaySound(costume.soundLibrary.voiceThrowShuriken, canNotPlay: true);
+	}
+
+	public void VoiceTurnCorner()
+	{
+		PlaySound(costume.soundLibrary.voiceTurnCorner, canNotPlay: true);
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class MissionPanelList : MonoBehaviour {
+	public MissionFullList missionFullList;
+	public MissionLevelIcon missionIconSet;
+	public MissionLevelIcon[] missionIcons;
+
+	public bool autoStart;
+	public bool showAll;
+	/// <summary>
+	/// Lists only unlocked missions, walking the list in reverse so sibling order comes out from
+	/// highest to lowest.
+	/// </summary>
+	void Awake () {
+		// Forced off here, so the showAll branches below never run.
+		showAll = false;
+		for (int i = missionFullList.mission.Length - 1; i >= 0; --i){
+			MissionMapSettings mission = missionFullList.mission[i];
+
+			string key = "Unlocked Mission " + mission.missionNumber;
+			if( (PlayerPrefs.HasKey(key)) || showAll ) {
+				bool unlocked;
+
+				// A key that exists but holds anything other than 1 counts as locked.
+				unlocked = PlayerPrefs.GetInt(key) == 1 ? true : false;
+				if( showAll ) {
+					unlocked = true;
+				}
+
+				if( unlocked ) {
+					GameObject obj = (GameObject)Instantiate(missionIconSet.gameObject);
+					obj.GetComponent<MissionLevelIcon>().missionSettings = mission;
+					obj.transform.SetParent(missionIconSet.transform.parent);
+					obj.transform.localScale = Vector3.one;
+					obj.SetActive(true);
+				}
+			}
+		}
+	}
+}

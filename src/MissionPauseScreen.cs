@@ -1,0 +1,295 @@
+using UnityEngine;
+
+public class MissionPauseScreen : MonoBehaviour
+{
+
+    public ProgressGui[] missionGui;
+    public UnityEngine.UI.Text missionText;
+    ScoreTable endScore;
+    int GetAddNumber(MissionDetail mission)
+    {
+     
+        return GetAddNumber(endScore,mission,mission.missionType, mission.missionTypeSecondary , true);
+    }
+
+    public static int GetAddNumber(ScoreTable endScore,MissionDetail mission, MissionType missionType, MissionType_Secondary missionType_second , bool resetScore)
+    {
+        int c = 0;
+        switch (missionType)
+        {
+            case MissionType.Collect:
+                c += endScore.collectableCount;
+                if (resetScore)
+                    endScore.collectableCount = 0;
+                break;
+            case MissionType.Bash:
+                c += endScore.bashed;
+                if (resetScore)
+                    endScore.bashed = 0;
+                break;
+            case MissionType.PowerUp:
+                c += endScore.powerups;
+                if (resetScore)
+                    endScore.powerups = 0;
+
+                break;
+            case MissionType.Revive:
+                c += endScore.revive;
+                if (resetScore)
+                    endScore.revive = 0;
+
+                break;
+            case MissionType.Sakura:
+                c += endScore.sakuraCount;
+                if (resetScore)
+                    endScore.sakuraCount = 0;
+                break;
+            case MissionType.Keys:
+                break;
+            case MissionType.UseSkill:
+
+                c += endScore.activeSkillUse;
+
+                if (resetScore)
+                    endScore.activeSkillUse = 0;
+
+                break;
+
+            case MissionType.Kill:
+                switch (missionType_second)
+                {
+                    case MissionType_Secondary.Berserker:
+                        c += endScore.killCountBerserker;
+                        break;
+                    case MissionType_Secondary.Jumper:
+                        c += endScore.killCountJumper;
+                        break;
+                    case MissionType_Secondary.SuddenMook:
+                        c += endScore.killCountSuddenMook;
+                        break;
+                    default:
+                        c += endScore.killCount;
+                        break;
+                }
+
+                if (resetScore)
+                    endScore.killCount = 0;
+
+
+                break;
+
+            case MissionType.Shuriken:
+                c += endScore.killShurikenCount;
+
+                break;
+            case MissionType.SwipeKill:
+                c += endScore.killSwipeSlash;
+                break;
+
+            case MissionType.Score:
+                c += (int)endScore.currentScore;
+                if (resetScore)
+                    endScore.currentScore = 0;
+                break;
+            case MissionType.SurviveTime:
+                c += (int)endScore.time;
+                break;
+
+            case MissionType.Distance:
+                c += (int)endScore.distanceCount;
+                if (resetScore)
+                    endScore.distanceCount = 0;
+
+                break;
+            case MissionType.Multiplier:
+                c += endScore.multiplierRecord - 1;
+                if( c > 1)
+                c--;
+                if (resetScore)
+                    endScore.multiplierRecord =0;
+                break;
+            case MissionType.EvadeEnemies:
+                c += endScore.evadeEnemies;
+
+                if (resetScore)
+                    endScore.evadeEnemies = 0;
+                break;
+            case MissionType.RunWithoutRubies:
+                c += (int)endScore.runWithoutRubies;
+
+                if (resetScore)
+                    endScore.runWithoutRubies = 0;
+                break;
+            case MissionType.Boss:
+
+                c += endScore.bossCount ;
+
+                if (resetScore)
+                    endScore.bossCount = 0;
+
+
+                break;
+
+            case MissionType.Jump:
+
+
+                c += endScore.jumpCount;
+
+                if (resetScore)
+                    endScore.jumpCount = 0;
+
+                break;
+
+            case MissionType.Slide:
+
+                c += endScore.slideCount;
+
+                if (resetScore)
+                    endScore.slideCount = 0;
+                break;
+            case MissionType.Upgrade:
+                switch (missionType_second)
+                {
+                    case MissionType_Secondary.BuffMagnet:
+
+                        return BuffSkill.GetBuffLevel(BuffSkills.Magnet);
+
+                    case MissionType_Secondary.BuffMultiplier:
+                        return BuffSkill.GetBuffLevel(BuffSkills.ComboMaker);
+                    case MissionType_Secondary.BuffShuriken:
+
+                        return BuffSkill.GetBuffLevel(BuffSkills.UnlimitedShuriken);
+
+                    case MissionType_Secondary.BuffSpeed:
+
+                        return BuffSkill.GetBuffLevel(BuffSkills.SpeedUp);
+                    default:
+                        break;
+                }
+
+
+                break;
+
+        }
+
+        return c;
+    }
+    void Awake()
+    {
+        this.endScore = new ScoreTable();
+        endScore.collectableCount = RunnerHero.current.hudSystem.currentScore.collectableCount;
+        endScore.sakuraCount = RunnerHero.current.hudSystem.currentScore.sakuraCount;
+        endScore.currentScore = RunnerHero.current.hudSystem.currentScore.currentScore;
+        endScore.killCount = RunnerHero.current.hudSystem.currentScore.killCount;
+
+        endScore.bossCount = RunnerHero.current.hudSystem.currentScore.bossCount;
+        endScore.jumpCount = RunnerHero.current.hudSystem.currentScore.jumpCount;
+        endScore.distanceCount = RunnerHero.current.hudSystem.currentScore.distanceCount;
+        endScore.slideCount = RunnerHero.current.hudSystem.currentScore.slideCount;
+        endScore.runWithoutRubies = RunnerHero.current.hudSystem.currentScore.runWithoutRubies;
+
+
+
+        endScore.evadeEnemies = RunnerHero.current.hudSystem.currentScore.evadeEnemies;
+        endScore.multiplierRecord = RunnerHero.current.hudSystem.currentScore.multiplierRecord;
+        endScore.bashed = RunnerHero.current.hudSystem.currentScore.bashed;
+        endScore.powerups = RunnerHero.current.hudSystem.currentScore.powerups;
+        endScore.revive = RunnerHero.current.hudSystem.currentScore.revive;
+
+        if (MissionDetail.MissionMax())
+        {
+            missionText.text = "All Done";
+        }
+        else
+            missionText.text = "Mission " + (MissionDetail.MissionLevel + 1);
+        InitScreen();
+    }
+    void HasSpecialText(UnityEngine.UI.Text text, MissionDetail mission)
+    {
+
+        switch (mission.missionType)
+        {
+            case MissionType.Tutorial:
+                text.text = "Finish Tutorial";
+                break;
+            case MissionType.Upgrade:
+
+                text.text = "Upgrade ";
+                switch (mission.missionTypeSecondary)
+                {
+                    case MissionType_Secondary.BuffMagnet:
+                        text.text += "Magnetic Shield";
+                        break;
+                    case MissionType_Secondary.BuffMultiplier:
+                        text.text += "Multiplier";
+                        break;
+                    case MissionType_Secondary.BuffShuriken:
+                        text.text += "Shuriken";
+                        break;
+                    case MissionType_Secondary.BuffSpeed:
+                        text.text += "Speed";
+                        break;
+
+
+                }
+
+                break;
+
+        }
+    }
+    void InitScreen(int i)
+    {
+       
+        MissionDetail mission = MissionDetail.GetMission(i);
+
+        int value = mission.currentValue;
+        int add = GetAddNumber(mission);
+
+        switch (mission.missionType)
+        {
+            case MissionType.Score:
+            case MissionType.Multiplier:
+            case MissionType.RunWithoutRubies:
+
+                value = 0;
+                break;
+            case MissionType.Unlock:
+                break;
+            case MissionType.Tutorial:
+                add = 1;
+                value = 1;
+                break;
+
+
+        }
+        float fill = value + add;
+
+        if (fill > mission.goalValue)
+        {
+            fill = mission.goalValue;
+
+
+        }
+
+
+        string text = mission.GetPrefix() + " <color=#ff0000>" + ((mission.goalValue - fill)) + "</color> " + mission.GetSuffix();
+        missionGui[i].headerText.text = text;
+
+        float progress = fill / (float)mission.goalValue;
+        missionGui[i].UpdateBar(progress);
+        progress *= 100;
+        missionGui[i].secondaryText.text = ((int)progress).ToString();
+        if ((int)progress < 100)
+            missionGui[i].secondaryText.text += "%";
+
+        HasSpecialText(missionGui[i].headerText, mission);
+    }
+    void InitScreen()
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            InitScreen(i);
+        }
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class NinjaSkybox : MonoBehaviour
+{
+
+    // Update is called once per frame
+    void Update()
+    {
+        transform.rotation = Quaternion.identity;
+    }
+}

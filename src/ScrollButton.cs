@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so it adds no behaviour.
+/// </summary>
+public class ScrollButton : MonoBehaviour
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks first play and turns off tutorial skipping before loading system scene 0.
+/// </summary>
+public class TutorialPlay : MonoBehaviour
+{
+	public void OnMouseUp()
+	{
+		RunnerHero.FirstPlay = true;
+		TutorialObject.tutorialSkip = false;
+		Application.LoadLevel(GameIntroScreen.GetSystemScene(0));
+	}
+}

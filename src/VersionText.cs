@@ -1,0 +1,110 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class VersionText : MonoBehaviour
+{
+	public Text textUI;
+
+	public TextMesh textMesh;
+
+	public GUIText textGUI;
+
+	public string suffix;
+
+	public string preffix;
+
+	public bool addName;
+
+	public bool addFPS;
+
+	public float updateInterval = 0.5f;
+
+	public static bool ChangedResolution = false;
+
+	private float accum;
+
+	private int frames;
+
+	private float timeleft;
+
+	private string versionNumber = "v1.24";
+
+	private string versionName = "Release Candidate";
+
+	private string resultText = string.Empty;
+
+	private void Start()
+	{
+		string text = this.versionNumber;
+		if (this.addName)
+		{
+			text = text + " - " + this.versionName;
+		}
+		this.resultText = this.preffix + text + this.suffix;
+		if (this.textGUI != null)
+		{
+			this.textGUI.text = this.resultText;
+		}
+		if (this.textMesh != null)
+		{
+			this.textMesh.text = this.resultText;
+		}
+		// No frames are counted yet, so the average is NaN and only the version text shows until
+		// the first interval ends.
+		this.UpdateText();
+		this.timeleft = this.updateInterval;
+
+		if (!VersionText.ChangedResolution)
+		{
+			VersionText.ChangedResolution = true;
+		}
+	}
+
+	private void Update()
+	{
+		if (!this.addFPS)
+		{
+			return;
+		}
+		this.timeleft -= Time.deltaTime;
+		// Sums per-frame rates scaled by timeScale; 0.02 s frames at timeScale 1 add 50 each, and
+		// a paused game adds 0.
+		this.accum += Time.timeScale / Time.deltaTime;
+		this.frames++;
+		if ((double)this.timeleft <= 0.0)
+		{
+			this.UpdateText();
+		}
+	}
+
+	private void UpdateText()
+	{
+		// Mean rate over the interval, capped at 60; frames of 0 gives 0/0, NaN, which drops the
+		// FPS part.
+		float num = this.accum / (float)this.frames;
+		if (num >= 60f)
+		{
+			num = 60f;
+		}
+		string text = string.Empty;
+		if (!float.IsNaN(num))
+		{
+			text = string.Format(" {0:F2} FPS", num);
+		}
+		this.timeleft = this.updateInterval;
+		this.accum = 0f;
+		this.frames = 0;
+		if (this.textGUI != null)
+		{
+			this.textGUI.text = this.resultText + text;
+		}
+		if (this.textMesh != null)
+		{
+			this.textMesh.text = this.resultText + text;
+		}
+		if (this.textUI != null)
+		{
+			this.textUI.text = this.resultText + text;
+		}
+	}
+}
