@@ -1684,9 +1684,9 @@ public class HudSystem : MonoBehaviour
     }
 
 
-    public void AddPlatforming(bool jump)
+    public void AddPlatforming(bool includeJump)
     {
-        currentScore.AddPlatforming(jump);
+        currentScore.AddPlatforming(includeJump);
         RunnerHero.current.ExtraInvincibilitySlide();
     }
     public void AddBash()

@@ -11,6 +11,7 @@ public class LoadingScreen : MonoBehaviour
     public static int gotoScene = 4;
     public static string gotoSceneTitle = string.Empty;
     private static int loadNumber;
+    public enum LoadList { CampaignGameplay_3 = 3, CampaignGameplay_4 = 4, CampaignGameplay_5 = 5 }
 
     public static void LoadScene(int GotoScene)
     {

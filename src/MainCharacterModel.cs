@@ -206,7 +206,7 @@ public class MainCharacterModel : MonoBehaviour
 			case "PlatformKill":
 				if (!RunnerHero.current.BackwardScene())
 				{
-					RunnerHero.current.EnterPitfall(hit: false);
+					RunnerHero.current.EnterPitfall(enter: false);
 					RunnerHero.current.KillMe(PlayerDeath.TrapStatic);
 				}
 				break;
@@ -219,7 +219,7 @@ public class MainCharacterModel : MonoBehaviour
 				// instead of resolving it.
 				if (RunnerHero.current.AutoPlatform())
 				{
-					RunnerHero.current.Jump(ignoreChecks: true);
+					RunnerHero.current.Jump(force: true);
 					break;
 				}
 				PlatformObject component2 = transform.transform.GetComponent<PlatformObject>();
@@ -260,7 +260,7 @@ public class MainCharacterModel : MonoBehaviour
 					}
 					else if (component7.canAttack)
 					{
-						RunnerHero.current.KillMe(component7.playerDeath, transform, deathItemExists: true);
+						RunnerHero.current.KillMe(component7.playerDeath, transform, damage: true);
 						component7.KillImmediate();
 					}
 					break;
@@ -270,7 +270,7 @@ public class MainCharacterModel : MonoBehaviour
 				PlatformObjectStatic component8 = transform.transform.GetComponent<PlatformObjectStatic>();
 				if (component8.pitfall)
 				{
-					RunnerHero.current.EnterPitfall(hit: true);
+					RunnerHero.current.EnterPitfall(enter: true);
 				}
 				// A matching state, or a Run obstacle, counts as passed. A Run crate stuns the
 				// hero and is smashed unless it is a pillar. On a mismatch, a pitfall kills, a
@@ -343,7 +343,7 @@ public class MainCharacterModel : MonoBehaviour
 			PlatformObjectStatic component = hit.transform.GetComponent<PlatformObjectStatic>();
 			if (component.pitfall)
 			{
-				RunnerHero.current.EnterPitfall(hit: false);
+				RunnerHero.current.EnterPitfall(enter: false);
 			}
 			break;
 		}

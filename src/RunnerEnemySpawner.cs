@@ -272,7 +272,7 @@ public class RunnerEnemySpawner : MonoBehaviour
     /// Per-frame order matters. The deferred init runs first, then the intro wait, then first-spawn
     /// lag, then buff burst filling, and only then end checks and set spawns.
     /// </summary>
-    void Update()
+    public void Update()
     {
         spawnIsGenericEnemy = false;
 

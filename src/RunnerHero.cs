@@ -602,6 +602,21 @@ public partial class RunnerHero : MonoBehaviour {
 		}
 	}
 	
+	// IKLookAt is private in PlayerCostume, so it is reached through SendMessage.
+	private void LookAtUpcomingEnemy() {
+		float nearest = float.MaxValue;
+		foreach (GameObject enemy in RunnerEnemy.remainingEnemies) {
+			Vector3 offset = enemy.transform.position - playerModel.transform.position;
+			if (enemy.activeInHierarchy && Vector3.Dot(offset, playerModel.transform.forward) > 0f && offset.sqrMagnitude < nearest) {
+				nearest = offset.sqrMagnitude;
+				nearestEnemyPosition = enemy.transform.position;
+			}
+		}
+		if (nearest < float.MaxValue) {
+			playerModel.costume.SendMessage("IKLookAt", nearestEnemyPosition);
+		}
+	}
+	
 	public bool isInvincible() {
 		if (IsBulletTime()) {
 			return true;
@@ -2800,6 +2815,14 @@ public partial class RunnerHero : MonoBehaviour {
 	public bool ShowCombo() {
 		return true;
 	}
+	public void AddScore (int score, Vector3 position) {
+		hudSystem.AddScore(score);
+		Instantiate(scorePopup, position, Quaternion.identity);
+		splatterScore.transform.position = position;
+		splatterScore.SetActive(false);
+		splatterScore.SetActive(true);
+	}
+	
 	public void AddBonusScorePopup (int score) {
 		scoreTextPopup.text = "+" + score.ToString("n0");
 		scoreTextPopup.animation.Stop();
@@ -3327,6 +3350,10 @@ public partial class RunnerHero : MonoBehaviour {
 			AnimateSlash(hasSound, whiffed);
 		}
 		
+	}
+	
+	public void AnimateSlash (Transform target, bool hasSound) {
+		AnimateSlash(target, hasSound, false);
 	}
 	
 	public void AnimateSlash (bool hasSound, bool whiffed) {
@@ -5319,11 +5346,11 @@ public partial class RunnerHero : MonoBehaviour {
 		
 	}
 	
-	public void AlertBalloon (Vector3 pos, PlatformState platformState) {
-		AlertBalloon (pos, (AlertState)platformState);
+	public AlertBalloon AlertBalloon (Vector3 pos, PlatformState platformState) {
+		return AlertBalloon (pos, (AlertState)platformState);
 	}
-	public void AlertBalloon (Vector3 pos, AlertState platformState) {
-		AlertBalloon (pos, platformState, null);
+	public AlertBalloon AlertBalloon (Vector3 pos, AlertState platformState) {
+		return AlertBalloon (pos, platformState, null);
 	}
 	
 	public bool CanAlertBalloon () {

@@ -1,0 +1,10 @@
+public enum AlertIcon
+{
+	Up,
+	Down,
+	Left,
+	Right,
+	Cant,
+	Shuriken,
+	Sword,
+}

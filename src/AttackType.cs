@@ -1,0 +1,7 @@
+public enum AttackType
+{
+	None,
+	Slash,
+	NoSlash,
+	Shuriken,
+}

@@ -1,0 +1,8 @@
+public enum CameraState
+{
+	Default,
+	Backward,
+	Falling,
+	Topdown,
+	Sideview,
+}

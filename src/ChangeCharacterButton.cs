@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The title screen's change-character button.
+/// </summary>
+public class ChangeCharacterButton : MonoBehaviour
+{
+}

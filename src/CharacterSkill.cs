@@ -1,0 +1,7 @@
+public enum CharacterSkill
+{
+	None,
+	HorizontalSlash,
+	All,
+	Shuriken,
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// A pickup that gives the hero a buff.
+/// </summary>
+public class CollectableBuffObject : MonoBehaviour
+{
+	public BuffSkills buffSkill;
+
+	/// <summary>
+	/// Collects it once: the object is deactivated, which returns it to the pool.
+	/// </summary>
+	public BuffSkills GetCollectable()
+	{
+		gameObject.SetActive(false);
+		return buffSkill;
+	}
+}

@@ -1,0 +1,7 @@
+public enum CollectableType
+{
+	Ruby,
+	SlotMachine,
+	Key,
+	MemoryFragment,
+}

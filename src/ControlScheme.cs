@@ -1,0 +1,7 @@
+public enum ControlScheme
+{
+	Default,
+	InvisibleKeys,
+	InvisibleKeysWithSwipe,
+	TapToWalk,
+}

@@ -1,0 +1,6 @@
+public enum Equipment
+{
+	Scarf,
+	Shuriken,
+	Sword,
+}

@@ -1,0 +1,10 @@
+public enum LanePosition
+{
+	Left,
+	Middle,
+	Right,
+	NoLeft,
+	NoMiddle,
+	NoRight,
+	All,
+}

@@ -1,0 +1,10 @@
+public enum MapSectionState
+{
+	Default,
+	Falling,
+	PrepareFalling,
+	Backward,
+	Standing,
+	Walk,
+	Platform,
+}

@@ -1,0 +1,11 @@
+public enum MissionType_Secondary
+{
+	Mooks,
+	BuffMagnet,
+	BuffMultiplier,
+	BuffShuriken,
+	BuffSpeed,
+	Berserker,
+	Jumper,
+	SuddenMook,
+}

@@ -1,0 +1,9 @@
+public enum PlatformState
+{
+	None,
+	Jump,
+	Slide,
+	Run,
+	Ground,
+	Normal,
+}

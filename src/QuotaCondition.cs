@@ -1,0 +1,9 @@
+public enum QuotaCondition
+{
+	NoQuota,
+	KillQuota,
+	TimeQuota,
+	Tutorial,
+	Collect,
+	Platformer,
+}

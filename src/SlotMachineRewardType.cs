@@ -1,0 +1,9 @@
+public enum SlotMachineRewardType
+{
+	None,
+	Keys,
+	RandomCharacter,
+	Revive,
+	Rubies,
+	Sakura,
+}

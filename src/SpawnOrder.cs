@@ -1,0 +1,7 @@
+public enum SpawnOrder
+{
+	Queue,
+	Shuffle,
+	ShuffleAllowRepeat,
+	NoPlayDebug,
+}

@@ -1,0 +1,5 @@
+public enum TutorialAction
+{
+	Drift,
+	DriftEnd,
+}
