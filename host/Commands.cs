@@ -61,16 +61,19 @@ public static class Commands
 	// A UI button or toggle, an object with OnMouse handlers, or else a GUI button of that text.
 	static string Click(string name)
 	{
-		GameObject go = GameObject.Find(name);
-		if (go == null) GUI.Click(name);
-		else if (go.GetComponent<Button>() != null) go.GetComponent<Button>().Press();
-		else if (go.GetComponent<Toggle>() != null) go.GetComponent<Toggle>().isOn = !go.GetComponent<Toggle>().isOn;
-		else
+		Engine.Post(() =>
 		{
-			go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
-			go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-			go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
-		}
+			GameObject go = GameObject.Find(name);
+			if (go == null) GUI.Click(name);
+			else if (go.GetComponent<Button>() != null) go.GetComponent<Button>().Press();
+			else if (go.GetComponent<Toggle>() != null) go.GetComponent<Toggle>().isOn = !go.GetComponent<Toggle>().isOn;
+			else
+			{
+				go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+			}
+		});
 		Engine.Frame();
 		return "";
 	}

@@ -26,11 +26,12 @@ public static class Parts
 		return Go(name, parent).Add(set);
 	}
 
-	// A prefab: active itself, kept under an inactive holder so that only its copies run.
+	// A prefab: active itself, kept under an inactive holder so that only its copies run; like the
+	// engine's assets, prefabs outlive scene loads.
 	static GameObject prefabs;
 	public static GameObject Prefab(string name)
 	{
-		if (prefabs == null) prefabs = Go("Prefabs", null, false);
+		if (prefabs == null) { prefabs = Go("Prefabs", null, false); UnityEngine.Object.DontDestroyOnLoad(prefabs); }
 		return Go(name, prefabs.transform);
 	}
 

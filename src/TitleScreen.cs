@@ -89,8 +89,8 @@ public class TitleScreen : MonoBehaviour {
 		if (move == -1) {
 			if ((basenum < 0 || character.costume[basenum] == null)) {
 				
-				// When basenum is -1, the cast truncates toward zero and this gives 0.
-				int lastNum = (int)(basenum*0.1f) * 10;
+				// The group is the current id's: from its first id, basenum is already in the group before.
+				int lastNum = (int)(currentCharacterId*0.1f) * 10;
 				
 				while (character.costume[lastNum] != null) {
 					lastNum ++;

@@ -242,6 +242,8 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object
 	{
 		public List<AnimatorState> states = new List<AnimatorState>();
+		// Parameters of the trigger type: SetBool sets or resets them like a trigger.
+		public List<string> triggers = new List<string>();
 		public AnimatorState State(string name, float length = 1, bool loop = false, int layer = 0)
 		{
 			var s = new AnimatorState { name = name, length = length, loop = loop, layer = layer };
@@ -265,11 +267,14 @@ namespace UnityEngine
 		public bool IsName(string name) { return false; }
 	}
 
+	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
 	public class Animator : Behaviour
 	{
 		class Slot { public AnimatorState state; public float t, from; }
 		RuntimeAnimatorController controller;
 		public float speed = 1;
+		public AnimatorUpdateMode updateMode;
 		[NonSerialized] Dictionary<int, Slot> slots = new Dictionary<int, Slot>();
 		[NonSerialized] Dictionary<int, float> values = new Dictionary<int, float>();
 		[NonSerialized] HashSet<int> triggers = new HashSet<int>();
@@ -288,7 +293,12 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
-		public void SetBool(int id, bool value) { values[id] = value ? 1 : 0; }
+		public void SetBool(int id, bool value)
+		{
+			values[id] = value ? 1 : 0;
+			if (controller == null || !controller.triggers.Any(t => StringToHash(t) == id)) return;
+			if (value) triggers.Add(id); else triggers.Remove(id);
+		}
 		public bool GetBool(int id) { return GetFloat(id) != 0; }
 		public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
 		public void SetFloat(int id, float value) { values[id] = value; }
@@ -351,7 +361,7 @@ namespace UnityEngine
 		}
 
 		// Takes the transitions whose conditions hold (consuming their triggers), advances each layer's state,
-		// fires its events, leaves an ended non-looping state for its next one, then sends OnAnimatorIK.
+		// fires its events, leaves an ended non-looping state for its next one, then sends OnAnimatorIK to the enabled behaviours.
 		internal override void EngineUpdate()
 		{
 			if (controller == null) return;
@@ -377,7 +387,7 @@ namespace UnityEngine
 			{
 				AnimatorState s = slot.state;
 				if (s == null) continue;
-				slot.t += Time.deltaTime * speed / Math.Max(s.length, 1e-4f);
+				slot.t += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed / Math.Max(s.length, 1e-4f);
 				for (int k = Math.Max(0, (int)Math.Floor(slot.from)); k <= (s.loop ? (int)slot.t : 0); k++)
 					AnimationEvent.Passed(s.events, slot.from, slot.t, k, 1 / Math.Max(s.length, 1e-4f), fired);
 				slot.from = slot.t;
@@ -385,7 +395,8 @@ namespace UnityEngine
 				if (next != null) Enter(slot, next, 0);
 			}
 			AnimationEvent.Send(gameObject, fired);
-			gameObject.SendMessage("OnAnimatorIK", 0, SendMessageOptions.DontRequireReceiver);
+			foreach (Component c in gameObject.components.ToArray())
+				if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed) Engine.Invoke(c, "OnAnimatorIK", 0, true);
 		}
 	}
 }

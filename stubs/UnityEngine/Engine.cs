@@ -32,7 +32,8 @@ namespace UnityEngine
 		// Forgets every object and timer, for a fresh start in the same process (tests).
 		public static void Reset()
 		{
-			objects.Clear(); deferred.Clear(); coroutines.Clear(); toDestroy.Clear(); loads.Clear(); Errors.Clear();
+			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
+			objects.Clear(); deferred.Clear(); posted.Clear(); coroutines.Clear(); toDestroy.Clear(); loads.Clear(); Errors.Clear();
 			deferDepth = 0; fixedTime = 0;
 			Time.Reset();
 			Input.Reset();
@@ -236,6 +237,7 @@ namespace UnityEngine
 				foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keep).ToArray()) DestroyNow(g);
 				Application.loadedLevel = load.index;
 				Time.levelStart = Time.time;
+				GUI.Drawn.Clear();
 			}
 			deferDepth++;
 			try { scene.Value(); }
@@ -270,6 +272,7 @@ namespace UnityEngine
 			while (fixedTime + Time.fixedDeltaTime <= Time.time) { fixedTime += Time.fixedDeltaTime; Send("FixedUpdate"); }
 			foreach (Component c in Live())
 				if (c is MonoBehaviour && c.enabledNotified && !c.started && !c.destroyed) { c.started = true; Invoke(c, "Start", null, false); }
+			foreach (Action a in posted.ToArray()) { posted.Remove(a); try { a(); } catch (Exception e) { Fail(e); } }
 			foreach (Component c in Live())
 				if (c is MonoBehaviour && c.enabledNotified && c.started && !c.destroyed) Invoke(c, "Update", null, false);
 			RunCoroutines(false);
@@ -287,6 +290,9 @@ namespace UnityEngine
 				if (!load.async || Time.frameCount > load.frame) { loads.Remove(load); LoadNow(load); }
 			inFrame = false;
 		}
+		// Runs an action in the next frame, after Start and before Update, as the engine delivers clicks.
+		public static void Post(Action action) { posted.Add(action); }
+		static List<Action> posted = new List<Action>();
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 	}
 

@@ -20,7 +20,7 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		List<PersistentCall> persistent = new List<PersistentCall>();
-		// Calls target's method (private too) on Invoke; a non-null argument is passed in place of the event's.
+		// Calls target's method (private too) on Invoke, or a GameObject target's SetActive; a non-null argument is passed in place of the event's.
 		public void AddPersistentListener(Object target, string methodName, object argument = null)
 		{
 			persistent.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
@@ -28,7 +28,8 @@ namespace UnityEngine.Events
 		protected void InvokePersistent(object arg, bool withArg)
 		{
 			foreach (PersistentCall c in persistent.ToArray())
-				if (c.target != null && !Engine.Invoke((Component)c.target, c.methodName, c.argument ?? arg, withArg || c.argument != null))
+				if (c.target is GameObject && c.target) ((GameObject)c.target).SetActive((bool)(c.argument ?? arg));
+				else if (c.target != null && !Engine.Invoke((Component)c.target, c.methodName, c.argument ?? arg, withArg || c.argument != null))
 					Debug.LogError("UnityEvent: no method " + c.methodName + " on " + c.target);
 		}
 	}

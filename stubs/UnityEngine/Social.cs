@@ -13,7 +13,7 @@ namespace UnityEngine.SocialPlatforms
 	class LocalUser : ILocalUser
 	{
 		public bool authenticated { get { return false; } }
-		public void Authenticate(Action<bool> callback) { callback(false); }
+		public void Authenticate(Action<bool> callback) { Debug.Log("Social sign-in refused"); callback(false); }
 	}
 }
 

@@ -58,11 +58,13 @@ namespace UnityEngine.UI
 	public class Toggle : Selectable
 	{
 		bool on;
+		// The check mark: shown (enabled) while the toggle is on.
+		public Graphic graphic;
 		public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 		public bool isOn
 		{
 			get { return on; }
-			set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+			set { if (graphic != null) graphic.enabled = value; if (on == value) return; on = value; onValueChanged.Invoke(value); }
 		}
 	}
 
@@ -87,7 +89,13 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour
 	{
 		public RectTransform content;
-		public bool vertical = true, inertia = true;
+		public bool horizontal = true, vertical = true, inertia = true;
+		// A moving touch drags the content along the scrolling axes.
+		internal override void EngineUpdate()
+		{
+			foreach (Touch t in Input.touches)
+				if (t.phase == TouchPhase.Moved && content != null) content.localPosition += new Vector3(horizontal ? t.deltaPosition.x : 0, vertical ? t.deltaPosition.y : 0, 0);
+		}
 		// 1 puts the content's top at the view's top, 0 its bottom at the view's bottom.
 		public float verticalNormalizedPosition
 		{
