@@ -29,6 +29,9 @@ public static class AreaScene
 		turn.tile.tilePivot.pivots[2].gameObject.tag = "OnrailPivotTurn";
 		tiles.gameTile = new[] { Straight(set, "Straight 1", GameTile.TileType.Default), Straight(set, "Straight 2", GameTile.TileType.Default),
 			Straight(set, "Straight 3", GameTile.TileType.Default), section, turn, Straight(set, "Transition", GameTile.TileType.Transition) };
+		EnemiesScene.Area(tiles);
+		PickupsScene.Area(tiles);
+		TutorialScene.Doodads(tiles.mapSectionLoopStart);
 	}
 
 	static GameTile Straight(GameObject set, string name, GameTile.TileType type)

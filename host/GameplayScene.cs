@@ -16,7 +16,7 @@ public static class GameplayScene
 	// system, which adds the area; the tutorial's intro turns the root on once the area is in.
 	public static void BuildFirstPlay()
 	{
-		Run(Parts.Go("Intro Start", null, false).transform);
+		TutorialScene.FirstPlay(Run(Parts.Go("Intro Start", null, false).transform));
 		Parts.Make<AdditiveLoadSystem>("Additive Load System");
 	}
 
@@ -34,14 +34,15 @@ public static class GameplayScene
 		Controls(hero);
 		Particles(hero, root);
 		Effects(hero);
-		// The canvas's enemy and loot pools start empty.
+		PickupsScene.Skill(hero);
+		// The canvas's enemy pool starts empty; its loot pools hold the pickups.
 		hero.tileCanvas = Parts.Make<TileCanvas>("TileCanvas", root, c =>
 		{
 			c.tileSet = new PivotTileSets[3];
 			c.genericEnemySpawn = new SpawnableData { amount = 0 };
-			c.genericCollectableSpawn = new[] { new SpawnableData { amount = 0 }, new SpawnableData { amount = 0 } };
-			c.rareCollectableSpawn = new SpawnableData[0];
+			PickupsScene.Pools(c);
 		});
+		EnemiesScene.Hero(hero, root);
 		// The intro: its clip ends by calling EndIntro.
 		Parts.Make<RunnerIntro>("Intro", root).gameObject.Add<Animation>(a => a.clip = Parts.Clip("Intro", 2, WrapMode.Once, "2:EndIntro"));
 		ServicesScene.BuildRun();
@@ -79,6 +80,7 @@ public static class GameplayScene
 		return c.Add<PlayerCostume>(p =>
 		{
 			p.animator = animator;
+			p.activeSkill = PickupsScene.SkillOf(name);
 			p.soundLibrary = voices;
 			p.modelObject = body;
 			p.characterUpperBody = Parts.Go("Upper Body", c.transform).transform;
@@ -105,6 +107,8 @@ public static class GameplayScene
 		string[] stuns = { "Stun Left", "Stun", "Stun Right" };
 		for (int i = 0; i < 3; i++) c.State(stuns[i], 1).When("Stun", AnimatorConditionMode.Equals, i + 1).Then("Locomotion").Event(1, "StateToNone");
 		c.State("Death", 1, true).When("Death");
+		PickupsScene.SkillStates(c);
+		c.State("EndScreen", 1, true, 3);
 		return c;
 	}
 
@@ -194,7 +198,6 @@ public static class GameplayScene
 		Anim(hud.comboText.gameObject, "ComboAdd2", "comboanimation");
 		hud.quotaParent = Anim(Parts.Go("Quota", pivot), "QuotaStart", "QuotaLoop").transform;
 		hud.charmHud = new[] { Anim(Parts.Go("Charm 1", pivot), "CharmStart1", "CharmIdle").transform, Anim(Parts.Go("Charm 2", pivot), "CharmStart", "CharmIdle2").transform };
-		hud.tutorialEnable = hud.tutorialDisable = new Transform[0];
 		hud.missionIcons = new MissionIcon[0];
 		Mission(hud, pivot);
 		Transform charge = Parts.Go("Charge", pivot).transform;
@@ -210,10 +213,10 @@ public static class GameplayScene
 			for (int i = 1; i < b.icons.Length; i++) b.icons[i] = Parts.Go(((BuffSkills)i) + " Icon", b.transform, false);
 			b.text = Text("Buff Level", b.transform);
 		});
-		hud.leaderBoard = Parts.Make<LeaderBoard>("Leaders", hud.transform, l => l.leaders = new[] { Leader(l, 1500), Leader(l, 5000), Leader(l, 15000) });
-		hud.pauseScreen = Parts.Prefab("Pause Screen").transform;
-		hud.pauseMissionScreen = Parts.Prefab("Mission Pause Screen").transform;
-		hud.endScreen = Parts.Prefab("End Screen").transform;
+		hud.leaderBoard = PickupsScene.Leaders(hud.transform);
+		TutorialScene.Hud(hero);
+		hud.pauseScreen = hud.pauseMissionScreen = EndScene.Pause(hud);
+		hud.endScreen = EndScene.End(hero, root);
 		hud.ninpoEffectObjectOriginal = Ninpo("Ninpo Effect");
 		hud.starMissionObjectOriginal = Ninpo("Star Mission Effect");
 		hud.bossBattleEffectObjectOriginal = Ninpo("Boss Battle Effect");
@@ -256,11 +259,6 @@ public static class GameplayScene
 			hud.missionShuriken[i] = Parts.Go("Star Shuriken " + i, star).Add<SpriteRenderer>();
 			hud.missionProgressStars[i] = Parts.Go("Progress Star " + i, star, i == 0);
 		}
-	}
-
-	static LeaderScore Leader(LeaderBoard board, float score)
-	{
-		return Parts.Make<LeaderScore>("Leader " + score, board.transform, s => s.score = score);
 	}
 
 	// A cut-in prefab: its animator runs in real time while the game is slowed and ends it.
@@ -326,7 +324,7 @@ public static class GameplayScene
 		hero.skillGenericActivateEffects = Parts.Go("Skill Effect", hero.skillEffectsParent.transform, false);
 		hero.specialSpawns = Parts.Go("Special Spawns", h, false).transform;
 		hero.backwardSpawns = Parts.Go("Backward Spawns", h, false).transform;
-		hero.reviveHudOriginal = Parts.Prefab("Revive Hud");
+		hero.reviveHudOriginal = EndScene.Revive(hero);
 	}
 
 	// A particle effect object, inactive until played unless asked.

@@ -160,6 +160,7 @@ public static class TitleScene
 		var tipFields = typeof(TipDatabase).GetFields().Where(f => f.FieldType == typeof(GameTip[])).ToArray();
 		TipDatabase db = tip.Add<TipDatabase>(d => { for (int k = 0; k < tipFields.Length; k++) tipFields[k].SetValue(d, tips[k].Split('|').Select(s => new GameTip { tip = s }).ToArray()); });
 		tip.Add<TipPanel>(p => { p.database = db; p.titleScreen = true; p.playerDeath = Parts.Text("Tip Heading", tip.transform); p.gameTip = Parts.Text("Tip", tip.transform); });
+		TutorialScene.Title(home);
 
 		// Awards: step the award camera through the dioramas.
 		foreach (bool next in new[] { false, true })

@@ -12,7 +12,7 @@ public class ContinueButton : MonoBehaviour {
 	bool resume = false;
 
 	void OnEnable() {
-		float delta = 0;
+		Time.timeScale = 0;
 	}
 
 	void Update() {
@@ -32,6 +32,7 @@ public class ContinueButton : MonoBehaviour {
 		// e.g. after 2 s it is 1.5, showing sprite 1.
 		delta = delta*0.25f;
 		if(delta >= 1 || RunnerHero.DebugMode && Input.GetKeyDown(KeyCode.H)) {
+			RunnerHero.current.ResetTimeScale();
 			RunnerHero.current.hudSystem.StopPauseScreen();
 			return;
 		}

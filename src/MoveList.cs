@@ -12,12 +12,14 @@ public class MoveList
 	public bool shuriken = true;
 
 	/// <summary>
-	/// Both actions teach the corner drift, which the swipe performs before any of these checks,
-	/// so every move here is turned off and enemies spawn in the middle lane.
+	/// The drift actions teach the corner drift, which the swipe performs before any of these
+	/// checks, so every move here is turned off and enemies spawn in the middle lane. A step with
+	/// no action (None) keeps every move.
 	/// </summary>
 	public void StartTutorial(TutorialAction tutorialAction)
 	{
-		SetAll(false);
+		if (tutorialAction != TutorialAction.None)
+			SetAll(false);
 	}
 
 	public void EndTutorial()

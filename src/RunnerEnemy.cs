@@ -648,7 +648,7 @@ public class RunnerEnemy : MonoBehaviour {
 		// During a bomb screen every vulnerability check below is skipped and the kill always goes
 		// through.
 		if(!RunnerHero.current.IsBombScreen()){
-			if(hitStun) return;
+			if(hitStun){ shurikenLocked = false; return; }
 			
 			if(RunnerHero.current.isDying) return;
 

@@ -304,6 +304,7 @@ public partial class RunnerHero : MonoBehaviour {
 	private bool quickSpeedupSlash, quickSpeedupSlashSlowdown, quickSpeedup;
 	
 	public bool slotMachineFound = false;
+	public GameObject slotMachineScreen;
 	
 	private bool quickGroggyCheck;
 	public AudioClip smashDoodadAudio;
@@ -2487,7 +2488,7 @@ public partial class RunnerHero : MonoBehaviour {
 		playerModel.transform.localPosition = Vector3.zero;
 		
 		
-		hudSystem.StartEndScreen();
+		if (slotMachineFound) StartSlotMachine(); else hudSystem.StartEndScreen();
 		
 		// The component is disabled, so Update stops. Coroutines that have already started keep
 		// running.
@@ -5236,6 +5237,8 @@ public partial class RunnerHero : MonoBehaviour {
 	}
 	
 	public void StartSlotMachine() {
+		slotMachineFound = false;
+		slotMachineScreen.SetActive(true);
 	}
 	
 	

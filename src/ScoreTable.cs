@@ -300,7 +300,10 @@ public class ScoreTable
     {
         if (OverallScore == null)
         {
-            OverallScore = new ScoreTable();
+            // Loading first: it makes and fills the table, which a table made here would replace.
+            LoadData();
+            if (OverallScore == null)
+                OverallScore = new ScoreTable();
         }
 
         return OverallScore;

@@ -1,5 +1,6 @@
 public enum TutorialAction
 {
+	None,
 	Drift,
 	DriftEnd,
 }

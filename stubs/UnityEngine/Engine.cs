@@ -302,7 +302,9 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeScale = 1f;
+		// A scale outside 0..100 (or NaN) is refused with an error, as the engine does.
+		static float scale = 1f;
+		public static float timeScale { get { return scale; } set { if (value >= 0 && value <= 100) scale = value; else Debug.LogError("Time.timeScale is out of range. Needs to be between 0 and 100."); } }
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 		internal static float levelStart;

@@ -10,14 +10,36 @@ public static class Play
 	public static void Start(string dataPath = null)
 	{
 		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
-		Commands.Start(DataPath);
+		Launch();
 	}
 
 	// A second start of the game on the same saved data.
 	public static void Restart()
 	{
 		Commands.Quit();
+		Launch();
+	}
+
+	// As in a new process, the game's totals cached from the saved data are read again.
+	static void Launch()
+	{
+		ScoreTable.LeaderboardLoaded = ScoreTable.loadedKeys = false;
+		ScoreTable.OverallScore = null;
 		Commands.Start(DataPath);
+	}
+
+	// Plays up to n frames of a run, until done holds; at a turn pivot it swipes toward the turn, as a
+	// player following the road does, unless told to miss the turns.
+	public static bool Run(int n, Func<bool> done = null, bool turns = true)
+	{
+		for (int i = 0; i < n && (done == null || !done()); i++)
+		{
+			RunnerHero hero = RunnerHero.current;
+			if (turns && hero.tileCanvas.IsCurrentTileTurn() && hero.currentPivot == 2 && hero.skidTurnDirection == 0)
+				Do(hero.GetDriftDirection() < 0 ? "swipe left" : "swipe right");
+			Do("frames 1");
+		}
+		return done == null || done();
 	}
 
 	// Runs the commands; returns what the host and the stand-ins printed.

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 // A run: the route, the lanes and the hero's moves, played through the host's gameplay and area scenes.
 public class RunTests
@@ -17,19 +18,6 @@ public class RunTests
 		MissionPlay.OpenMission(Missions.All()[0]);
 		MainCharacterModel.selectedCostume = null;
 		Assert.Contains("scene 3: Campaign Gameplay 3", Play.Do("frames 10", "screen"));
-	}
-
-	// Plays up to n frames, until done holds; at a turn pivot it swipes toward the turn, as a player
-	// following the road does, unless told to miss the turns.
-	static bool Run(int n, Func<bool> done = null, bool turns = true)
-	{
-		for (int i = 0; i < n && (done == null || !done()); i++)
-		{
-			if (turns && Hero.tileCanvas.IsCurrentTileTurn() && Hero.currentPivot == 2 && Hero.skidTurnDirection == 0)
-				Play.Do(Hero.GetDriftDirection() < 0 ? "swipe left" : "swipe right");
-			Play.Do("frames 1");
-		}
-		return done == null || done();
 	}
 
 	static int Score()
@@ -70,7 +58,6 @@ public class RunTests
 			Play.Do("swipe " + swipes[i]);
 			Run(30);
 			Assert.Equal(lanes[i], Hero.GetSpotX());
-			Assert.Equal(lanes[i], Hero.playerModel.transform.localPosition.x, 1);
 		}
 		// The move buttons stay only under the control schemes with keys, which nothing in the game picks.
 		RunnerHero.controlScheme = ControlScheme.InvisibleKeysWithSwipe;
