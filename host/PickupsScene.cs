@@ -14,17 +14,18 @@ public static class PickupsScene
 			.Concat(new[] { Pool(Loot(Parts.Prefab("Key"), CollectableType.Key), 2), Pool(Loot(Parts.Prefab("Slot Token"), CollectableType.SlotMachine), 2) }).ToArray();
 	}
 
-	// The straight tiles' pickups, there on a tile's first pass: a magnet buff on the left lane; a sakura,
-	// a key and a slot token down the middle; then rubies on the outer lanes, for a magnet to pull in.
+	// The straight tiles' pickups past the first area (whose road stays bare), there on a tile's first
+	// pass: a magnet buff on the left lane, a sakura and a key down the middle, a slot token on the
+	// right lane, then rubies on the outer lanes (for a magnet to pull in).
 	public static void Area(PivotTileSets tiles)
 	{
-		foreach (Transform t in tiles.gameTile.Select(g => g.tile.transform).Where(t => t.name.StartsWith("Straight")))
+		foreach (Transform t in tiles.gameTile.Select(g => g.tile.transform).Where(t => t.name.StartsWith("Straight") && tiles.sceneId > 0))
 		{
 			Buff(Parts.Go("Magnet Buff", t), BuffSkills.Magnet).transform.localPosition = new Vector3(-3, 0, 10);
 			Loot(Parts.Go("Sakura", t), CollectableType.MemoryFragment).transform.localPosition = new Vector3(0, 0, 16);
-			Loot(Parts.Go("Key", t), CollectableType.Key).transform.localPosition = new Vector3(0, 0, 22);
-			Loot(Parts.Go("Slot Token", t), CollectableType.SlotMachine).transform.localPosition = new Vector3(0, 0, 28);
-			for (int x = -3; x <= 3; x += 6) Loot(Parts.Go("Ruby", t), CollectableType.Ruby).transform.localPosition = new Vector3(x, 0, 36);
+			Loot(Parts.Go("Key", t), CollectableType.Key).transform.localPosition = new Vector3(0, 0, 20);
+			Loot(Parts.Go("Slot Token", t), CollectableType.SlotMachine).transform.localPosition = new Vector3(3, 0, 30);
+			for (int x = -3; x <= 3; x += 6) Loot(Parts.Go("Ruby", t), CollectableType.Ruby).transform.localPosition = new Vector3(x, 0, 38);
 		}
 	}
 

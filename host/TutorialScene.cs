@@ -27,13 +27,13 @@ public static class TutorialScene
 		hero.suddenLoadScreen = load.Add<SuddenLoadScreen>();
 	}
 
-	// The first-play scene's tutorial: the intro tile the run starts on (a long straight; the area's
-	// tile set adds it), the queue of tutorial sections, and the failsafe that turns on the run
+	// The first-play scene's tutorial: the intro tile the run starts on (a straight whose ground runs on
+	// 70 past its end, as the area's do; the area's tile set adds it), the queue of tutorial sections, and the failsafe that turns on the run
 	// ("Intro Start", the hero's parent) and the tile once the area is in.
 	public static void FirstPlay(RunnerHero hero)
 	{
 		GameObject tile = Parts.Go("Tutorial Intro", null, false);
-		tile.Add<BoxCollider>(b => { b.center = new Vector3(0, -0.5f, 80); b.size = new Vector3(12, 1, 180); });
+		tile.Add<BoxCollider>(b => { b.center = new Vector3(0, -0.5f, 65); b.size = new Vector3(12, 1, 130); });
 		PivotContainer route = Parts.Make<PivotContainer>("Pivots", tile.transform, p => p.pivots = new System.Collections.Generic.List<Transform>());
 		for (int i = 0; i <= 6; i++)
 		{

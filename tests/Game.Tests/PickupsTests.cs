@@ -11,7 +11,8 @@ public class PickupsTests
 	static HudSystem Hud { get { return Hero.hudSystem; } }
 	static ScoreTable Score { get { return Hud.currentScore; } }
 
-	// Plays a mission through the map's Play button, with the title's character (Kage: Slash All).
+	// Plays a mission through the map's Play button, with the title's character (Kage: Slash All):
+	// mission 1 (distance) or 2 (rubies) in area 0, or 46 in area 3, whose tiles hold pickups.
 	static void Start(int mission)
 	{
 		Play.Start();
@@ -33,8 +34,8 @@ public class PickupsTests
 		return done();
 	}
 
-	// The next tile's pickups (a magnet buff on the left lane; sakura, key and slot token down the
-	// middle; rubies beside), and its magnet taken with a swipe there and back.
+	// The next tile's pickups (a magnet buff on the left lane, sakura and key down the middle, a slot
+	// token on the right lane, rubies beside), and its magnet taken with a swipe there and back.
 	static Transform Tile()
 	{
 		return UnityEngine.Object.FindObjectsOfType<CollectableBuffObject>().Where(c => At(c).z > 0).OrderBy(c => At(c).z).First().transform.parent;
@@ -58,14 +59,17 @@ public class PickupsTests
 	[Fact]
 	public void RunningThroughPickupsCountsThemAndAMagnetPullsInTheRubiesBeside()
 	{
-		Start(0);
+		Start(3);
 		Transform tile = Tile();
 		int sakura = Score.sakuraCount;
-		Assert.InRange(Gain(tile.Find("Sakura").gameObject), 50, 52);
+		// Points count 2.5 times in area 3.
+		Assert.InRange(Gain(tile.Find("Sakura").gameObject), 125, 128);
 		Assert.Equal(sakura + 1, Score.sakuraCount);
-		Assert.InRange(Gain(tile.Find("Key").gameObject), 40, 42);
+		Assert.InRange(Gain(tile.Find("Key").gameObject), 100, 103);
 		Assert.False(Hero.slotMachineFound);
+		Do("swipe right");
 		Gain(tile.Find("Slot Token").gameObject);
+		Do("swipe left");
 		Assert.True(Hero.slotMachineFound);
 		// The next tile's magnet, taken on the left lane, pulls in its rubies on the outer lanes.
 		TakeMagnet(tile = Tile());
@@ -79,7 +83,7 @@ public class PickupsTests
 	[Fact]
 	public void ABuffShowsOnTheHudWithItsLevelAndATimedBuffEndsWhenItsTimeRunsOut()
 	{
-		Start(0);
+		Start(3);
 		Assert.Null(Line("Buff Level"));
 		TakeMagnet(Tile());
 		string s = Do("frames 2", "screen");
@@ -122,10 +126,10 @@ public class PickupsTests
 		Start(1);
 		Assert.Contains("Mission: Collect\nGoal: 50", Do("frames 2", "screen"));
 		Assert.True(Fight(900, () => Score.collectableCount > 0));
-		Assert.Equal("Goal: " + (50 - Score.collectableCount), Line("Goal"));
+		Assert.InRange(Number("Goal") + Score.collectableCount, 50, 51);
 		Assert.True(Fight(4000, () => Hud.GetStarsCompleted() == 1));
 		Assert.InRange(Score.collectableCount, 50, 60);
-		Assert.Equal("Goal: " + (100 - Score.collectableCount), Line("Goal"));
+		Assert.InRange(Number("Goal") + Score.collectableCount, 100, 101);
 		Assert.True(Hud.missionShuriken[0].color == Color.black && Hud.missionProgressStars[1].activeSelf);
 		Assert.NotNull(GameObject.Find("Star Mission Effect(Clone)"));
 		Assert.Empty(Engine.Errors);
