@@ -47,20 +47,21 @@ public static class EnemiesScene
 		Transform set = tiles.transform;
 		tiles.mapSectionLoopStart.genericDoodads = new[] { new SpawnableData { spawnObject = Crate("Crate", PlatformState.Run), amount = 2 } };
 		tiles.mapSectionLoopStart.enableQueue = new[] {
-			Section(Parts.Go("Outer Lane Section", set, false), QuotaCondition.TimeQuota, 8, CameraState.Default,
+			Section(Parts.Go("Outer Lane Section", set, false), QuotaCondition.TimeQuota, 12, CameraState.Default,
 				Set(BladeTrap(), 0.5f, EnemySpawn.SpawnPosition.NoMiddle), Set(Crate("Crate", PlatformState.Run), 0.5f, EnemySpawn.SpawnPosition.NoMiddle),
 				Set(Shooter(), 0.5f, EnemySpawn.SpawnPosition.NoMiddle), Set(Crate("Pillar", PlatformState.Normal), 0.5f, EnemySpawn.SpawnPosition.NoMiddle)),
-			Section(Parts.Go("Mook Section", set, false), QuotaCondition.TimeQuota, 6, CameraState.Default,
+			Section(Parts.Go("Mook Section", set, false), QuotaCondition.TimeQuota, 8, CameraState.Default,
 				Set(Mook("Mook"), 0.5f, EnemySpawn.SpawnPosition.All, Straight()), Set(Mook("Runner"), 1, EnemySpawn.SpawnPosition.All, Dash())),
-			Section(Parts.Go("Runner Section", set, false), QuotaCondition.TimeQuota, 6, CameraState.Default,
+			Section(Parts.Go("Runner Section", set, false), QuotaCondition.TimeQuota, 8, CameraState.Default,
 				Set(Mook("Runner"), 0.5f, EnemySpawn.SpawnPosition.All, Dash()), Set(Shooter(), 0.5f, EnemySpawn.SpawnPosition.NoMiddle)) };
 		GameObject boss = Parts.Go("Boss Section", set, false);
 		boss.Add<RunnerEnemySpawnerChapterBoss>();
 		Section(boss, QuotaCondition.NoQuota, 0, CameraState.Default, Set(Boss(), 0, EnemySpawn.SpawnPosition.Middle)).GetComponent<RunnerEnemySpawner>().isBossBattle = true;
 		foreach (GameTile t in tiles.gameTile)
 		{
-			// The ground runs on past a straight tile's end, under the spawners' probes 110 ahead.
-			if (t.tile.rotationY == 0) t.tile.gameObject.Add<BoxCollider>(b => { b.center = new Vector3(0, -0.5f, 100); b.size = new Vector3(12, 1, 120); });
+			// A straight tile's ground runs on 70 past its end, so that while the tile ahead of the hero is
+			// straight the spawners' probes 110 ahead find ground (and miss when it turns).
+			if (t.tile.rotationY == 0) t.tile.gameObject.Add<BoxCollider>(b => { b.center = new Vector3(0, -0.5f, 75); b.size = new Vector3(12, 1, 70); });
 			if (t.tile.rotationY != 0) TurnBlades(t.tile.transform);
 			if (t.tileType == GameTile.TileType.Transition) SpiderBot(t.tile.transform);
 		}

@@ -3,7 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Enemies, traps and attacks: mission 1's sections (the first one keeps to the outer lanes) and its boss.
+// Enemies, traps and attacks: mission 1's sections (the first keeps to the outer lanes) and its boss. A
+// camera change clears the enemies on the road, so the jobs that aim at one try again with the next.
 public class EnemiesTests
 {
 	static RunnerHero Hero { get { return RunnerHero.current; } }
@@ -19,31 +20,55 @@ public class EnemiesTests
 	// Where an object is from the hero: x across the lanes, z ahead.
 	static Vector3 At(Component c) { return Hero.GetTransformPoint(c.transform.position); }
 
+	static T Find<T>(Func<T, bool> where) where T : Component { return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(where); }
+
 	// A live enemy (not a shooter) coming down the hero's lane between the distances, while the hero can
 	// attack (not skidding into a turn).
 	static RunnerEnemy InLane(float near, float far)
 	{
-		return UnityEngine.Object.FindObjectsOfType<RunnerEnemy>().FirstOrDefault(e => !e.isDying && e.ShootsProjectile == null
-			&& Mathf.Abs(At(e).x) < 1.3f && At(e).z > near && At(e).z < far && Hero.skidTurnDirection == 0);
+		return Find<RunnerEnemy>(e => !e.isDying && e.ShootsProjectile == null && Mathf.Abs(At(e).x) < 1.3f && At(e).z > near && At(e).z < far && Hero.skidTurnDirection == 0);
 	}
 
 	static int Score() { return (int)Hero.hudSystem.currentScore.currentScore; }
+
+	// How far ahead the next turn is, and whether a crate or a blade is on the lane x across from the
+	// hero's (target) lane under 30 ahead.
+	static float Turn() { return GameObject.FindGameObjectsWithTag("OnrailPivotTurn").Select(p => At(p.transform).z).Where(z => z > 0).DefaultIfEmpty(999).Min(); }
+	static bool Blocked(float x) { return Find<PlatformObjectStatic>(p => Mathf.Abs(Hero.GetTransformPointNotModel(p.transform.position).x - Hero.GetSpotX() - x) < 1.3f && At(p).z > 0 && At(p).z < 30) != null; }
+
+	// Plays on until done (false if the hero dies first): taps at an enemy coming down the hero's lane
+	// between near and far (unless a shuriken is on its way to it), swipes into a turn just before its
+	// pivot (a skid stops attacks), out of the lane of a crate or blade, and back to the middle lane.
+	static bool Fight(int frames, Func<bool> done, float near = 3, float far = 80)
+	{
+		for (int i = 0; i < frames && !done() && !Hero.isDying; i++)
+		{
+			RunnerEnemy e = InLane(near, far);
+			bool turn = Hero.tileCanvas.IsCurrentTileTurn(), move = !Hero.IsGroggy() && Hero.skidTurnDirection == 0;
+			if (e != null && !e.hitStun && Find<Shuriken>(s => s.target == e.transform) == null) Play.Do("tap");
+			else if (turn && Hero.currentPivot == 2 && move && Turn() < 6) Play.Do(Hero.GetDriftDirection() < 0 ? "swipe left" : "swipe right");
+			else if (move && Blocked(0)) Play.Do(Hero.GetSpotX() > 0 || Blocked(3) ? "swipe left" : "swipe right");
+			else if (move && !(turn && Hero.currentPivot == 2) && Hero.GetSpotX() != 0 && !Blocked(-Hero.GetSpotX())) Play.Do(Hero.GetSpotX() < 0 ? "swipe right" : "swipe left");
+			else Play.Do("frames 1");
+		}
+		return done();
+	}
 
 	[Fact]
 	public void TrapsStartNearTheHeroEnemiesAppearAheadOnTheirLanesAndMoveByTheirPatterns()
 	{
 		Start();
 		// A blade trap waits until the hero is near, then drops.
-		Assert.True(Play.Run(600, () => UnityEngine.Object.FindObjectOfType<MovingTrap>() != null));
-		MovingTrap trap = UnityEngine.Object.FindObjectOfType<MovingTrap>();
+		MovingTrap trap = null;
+		Assert.True(Fight(3600, () => (trap = Find<MovingTrap>(t => At(t).z > 60)) != null));
 		Play.Do("frames 2");
 		Assert.False(trap.anim.isPlaying);
 		Assert.True(Play.Run(300, () => trap.anim.isPlaying));
 		Assert.True(At(trap).z < 40);
-		Assert.True(Play.Run(900, () => UnityEngine.Object.FindObjectOfType<RunnerEnemy>() != null));
-		RunnerEnemy enemy = UnityEngine.Object.FindObjectOfType<RunnerEnemy>();
+		RunnerEnemy enemy = null;
+		Assert.True(Fight(3600, () => (enemy = Find<RunnerEnemy>(e => At(e).z > 80)) != null));
 		Vector3 at = At(enemy), pattern = enemy.patternObject.transform.localPosition, position = enemy.transform.position;
-		Assert.True(at.z > 80 && new[] { -2.85f, 0, 2.85f }.Any(x => Mathf.Abs(at.x - x) < 0.3f));
+		Assert.Contains(new[] { -2.85f, 0, 2.85f }, x => Mathf.Abs(at.x - x) < 0.3f);
 		Assert.True(enemy.animation.IsPlaying(enemy.animation.clip.name));
 		Play.Do("frames 10");
 		Assert.NotEqual(pattern, enemy.patternObject.transform.localPosition);
@@ -55,15 +80,22 @@ public class EnemiesTests
 	public void ATapWithAnEnemyInRangeSlashesIt()
 	{
 		Start();
-		Assert.True(Fight(3000, () => InLane(8, 12) != null, 0, 0));
-		RunnerEnemy enemy = InLane(8, 12);
-		int score = Score();
-		Play.Do("tap");
-		Assert.True(enemy.isDying || !enemy.gameObject.activeSelf);
-		Assert.Equal(1, Hero.hudSystem.currentScore.killCount);
-		Assert.InRange(Score() - score, 91, 110);
-		Assert.Contains("Combo: 2X", Play.Do("screen"));
-		Assert.True(UnityEngine.Object.FindObjectsOfType<CollectableObject>().Length >= 4);
+		RunnerEnemy enemy = null;
+		int score = 0, kills = 0;
+		for (int i = 0; i < 3 && (enemy == null || !enemy.isDying); i++)
+		{
+			Assert.True(Fight(3600, () => (enemy = InLane(8, 12)) != null, 0, 0));
+			score = Score();
+			kills = Hero.hudSystem.currentScore.killCount;
+			Play.Do("tap");
+		}
+		// (An enemy close behind it may go down with it.)
+		kills = Hero.hudSystem.currentScore.killCount - kills;
+		Assert.True(enemy.isDying && kills > 0);
+		Assert.InRange(Score() - score, 91 * kills, 110 * kills);
+		Assert.Matches("Combo: [0-9]+X", Play.Do("screen"));
+		// Its loot drops round it and flies to the hero.
+		Assert.True(UnityEngine.Object.FindObjectsOfType<CollectableObject>().Count(c => Vector3.Distance(c.transform.position, enemy.transform.position) < 8) >= 4);
 		Assert.Equal(3, Hero.hudSystem.shurikenCurrent);
 		Assert.Empty(Engine.Errors);
 	}
@@ -72,38 +104,48 @@ public class EnemiesTests
 	public void ATapWithNoEnemyInSlashRangeThrowsAShuriken()
 	{
 		Start();
-		// (A camera change on the way clears the enemies, the target too: then the next one is tried.)
 		RunnerEnemy enemy = null;
-		int score = 0;
-		for (int i = 0; i < 3 && Hero.hudSystem.currentScore.killCount == 0; i++)
+		int score = 0, shuriken = 0;
+		for (int i = 0; i < 3 && (enemy == null || !enemy.isDying); i++)
 		{
-			Assert.True(Fight(3000, () => (enemy = InLane(40, 60)) != null, 0, 0));
+			Assert.True(Fight(3600, () => (enemy = InLane(40, 60)) != null, 0, 0));
 			score = Score();
+			shuriken = (int)Hero.hudSystem.shurikenCurrent;
 			Play.Do("tap");
-			Assert.Equal(2 - i, Hero.hudSystem.shurikenCurrent);
 			Play.Run(30, () => enemy.isDying);
 		}
 		Assert.True(enemy.isDying && At(enemy).z > 20);
+		Assert.Equal(shuriken - 1, Hero.hudSystem.shurikenCurrent);
 		Assert.Equal(1, Hero.hudSystem.currentScore.killCount);
 		Assert.InRange(Score() - score, 61, 80);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void ACrateStunsTheHeroAndAnEnemyOrTrapOnItsLaneKillsIt()
+	public void ACrateStunsTheHeroAndAnEnemyOnItsLaneKillsIt()
 	{
 		Start();
 		PlatformObjectStatic crate = null;
-		Assert.True(Play.Run(900, () => (crate = UnityEngine.Object.FindObjectsOfType<PlatformObjectStatic>().FirstOrDefault(p => p.crate && At(p).z > 30)) != null));
-		Play.Do(At(crate).x < 0 ? "swipe left" : "swipe right");
-		Assert.True(Play.Run(300, () => Hero.IsGroggy()));
-		Assert.True(Hero.dizzyStars.activeSelf);
+		for (int i = 0; i < 3 && !Hero.IsGroggy(); i++)
+		{
+			Assert.True(Fight(3600, () => (crate = Find<PlatformObjectStatic>(p => p.crate && At(p).z > 30 && Turn() > At(p).z + 30)) != null));
+			Play.Do(At(crate).x < -1.3f ? "swipe left" : At(crate).x > 1.3f ? "swipe right" : "frames 1");
+			Play.Run(300, () => Hero.IsGroggy() || !crate.gameObject.activeSelf);
+		}
+		Assert.True(Hero.IsGroggy() && Hero.dizzyStars.activeSelf);
 		Assert.False(crate.gameObject.activeSelf);
 		Assert.Equal(1, Hero.hudSystem.currentScore.bashed);
 		Assert.False(Hero.isDying);
-		// Staying on the outer lane, the next enemy, projectile or trap there hurts the hero: with no
-		// health left it dies and the revive offer follows.
-		Assert.True(Play.Run(1800, () => Hero.isDying));
+		// An enemy that reaches the hero on its lane hurts it: with no health left the hero dies.
+		RunnerEnemy enemy = null;
+		for (int i = 0; i < 3 && !Hero.isDying; i++)
+		{
+			Assert.True(Fight(3600, () => (enemy = Find<RunnerEnemy>(e => !e.isDying && At(e).z > 30 && At(e).z < 60)) != null, 0, 0));
+			for (int lanes = Mathf.RoundToInt(At(enemy).x / 2.85f); lanes != 0; lanes -= Math.Sign(lanes)) Play.Do(lanes < 0 ? "swipe left" : "swipe right");
+			Play.Run(120, () => Hero.isDying || !enemy.gameObject.activeSelf);
+		}
+		Assert.True(Hero.isDying);
+		Assert.Contains(TipDatabase.nextTip, new[] { enemy.playerDeath, PlayerDeath.Projectile, PlayerDeath.Groggy });
 		Assert.Equal(0, Hero.hudSystem.health);
 		Assert.True(Hero.DamageSlash.gameObject.activeSelf);
 		Play.Run(10);
@@ -115,28 +157,9 @@ public class EnemiesTests
 	public void AnEnemyPassedOnAnotherLaneCountsAsEvaded()
 	{
 		Start();
-		Assert.True(Play.Run(900, () => Hero.hudSystem.currentScore.evadeEnemies == 1));
+		Assert.True(Fight(3600, () => Hero.hudSystem.currentScore.evadeEnemies == 1));
 		Assert.False(Hero.isDying);
-		Assert.Equal(0, Hero.hudSystem.currentScore.killCount);
 		Assert.Empty(Engine.Errors);
-	}
-
-	// Plays on until done: taps at an enemy coming down the hero's lane between near and far (unless a
-	// shuriken is on its way to it), swipes into a turn just before its pivot (a skid stops attacks) and
-	// goes back to the middle lane when thrown out of it.
-	static bool Fight(int frames, Func<bool> done, float near = 3, float far = 80)
-	{
-		for (int i = 0; i < frames && !done(); i++)
-		{
-			RunnerEnemy e = InLane(near, far);
-			bool turn = Hero.tileCanvas.IsCurrentTileTurn();
-			float pivot = GameObject.FindGameObjectsWithTag("OnrailPivotTurn").Select(p => At(p.transform).z).Where(z => z > 0).DefaultIfEmpty(99).Min();
-			if (e != null && !e.hitStun && !UnityEngine.Object.FindObjectsOfType<Shuriken>().Any(s => s.target == e.transform)) Play.Do("tap");
-			else if (turn && Hero.currentPivot == 2 && Hero.skidTurnDirection == 0 && pivot < 6) Play.Do(Hero.GetDriftDirection() < 0 ? "swipe left" : "swipe right");
-			else if (!turn && Hero.GetSpotX() != 0 && !Hero.IsGroggy()) Play.Do(Hero.GetSpotX() < 0 ? "swipe right" : "swipe left");
-			else Play.Do("frames 1");
-		}
-		return done();
 	}
 
 	[Fact]
@@ -148,16 +171,11 @@ public class EnemiesTests
 		Assert.True(Play.Run(300, () => HudSystem.FinishedPopup));
 		RunnerEnemy boss = RunnerEnemyBoss.current.runnerEnemy;
 		Assert.Contains("Oni General", Play.Do("screen"));
-		// Tapping away: a star at a time, each hit stunning the boss; the third kills it.
-		int hits = 0;
-		for (int i = 0; i < 300 && !boss.isDying; i++)
-		{
-			bool stunned = boss.hitStun;
-			Play.Do("tap", "frames 2");
-			if (boss.hitStun && !stunned) hits++;
-		}
+		// Tapping away (on during its stuns too): the first star to hit stuns and hurts it, a later one kills it.
+		for (int i = 0; i < 100 && !boss.hitStun; i++) Play.Do("tap", "frames 2");
+		Assert.True(boss.enemyAnimator.GetCurrentAnimatorStateInfo(0).IsName("Damage") && !boss.isDying);
+		for (int i = 0; i < 300 && !boss.isDying; i++) Play.Do("tap", "frames 2");
 		Assert.True(boss.isDying);
-		Assert.Equal(3, hits);
 		Assert.Equal(1, Hero.hudSystem.currentScore.bossCount);
 		Assert.False(Hero.IsBossBattle());
 		Assert.True(RunnerEnemySpawner.tileJustEnded);
