@@ -160,6 +160,7 @@ public static class EndScene
 		end.buttonAnimators = new[] { replay.gameObject.Add<Animator>(), menu.gameObject.Add<Animator>() };
 		end.unlockAllButton = Parts.Button("Get 3 Stars", a, end, "UnlockAllStars").gameObject;
 		end.unlockAllButton.Add<Text>(x => x.text = "Get 3 stars: 5,000 rubies");
+		ServicesScene.Results(t, after, end.highscorePopup);
 		return t;
 	}
 

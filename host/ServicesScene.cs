@@ -1,4 +1,4 @@
-// Stands in for the engine's scene files: the outside services' objects (rating, Game Center, links, ads, purchase listener), built in code.
+// Stands in for the engine's scene files: the outside services' objects (rating, Game Center, links, ads, purchase listener, sharing), built in code.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,6 +38,28 @@ public static class ServicesScene
 		GameObject go = Parts.Go("Purchase Listener");
 		var listener = go.Add<SmartIAPListener>();
 		go.Add<SmartIAPListenerEnabler>(e => e.smartIAPListener = listener);
+	}
+
+	// The results screen's sharing (the run's score, or the best from the new-best popup), shown with the
+	// mission overview in place of the score panel for the screenshot, and the tweet with its PIN sign-in
+	// panel; the scene holds the Twitter plug-in's object.
+	public static void Results(Transform end, GameObject results, GameObject bestPopup)
+	{
+		Parts.Make<SysTwitter>("SysTwitter");
+		GameObject overview = Parts.Go("Mission Overview", end, false);
+		overview.Add<Animator>();
+		Share share = end.gameObject.Add<Share>(s =>
+		{
+			s.missionOverview = overview;
+			s.scorePanel = results;
+			s.canvas = new[] { Parts.Make<CanvasGroup>("Share Logo", end, g => g.alpha = 0) };
+		});
+		Label(Parts.Button("Share", results.transform, share, "ShareTapped").gameObject, "Share");
+		Label(Parts.Button("Share Best", bestPopup.transform, share, "HighscoreShareTapped").gameObject, "Share");
+		TextMesh alert = Parts.Go("Twitter Alert", end, false).Add<TextMesh>();
+		PostTwitterSystem tweet = Parts.Make<PostTwitterSystem>("Twitter Panel", end, p => p.alertText = alert);
+		tweet.gameObject.SetActive(false);
+		Label(Parts.Button("Tweet", results.transform, tweet, "TwitterPress").gameObject, "Tweet");
 	}
 
 	static GameObject Label(GameObject go, string text)

@@ -22,7 +22,7 @@ namespace UnityEngine
 	public static class Social
 	{
 		public static ILocalUser localUser { get; } = new LocalUser();
-		public static void ReportScore(long score, string board, Action<bool> callback) { callback(localUser.authenticated); }
+		public static void ReportScore(long score, string board, Action<bool> callback) { Debug.Log("Social score " + score + " to " + board + " refused"); callback(localUser.authenticated); }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(localUser.authenticated); }
 	}
 }

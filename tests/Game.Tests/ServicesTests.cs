@@ -1,9 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Rating, Game Center, links, ads and the purchase listener: each job played through the host's commands.
+// Rating, Game Center, links, ads, analytics, sharing, tweeting and the purchase listener: each job played through the host's commands.
 public class ServicesTests
 {
 	// What the game logged (standard error) while it ran.
@@ -69,17 +70,87 @@ public class ServicesTests
 		listener.enabled = false;
 		Play.Do("frames 1");
 		Assert.True(listener.enabled);
-		// Until the gameplay scene holds a run: a hero that has not started stands for one.
-		var hero = new GameObject("Hero");
-		hero.SetActive(false);
-		RunnerHero.current = hero.AddComponent<RunnerHero>();
-		RunnerHero.current.hudSystem = hero.AddComponent<HudSystem>();
-		Play.Do("frames 1");
+		Mission(1);
+		listener = GameObject.Find("Purchase Listener").GetComponent<SmartIAPListener>();
 		Assert.False(listener.enabled);
-		RunnerHero.current.reviveHud = hero;
-		Play.Do("frames 1");
+		Play.Do("click Pause", "frames 2");
 		Assert.True(listener.enabled);
-		RunnerHero.current = null;
+		Play.Do("click Resume", "seconds 6");
+		Assert.False(listener.enabled);
+		Assert.True(Play.Run(1800, () => RunnerHero.current.isDying, false));
+		Play.Do("frames 10");
+		Assert.True(listener.enabled);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// Mission N from the map, as the player opens it.
+	static void Mission(int n)
+	{
+		Play.Do("frames 2", "click Map", "click Map Button", "frames 3", "click Mission " + n, "click Play", "frames 40");
+	}
+
+	// Runs into the first missed turn, gives up (stopping the slot machine if a token spun it) and waits
+	// for the results; returns the run's score.
+	static int Results(string wait = "seconds 10")
+	{
+		Assert.True(Play.Run(1800, () => RunnerHero.current.isDying, false));
+		Play.Do("frames 10", "click Give Up", "frames 2");
+		if (GameObject.Find("Slot Machine") != null) Play.Do("seconds 1.5", "tap", "seconds 3", "tap");
+		Play.Do(wait);
+		return (int)RunnerHero.current.hudSystem.currentScore.currentScore;
+	}
+
+	[Fact]
+	public void ShareSavesAScreenshotSendsTheScoreAndTheScorePanelComesBack()
+	{
+		Play.Start();
+		PlayerPrefs.SetInt("HighScore", 5);
+		Play.Restart();
+		Mission(1);
+		int score = Results();
+		Assert.Contains("EXTRA_TEXT, New Highscore " + score + " in #", Play.Do("click Share Best", "frames 2"));
+		string s = Play.Do("click New Best Popup OK", "click Share", "frames 2");
+		string png = Directory.GetFiles(Play.DataPath, "*.png").Single();
+		Assert.Contains("EXTRA_STREAM, android.net.Uri.parse(file://" + png + ")), putExtra(android.content.Intent.EXTRA_TEXT, Scored " + score + " in #", s);
+		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
+		Assert.NotNull(GameObject.Find("Share"));
+		Assert.Null(GameObject.Find("Mission Overview"));
+		Assert.Equal(0, GameObject.Find("Share Logo").GetComponent<CanvasGroup>().alpha);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TweetSignsInWithThePinAndPostsTheCaptionOrCancels()
+	{
+		Play.Start();
+		Mission(1);
+		int score = Results();
+		Assert.Contains("OpenURL https://api.twitter.com/oauth/authorize?oauth_token=", Play.Do("click Tweet", "frames 2"));
+		Assert.Contains("GUI: [Enter PIN]", Play.Do("screen"));
+		Assert.DoesNotContain("Enter PIN", Play.Do("click Cancel Request", "frames 2", "screen"));
+		Assert.Empty(SysTwitter.I.Tweets);
+		string s = Play.Do("click Tweet", "frames 2", "type 1234567", "click Enter PIN", "frames 3", "screen");
+		Assert.Equal(new[] { "I scored " + score + " points! Try to beat me! #projectninja" }, SysTwitter.I.Tweets);
+		Assert.Contains("Twitter Alert: Tweeting Score", s);
+		Assert.DoesNotContain("Enter PIN", s);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ResultsSendTheLevelsFailOrWinAndReportNoScoreSignedOut()
+	{
+		Play.Start();
+		string log = Logged(() => { Mission(1); Results(); });
+		Assert.Contains("Analytics LevelStartUnique(1)", log);
+		Assert.Contains("Analytics LevelStageFailed(1, {", log);
+		Assert.DoesNotContain("Social score", log);
+		// Mission 2's first star (50 rubies) unlocks mission 3: a win.
+		PlayerPrefs.SetInt("Unlocked Mission 2", 1);
+		PlayerPrefs.SetFloat("Star Mission 1", 1);
+		Play.Restart();
+		Mission(2);
+		for (int i = 0; i < 50; i++) RunnerHero.current.hudSystem.AddCollectable(CollectableType.Ruby);
+		Assert.Contains("Analytics LevelWonUnique(2, ", Logged(() => Results()));
 		Assert.Empty(Engine.Errors);
 	}
 }
