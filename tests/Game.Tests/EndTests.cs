@@ -14,22 +14,6 @@ public class EndTests
 		Assert.Contains("scene 3: Campaign Gameplay 3", Play.Do("frames 10", "screen"));
 	}
 
-	// Runs until the hero misses the first turn (or meets a foe) and dies.
-	static string Die()
-	{
-		Assert.True(Play.Run(1800, () => Hero.isDying, false));
-		return Play.Do("frames 10", "screen");
-	}
-
-	// Gives up the revive, then runs the commands; a token found on the way (the route has some) first
-	// spins the slot machine, which a tap stops and another closes.
-	static string GiveUp(params string[] then)
-	{
-		Play.Do("click Give Up", "frames 2");
-		if (GameObject.Find("Slot Machine") != null) Play.Do("seconds 1.5", "tap", "seconds 3", "tap");
-		return Play.Do(then);
-	}
-
 	// Mission 2 (50 rubies for its first star), open after a one-star win of mission 1, with a best of 200
 	// saved: rubies, sakura and kills on the way, as pickups and an enemy's death add them, then a death.
 	static ScoreTable PlayMission2()
@@ -43,7 +27,7 @@ public class EndTests
 		for (int i = 0; i < 50; i++) Hero.hudSystem.AddCollectable(CollectableType.Ruby);
 		for (int i = 0; i < 5; i++) Hero.hudSystem.AddCollectable(CollectableType.MemoryFragment);
 		for (int i = 0; i < 15; i++) Hero.EnemyKilled(0, false, PlayerDeath.Mook);
-		Die();
+		Play.Die();
 		return Hero.hudSystem.currentScore;
 	}
 
@@ -80,17 +64,17 @@ public class EndTests
 	{
 		Play.Start();
 		Mission();
-		string s = Die();
+		string s = Play.Die();
 		Assert.Contains("Revive Price: Revive for 20 sakura?", s);
 		Assert.Contains("Sakura: 0", s);
 		Play.Do("click Revive", "seconds 1");
 		Assert.True(Hero.isDying);
-		Assert.Contains("Run Score", GiveUp("seconds 1", "screen"));
+		Assert.Contains("Run Score", Play.GiveUp("seconds 1", "screen"));
 		// With 30 sakura saved the revive spends 20 and the run goes on.
 		PlayerPrefs.SetInt("sakuraCountOverall", 30);
 		Play.Restart();
 		Mission();
-		Assert.Contains("Sakura: 30", Die());
+		Assert.Contains("Sakura: 30", Play.Die());
 		Play.Do("click Revive");
 		Assert.False(Hero.isDying);
 		Assert.Equal(10, PlayerPrefs.GetInt("sakuraCountOverall"));
@@ -109,7 +93,7 @@ public class EndTests
 		Mission();
 		// A token's pickup (the route may hold one too).
 		Hero.hudSystem.AddCollectable(CollectableType.SlotMachine);
-		Die();
+		Play.Die();
 		string s = Play.Do("click Give Up", "seconds 1.5", "screen");
 		Assert.Contains("Tap To Stop: Tap to stop!", s);
 		Assert.DoesNotContain("Run Score", s);
@@ -132,7 +116,7 @@ public class EndTests
 		ScoreTable run = PlayMission2();
 		int score = (int)run.currentScore, xp = run.killCount * 8, level = 0;
 		for (; xp >= ScoreTable.levelXp[level]; level++) xp -= ScoreTable.levelXp[level];
-		string s = GiveUp("seconds 2", "screen");
+		string s = Play.GiveUp("seconds 2", "screen");
 		foreach (string line in new[] { "Run Score: " + score.ToString("n0"), "Distance: " + (int)(run.distanceCount * 0.4f) + " meters", "Beaten: " + run.killCount, "Mission Title: Mission 2", "Level: 1" })
 			Assert.Contains(line, s);
 		s = Play.Do("seconds 4", "screen");
@@ -162,8 +146,8 @@ public class EndTests
 		PlayerPrefs.SetFloat("Star Mission 1", 1);
 		Play.Restart();
 		Mission();
-		Die();
-		Assert.Contains("Next Mission: Play / Mission 2", GiveUp("seconds 7", "screen"));
+		Play.Die();
+		Assert.Contains("Next Mission: Play / Mission 2", Play.GiveUp("seconds 7", "screen"));
 		// Unlock-all: its price is added to the rubies, as SpendCurrency does, and the stars fill.
 		int rubies = ScoreTable.GetOverallScore().collectableCount;
 		Play.Do("click Get 3 Stars", "frames 2");
@@ -177,13 +161,13 @@ public class EndTests
 		// The same run's results on new starts: the next mission, then the menu.
 		Play.Restart();
 		Mission();
-		Die();
-		GiveUp("seconds 7", "click Next Mission", "seconds 2", "frames 10");
+		Play.Die();
+		Play.GiveUp("seconds 7", "click Next Mission", "seconds 2", "frames 10");
 		Assert.Equal(2, Hero.GetMission().missionNumber);
 		Play.Restart();
 		Mission();
-		Die();
-		Assert.Contains("scene 0: Title Screen", GiveUp("seconds 7", "click Main Menu", "frames 40", "screen"));
+		Play.Die();
+		Assert.Contains("scene 0: Title Screen", Play.GiveUp("seconds 7", "click Main Menu", "frames 40", "screen"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -191,9 +175,9 @@ public class EndTests
 	public void ASecondStartShowsTheSavedBestStarsAndUnlocksOnTheMap()
 	{
 		int score = (int)PlayMission2().currentScore;
-		GiveUp("seconds 7", "click New Best Popup OK", "seconds 3");
+		Play.GiveUp("seconds 7", "click New Best Popup OK", "seconds 3");
 		Play.Restart();
-		string s = Play.Do("frames 2", "click Map", "click Map Button", "frames 3", "screen");
+		string s = Play.Map("screen");
 		Assert.Contains("Mission 3 Label: Mission 3", s);
 		Assert.Equal("Star", GameObject.Find("Mission 2 Star 1").GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Contains("Highscore: " + score.ToString("n0"), Play.Do("click Mission 2", "screen"));

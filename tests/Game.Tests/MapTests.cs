@@ -6,12 +6,6 @@ using Xunit;
 // The mission map, starting a mission through the loading scenes, and the scene switcher.
 public class MapTests
 {
-	// From the title's map category to the campaign map, then the given commands.
-	static string Map(params string[] then)
-	{
-		return Play.Do(new[] { "frames 2", "click Map", "click Map Button", "frames 3" }.Concat(then).ToArray());
-	}
-
 	static string Sprite(string name) { return GameObject.Find(name).GetComponent<SpriteRenderer>().sprite.name; }
 
 	[Fact]
@@ -21,7 +15,7 @@ public class MapTests
 		PlayerPrefs.SetInt("Unlocked Mission 46", 1);
 		PlayerPrefs.SetFloat("Star Mission 1", 2);
 		Play.Restart();
-		string s = Map("screen");
+		string s = Play.Map("screen");
 		Assert.Contains("Mission 46 Label: Mission 46", s);
 		Assert.Contains("Mission 47 Label: Locked", s);
 		Assert.Contains("Map Name: Grass Fields", s);
@@ -41,7 +35,7 @@ public class MapTests
 	public void UnlockedIconOpensItsWindowAndALockedOneStartsNothing()
 	{
 		Play.Start();
-		string s = Map("click Mission 1", "screen");
+		string s = Play.Map("click Mission 1", "screen");
 		foreach (string line in new[] { "Area: Catacombs", "Mission: Mission 1", "Highscore: " + ScoreTable.HighScore.ToString("n0"), "Goal Type: Distance", "Star 1 Goal: 500", "Star 3 Goal: 2,000" })
 			Assert.Contains(line, s);
 		s = Play.Do("click Close", "screen");
@@ -60,7 +54,7 @@ public class MapTests
 	public void UnlockStarsSpendsCurrencyAndSavesThreeStars()
 	{
 		Play.Start();
-		Map("click Mission 1");
+		Play.Map("click Mission 1");
 		int rubies = ScoreTable.GetOverallScore().collectableCount;
 		Assert.DoesNotContain("Unlock Price", Play.Do("click Unlock Stars", "screen"));
 		// SpendCurrency adds the price to the saved count.
@@ -68,7 +62,7 @@ public class MapTests
 		Assert.Equal(3f, PlayerPrefs.GetFloat("Star Mission 1"));
 		Assert.All(new[] { 1, 2, 3 }, k => Assert.Equal(1f, GameObject.Find("Star " + k).GetComponent<Slider>().value));
 		Play.Restart();
-		Assert.Contains("Mission 2 Label: Mission 2", Map("screen"));
+		Assert.Contains("Mission 2 Label: Mission 2", Play.Map("screen"));
 		Assert.Equal("Star", Sprite("Mission 1 Star 3"));
 		Assert.Empty(Engine.Errors);
 	}
@@ -77,7 +71,7 @@ public class MapTests
 	public void PlayLogsTheStartAndLoadsTheAreasGameplayThroughItsSystemScene()
 	{
 		Play.Start();
-		Assert.Contains("Mission 46 Label: Locked", Map("screen"));
+		Assert.Contains("Mission 46 Label: Locked", Play.Map("screen"));
 		TitleScreenCharacter character = TitleScreen.current.character;
 		PlayerCostume costume = character.costumeSource[character.currentCharacter].GetComponent<PlayerCostume>();
 		Assert.Contains("scene 7: System 1", Play.Do("click Unlock All", "click Mission 46", "click Play", "frames 30", "screen"));
@@ -89,7 +83,7 @@ public class MapTests
 		// Played before (the end screen counts its replays): a plain start.
 		PlayerPrefs.SetInt("Replays Mission ID 1", 1);
 		Play.Restart();
-		Assert.Contains("scene 6: System 0", Map("click Mission 1", "click Play", "frames 30", "screen"));
+		Assert.Contains("scene 6: System 0", Play.Map("click Mission 1", "click Play", "frames 30", "screen"));
 		Assert.Equal("LevelStart", FuseboxxTracking.Instance.Events.Last().name);
 		Assert.Contains("scene 3: Campaign Gameplay 3", Play.Do("frames 2", "screen"));
 		Assert.Empty(Engine.Errors);
@@ -99,7 +93,7 @@ public class MapTests
 	public void MenuButtonGoesFromGameplayThroughTheLoadingSceneToTheTitle()
 	{
 		Play.Start();
-		Map("click Mission 1", "click Play", "seconds 1");
+		Play.Map("click Mission 1", "click Play", "seconds 1");
 		Assert.Contains("scene 2: Loading", Play.Do("click " + Object.FindObjectOfType<GotoMenuButton>().name, "screen"));
 		Assert.Contains("scene 0: Title Screen", Play.Do("frames 3", "screen"));
 		Assert.Empty(Engine.Errors);
@@ -110,7 +104,7 @@ public class MapTests
 	{
 		Play.Start();
 		// Quick play starts the selected mission again, on the home category only.
-		Map("click Mission 1", "click Play", "seconds 1");
+		Play.Map("click Mission 1", "click Play", "seconds 1");
 		Play.Do("click " + Object.FindObjectOfType<GotoMenuButton>().name, "frames 3");
 		Assert.StartsWith("scene 0", Play.Do("frames 2", "click Map", "click Tap To Play", "screen"));
 		Assert.Contains("scene 6: System 0", Play.Do("click Home", "click Tap To Play", "screen"));

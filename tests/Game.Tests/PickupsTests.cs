@@ -16,7 +16,7 @@ public class PickupsTests
 	static void Start(int mission)
 	{
 		Play.Start();
-		Do("frames 2", "click Map", "click Map Button", "frames 3", "click Unlock All", "click Mission " + Missions.All()[mission].missionNumber, "click Play", "frames 40");
+		Play.Map("click Unlock All", "click Mission " + Missions.All()[mission].missionNumber, "click Play", "frames 40");
 	}
 
 	// A line of the screen, a frame on.

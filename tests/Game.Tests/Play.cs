@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
+using UnityEngine;
+using Xunit;
 
 // Plays the game through the host's commands, as a player types them, with fresh saved data.
 public static class Play
@@ -40,6 +43,28 @@ public static class Play
 			Do("frames 1");
 		}
 		return done == null || done();
+	}
+
+	// From the title's map category to the campaign map, then the given commands.
+	public static string Map(params string[] then)
+	{
+		return Do(new[] { "frames 2", "click Map", "click Map Button", "frames 3" }.Concat(then).ToArray());
+	}
+
+	// Runs until the hero misses the first turn (or meets a foe) and dies.
+	public static string Die()
+	{
+		Assert.True(Run(1800, () => RunnerHero.current.isDying, false));
+		return Do("frames 10", "screen");
+	}
+
+	// Gives up the revive, then runs the commands; a token found on the way (the route has some) first
+	// spins the slot machine, which a tap stops and another closes.
+	public static string GiveUp(params string[] then)
+	{
+		Do("click Give Up", "frames 2");
+		if (GameObject.Find("Slot Machine") != null) Do("seconds 1.5", "tap", "seconds 3", "tap");
+		return Do(then);
 	}
 
 	// Runs the commands; returns what the host and the stand-ins printed.

@@ -77,8 +77,7 @@ public class ServicesTests
 		Assert.True(listener.enabled);
 		Play.Do("click Resume", "seconds 6");
 		Assert.False(listener.enabled);
-		Assert.True(Play.Run(1800, () => RunnerHero.current.isDying, false));
-		Play.Do("frames 10");
+		Play.Die();
 		Assert.True(listener.enabled);
 		Assert.Empty(Engine.Errors);
 	}
@@ -86,17 +85,14 @@ public class ServicesTests
 	// Mission N from the map, as the player opens it.
 	static void Mission(int n)
 	{
-		Play.Do("frames 2", "click Map", "click Map Button", "frames 3", "click Mission " + n, "click Play", "frames 40");
+		Play.Map("click Mission " + n, "click Play", "frames 40");
 	}
 
-	// Runs into the first missed turn, gives up (stopping the slot machine if a token spun it) and waits
-	// for the results; returns the run's score.
+	// Dies at the first missed turn, gives up and waits for the results; returns the run's score.
 	static int Results(string wait = "seconds 10")
 	{
-		Assert.True(Play.Run(1800, () => RunnerHero.current.isDying, false));
-		Play.Do("frames 10", "click Give Up", "frames 2");
-		if (GameObject.Find("Slot Machine") != null) Play.Do("seconds 1.5", "tap", "seconds 3", "tap");
-		Play.Do(wait);
+		Play.Die();
+		Play.GiveUp(wait);
 		return (int)RunnerHero.current.hudSystem.currentScore.currentScore;
 	}
 

@@ -102,7 +102,7 @@ public class TutorialTests : IDisposable
 		Play.Restart();
 		Assert.Equal(1, PlayerPrefs.GetInt("TimesAppOpened"));
 		Assert.DoesNotContain("Tutorial Hint", Play.Do("screen"));
-		string screen = Play.Do("frames 2", "click Map", "click Map Button", "frames 3", "click Mission 1", "click Play", "frames 60", "screen");
+		string screen = Play.Map("click Mission 1", "click Play", "frames 60", "screen");
 		Assert.Contains("scene 3: Campaign Gameplay 3", screen);
 		Assert.DoesNotContain("Tutorial", screen);
 		Assert.DoesNotContain(Hero.tileCanvas.GetGameTiles(), t => t.tileType == GameTile.TileType.TutorialIntro);
