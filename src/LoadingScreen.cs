@@ -43,7 +43,7 @@ public class LoadingScreen : MonoBehaviour
         RunnerHero.ShowSplashIntro = true;
         // switch to the load scene
         if (gotoScene > 2)
-            Application.LoadLevel(GameIntroScreen.GetSystemScene(RunnerHero.SelectedMission.GetAreaNumber()));
+            Application.LoadLevel(GameIntroScreen.GetSystemScene(RunnerHero.SelectedMission == null ? 0 : RunnerHero.SelectedMission.GetAreaNumber()));
         else
             Application.LoadLevel(2);
     }

@@ -1913,6 +1913,7 @@ public partial class RunnerHero : MonoBehaviour {
 		if (RunDustParticle.current != null) { RunDustParticle.current.transform.parent = playerModel.transform; }
 
 		Time.timeScale = 1;
+		godMode = GameSettings.GetGodMode();
 		// Toggling the HUD off and on restarts its OnDisable and OnEnable for the new run.
 		hudSystem.gameObject.SetActive(false);
 		hudSystem.gameObject.SetActive(true);

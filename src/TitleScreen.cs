@@ -186,6 +186,9 @@ public class TitleScreen : MonoBehaviour {
 	}
 
 	private void Awake () {
+		if (!PlayerPrefs.HasKey("TimesAppOpened")) {
+			RunnerHero.FirstPlay = true;
+		}
 		if (!GameCenterSingleton.Instance.IsUserAuthenticated()) {
 			GameCenterSingleton.Instance.Initialize();
 		}

@@ -9,6 +9,7 @@ public class TutorialPlay : MonoBehaviour
 	{
 		RunnerHero.FirstPlay = true;
 		TutorialObject.tutorialSkip = false;
+		LoadingScreen.gotoScene = (int)LoadingScreen.LoadList.CampaignGameplay_3;
 		Application.LoadLevel(GameIntroScreen.GetSystemScene(0));
 	}
 }

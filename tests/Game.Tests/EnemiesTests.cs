@@ -153,6 +153,23 @@ public class EnemiesTests
 		Assert.Empty(Engine.Errors);
 	}
 
+	// The God Mode setting reaches the run: the play in which an enemy kills the hero, with the setting on
+	// and then off again.
+	[Fact]
+	public void GodModeFromTheSettingsKeepsTheHeroAliveWhenAnEnemyReachesIt()
+	{
+		Play.Start();
+		Play.Do("frames 2", "click Settings", "frames 2", "click God Mode");
+		Play.Map("click Mission 1", "click Play", "frames 60");
+		Assert.False(Play.Run(3000, () => Hero.isDying));
+		Play.Restart();
+		Play.Do("frames 2", "click Settings", "frames 2", "click God Mode");
+		Play.Map("click Mission 1", "click Play", "frames 60");
+		Assert.True(Play.Run(3000, () => Hero.isDying));
+		Assert.Equal(PlayerDeath.Mook, TipDatabase.nextTip);
+		Assert.Empty(Engine.Errors);
+	}
+
 	[Fact]
 	public void AnEnemyPassedOnAnotherLaneCountsAsEvaded()
 	{

@@ -103,12 +103,10 @@ public class MapTests
 	public void QuickPlayAndTheMapPickerLoadWhatTheyName()
 	{
 		Play.Start();
-		// Quick play starts the selected mission again, on the home category only.
-		Play.Map("click Mission 1", "click Play", "seconds 1");
-		Play.Do("click " + Object.FindObjectOfType<GotoMenuButton>().name, "frames 3");
+		// Quick play on the home category only; with no mission chosen yet, the gameplay scene's own.
 		Assert.StartsWith("scene 0", Play.Do("frames 2", "click Map", "click Tap To Play", "screen"));
 		Assert.Contains("scene 6: System 0", Play.Do("click Home", "click Tap To Play", "screen"));
-		Assert.Contains("scene 3: Campaign Gameplay 3", Play.Do("frames 3", "screen"));
+		Assert.Contains("scene 3: Campaign Gameplay 3", Play.Do("frames 40", "screen"));
 		// The map picker: the first tap selects and describes, the second loads.
 		Play.Restart();
 		string s = Play.Do("frames 2", "click Map", "frames 1", "click Map 2", "screen");

@@ -10,9 +10,12 @@ public static class Play
 {
 	public static string DataPath;
 
-	public static void Start(string dataPath = null)
+	// A player who has played before (the end of the tutorial saved), or else a new player.
+	public static void Start(bool newPlayer = false)
 	{
-		DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
+		Directory.CreateDirectory(DataPath);
+		if (!newPlayer) File.WriteAllText(Path.Combine(DataPath, "PlayerPrefs.txt"), "i\tTimesAppOpened\t1\n");
 		Launch();
 	}
 
@@ -28,6 +31,8 @@ public static class Play
 	{
 		ScoreTable.LeaderboardLoaded = ScoreTable.loadedKeys = false;
 		ScoreTable.OverallScore = null;
+		RunnerHero.FirstPlay = false;
+		RunnerHero.SelectedMission = null;
 		Commands.Start(DataPath);
 	}
 

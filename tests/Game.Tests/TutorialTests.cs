@@ -11,12 +11,10 @@ public class TutorialTests : IDisposable
 	static RunnerHero Hero { get { return RunnerHero.current; } }
 	static Vector3 At(Component c) { return Hero.GetTransformPoint(c.transform.position); }
 
-	// A fresh start of the game (whose LoadingScreen.gotoScene still holds its first value) and the
-	// title's tutorial button.
+	// A new player's start and the title's tutorial button.
 	static string Start()
 	{
-		Play.Start();
-		LoadingScreen.gotoScene = 4;
+		Play.Start(true);
 		return Play.Do("click Tutorial", "frames 60", "screen");
 	}
 
@@ -55,6 +53,28 @@ public class TutorialTests : IDisposable
 		Assert.True(TileLoopIntro.current.gameObject.activeSelf);
 		Assert.Equal(GameTile.TileType.TutorialIntro, Hero.tileCanvas.GetGameTiles().Last().tileType);
 		Assert.Same(TutorialSpawnersQueue.current.tutorialQueue[0], MapSectionLoopStart.currentSpawnerObject);
+		Assert.Contains("Tutorial Banner: Tutorial", screen);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ANewPlayersFirstMissionIsTheTutorialRun()
+	{
+		Play.Start(true);
+		Assert.Contains("Tutorial Hint: ", Play.Do("frames 2", "screen"));
+		string screen = Play.Map("click Mission 1", "click Play", "frames 60", "screen");
+		Assert.Contains("scene 18: Additive Load System", screen);
+		Assert.Contains("Tutorial Banner: Tutorial", screen);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TheTutorialButtonAfterARunLoadsTheTutorialRun()
+	{
+		Play.Start();
+		Play.Map("click Mission 1", "click Play", "frames 60", "click Menu Button", "frames 60");
+		string screen = Play.Do("click Tutorial", "frames 60", "screen");
+		Assert.Contains("scene 18: Additive Load System", screen);
 		Assert.Contains("Tutorial Banner: Tutorial", screen);
 		Assert.Empty(Engine.Errors);
 	}
