@@ -158,14 +158,17 @@ public class EnemiesTests
 	[Fact]
 	public void GodModeFromTheSettingsKeepsTheHeroAliveWhenAnEnemyReachesIt()
 	{
+		// Toggles the setting, then plays mission 1 without tapping; true when the hero dies.
+		Func<bool> togglePlay = () =>
+		{
+			Play.Do("frames 2", "click Settings", "frames 2", "click God Mode");
+			Play.Map("click Mission 1", "click Play", "frames 60");
+			return Play.Run(3000, () => Hero.isDying);
+		};
 		Play.Start();
-		Play.Do("frames 2", "click Settings", "frames 2", "click God Mode");
-		Play.Map("click Mission 1", "click Play", "frames 60");
-		Assert.False(Play.Run(3000, () => Hero.isDying));
+		Assert.False(togglePlay());
 		Play.Restart();
-		Play.Do("frames 2", "click Settings", "frames 2", "click God Mode");
-		Play.Map("click Mission 1", "click Play", "frames 60");
-		Assert.True(Play.Run(3000, () => Hero.isDying));
+		Assert.True(togglePlay());
 		Assert.Equal(PlayerDeath.Mook, TipDatabase.nextTip);
 		Assert.Empty(Engine.Errors);
 	}
