@@ -224,9 +224,9 @@ public class MainCharacterModel : MonoBehaviour
 				}
 				PlatformObject component2 = transform.transform.GetComponent<PlatformObject>();
 				RunnerEnemy component7 = transform.transform.GetComponent<RunnerEnemy>();
-				// With no RunnerEnemy, a PlatformObject always kills. With one, the death kind
-				// follows the obstacle's state; otherwise an enemy that canAttack kills and is
-				// removed.
+				// With no RunnerEnemy, a PlatformObject always kills. With one, a matching state
+				// passes it and a Run obstacle kills; otherwise an enemy that canAttack kills and
+				// is removed.
 				if (component2 != null)
 				{
 					if (component7 == null)
@@ -256,7 +256,10 @@ public class MainCharacterModel : MonoBehaviour
 								RunnerHero.current.hudSystem.AddPlatforming(includeJump: false);
 							}
 						}
-						RunnerHero.current.KillMe(death, transform);
+						if (component2.platformState != RunnerHero.current.platformState)
+						{
+							RunnerHero.current.KillMe(death, transform);
+						}
 					}
 					else if (component7.canAttack)
 					{
@@ -341,7 +344,7 @@ public class MainCharacterModel : MonoBehaviour
 		case "SpikeParent":
 		{
 			PlatformObjectStatic component = hit.transform.GetComponent<PlatformObjectStatic>();
-			if (component.pitfall)
+			if (component != null && component.pitfall)
 			{
 				RunnerHero.current.EnterPitfall(enter: false);
 			}

@@ -240,7 +240,7 @@ public class MapSectionLoopStart : MonoBehaviour
 				num = spawnersGenerated;
 				break;
 			case SpawnOrder.ShuffleAllowRepeat:
-				num = Random.Range(0, enableQueue.Length - 1);
+				num = Random.Range(0, enableQueue.Length);
 				break;
 			case SpawnOrder.Shuffle:
 			{

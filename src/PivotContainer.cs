@@ -57,6 +57,7 @@ public class PivotContainer : MonoBehaviour
                 if (RunnerHero.DebugMode)
                     Debug.Log("Hell");
                 newList.Add(cachedNext);
+                previousPos = cachedNext.position;
                 list.Remove(cachedNext);
                 cachedNext = null;
                 cachedNextDistance = 100000;

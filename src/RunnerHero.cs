@@ -628,7 +628,6 @@ public partial class RunnerHero : MonoBehaviour {
 		
 		if (temporaryInvincibility > 0f)
 		{
-			temporaryInvincibility += Time.deltaTime;
 			return true;
 		}
 		
@@ -1149,10 +1148,10 @@ public partial class RunnerHero : MonoBehaviour {
 		Animate("beforehit");
 		
 		clashable = true;
-		// StopCoroutine by name only stops coroutines that were started by name. This one is
-		// started with an IEnumerator, so an earlier window is not cancelled here.
+		// StopCoroutine by name only stops coroutines that were started by name, so this one is
+		// started by name too and an earlier window is cancelled here.
 		StopCoroutine("StartClashableFrames");
-		StartCoroutine(StartClashableFrames(attacker));
+		StartCoroutine("StartClashableFrames", attacker);
 	}
 	
 	/// <summary>
@@ -1207,11 +1206,11 @@ public partial class RunnerHero : MonoBehaviour {
 		} else {
 			TipDatabase.nextTip = death;
 		}
-		StartCoroutine(CoroutineDamageSlowdown(death, true));
-		
-		// The slowdown coroutine is started before the speed is zeroed. CoroutineDamageSlowdown
+		// The speed is zeroed before the slowdown coroutine starts. CoroutineDamageSlowdown
 		// then reads movementSpeed and may set it to ±20 for knockback deaths.
 		movementSpeed = 0f;
+		StartCoroutine(CoroutineDamageSlowdown(death, true));
+		
 		if (isBlocking) {
 			playerModel.animation.Stop();
 			Animate("blockhit");

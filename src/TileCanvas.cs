@@ -416,12 +416,11 @@ public class TileCanvas : MonoBehaviour {
 			
 			// A queued turn keeps only tiles with a nonzero rotationY. If the last index is
 			// reached with no candidate and that tile is straight, the scan starts again with the
-			// queue cleared. The filters then apply normally, but the scan restarts at index 1, so
-			// index 0 is never looked at again.
+			// queue cleared. The filters then apply normally from index 0.
 			if (queueTurnTile) {
 				if (i == possibleGround.Length-1) {
 					if (checkThese[i].tile.rotationY == 0 && possibleAmount == 0) {
-						i = 0;
+						i = -1;
 						queueTurnTile = false;
 						continue;
 					}

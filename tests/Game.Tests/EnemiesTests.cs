@@ -73,6 +73,11 @@ public class EnemiesTests
 		Play.Do("frames 10");
 		Assert.NotEqual(pattern, enemy.patternObject.transform.localPosition);
 		Assert.True(Vector3.Distance(position, enemy.transform.position) > 2);
+		// With repeats allowed, the loop's shuffle picks any of its sections, the last too.
+		MapSectionLoopStart loop = UnityEngine.Object.FindObjectOfType<MapSectionLoopStart>();
+		loop.enableQueue = loop.enableQueue.Distinct().ToArray();
+		loop.playMode = SpawnOrder.ShuffleAllowRepeat;
+		Assert.Contains(Enumerable.Range(0, 50), i => { loop.GenerateNewSpawner(); return MapSectionLoopStart.currentSpawnerObject == loop.enableQueue.Last(); });
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -177,6 +182,20 @@ public class EnemiesTests
 	public void AnEnemyPassedOnAnotherLaneCountsAsEvaded()
 	{
 		Start();
+		// An enemy to be jumped, jumped over on the hero's lane, is passed and counts as a jump.
+		Play.Run(200);
+		GameObject jumpEnemy = Parts.Go("Jump Enemy", Parts.Go("Jump Enemy Holder").transform, false);
+		jumpEnemy.transform.position = Hero.playerModel.transform.TransformPoint(new Vector3(0, 0, 10));
+		jumpEnemy.tag = "SpikeParent";
+		jumpEnemy.Add<BoxCollider>(b => b.isTrigger = true);
+		jumpEnemy.Add<RunnerEnemy>().enabled = false;
+		jumpEnemy.Add<PlatformObject>(p => p.platformState = PlatformState.Jump);
+		jumpEnemy.SetActive(true);
+		Play.Run(5);
+		Play.Do("swipe up");
+		Play.Run(30);
+		Assert.False(Hero.isDying);
+		Assert.Equal(1, Hero.hudSystem.currentScore.jumpCount);
 		Assert.True(Fight(3600, () => Hero.hudSystem.currentScore.evadeEnemies == 1));
 		Assert.False(Hero.isDying);
 		Assert.Empty(Engine.Errors);

@@ -109,6 +109,11 @@ public class RunTests
 		Run(10);
 		Assert.DoesNotContain("Score", Play.Do("screen"));
 		Assert.NotNull(GameObject.Find("Revive Hud(Clone)"));
+		// A route's container puts its pivots in order from each to the nearest next one, round a bend too.
+		PivotContainer bend = Parts.Make<PivotContainer>("Bend", null, p => p.pivots = new System.Collections.Generic.List<Transform>());
+		foreach (Vector3 v in new[] { new Vector3(8, 0, 0), new Vector3(0, 0, 5), new Vector3(8, 0, 5), Vector3.zero }) Parts.Go("Pivot", bend.transform).transform.localPosition = v;
+		bend.Recalculate();
+		Assert.Equal(new[] { 0f, 5, 5, 0 }, bend.pivots.Select(p => p.localPosition.z));
 		Assert.Empty(Engine.Errors);
 	}
 
