@@ -119,8 +119,9 @@ public class EndScreen : MonoBehaviour {
 		}
 		HasSpecialText(missionGui[i].headerText, mission);
 
-		// Missions already complete at load pay the reward and move to the next preset right away.
-		bool isComplete = AllMissionsComplete();
+		// Missions already complete at load pay the reward and move to the next preset right away,
+		// once per screen and not past the last preset.
+		bool isComplete = !missionRenewed && !MissionDetail.MissionMax() && AllMissionsComplete();
 		if(isComplete) {
 			AlertCollectable();
 			RenewMissions();
@@ -380,21 +381,21 @@ public class EndScreen : MonoBehaviour {
 				addNumber += endScore.slideCount;
 				endScore.slideCount = 0;
 				break;
-			// Upgrade missions return the absolute buff level, not a delta; TransitionMission
-			// still adds it to currentValue.
+			// Upgrade missions return the buff level gained since the stored value, which
+			// TransitionMission adds to currentValue.
 			case MissionType.Upgrade:
 				switch(mission.missionTypeSecondary) {
 					case MissionType_Secondary.BuffMagnet:
-					return BuffSkill.GetBuffLevel(BuffSkills.Magnet);
+					return BuffSkill.GetBuffLevel(BuffSkills.Magnet) - mission.currentValue;
 					
 					case MissionType_Secondary.BuffMultiplier:
-					return BuffSkill.GetBuffLevel(BuffSkills.ComboMaker);
+					return BuffSkill.GetBuffLevel(BuffSkills.ComboMaker) - mission.currentValue;
 
 					case MissionType_Secondary.BuffShuriken:
-					return BuffSkill.GetBuffLevel(BuffSkills.UnlimitedShuriken);
+					return BuffSkill.GetBuffLevel(BuffSkills.UnlimitedShuriken) - mission.currentValue;
 
 					case MissionType_Secondary.BuffSpeed:
-					return BuffSkill.GetBuffLevel(BuffSkills.SpeedUp);
+					return BuffSkill.GetBuffLevel(BuffSkills.SpeedUp) - mission.currentValue;
 				}
 				break;
 		}
@@ -438,9 +439,9 @@ public class EndScreen : MonoBehaviour {
 			string suffix = "</color> " + mission.GetSuffix();
 
 
-			// Three times addNumber per second lets any increase play out in about 1/3 s, e.g. +30
+			// Three times the climb per second lets any increase play out in about 1/3 s, e.g. +30
 			// rises 90 per second.
-			float speed = addNumber*3;
+			float speed = (endNumber-startingNumber)*3;
 
 			int goal = mission.goalValue;
 
@@ -544,11 +545,9 @@ public class EndScreen : MonoBehaviour {
 			MissionSetActive(false);
 		}
 		else {
-			// Each slot gets a new mission; both calls start a TransitionMission, so each slot is
-			// animated twice.
+			// Each slot gets a new mission and animates it once.
 			for(int i=0; i<3; i++) {
 				MissionDetail.GetNewMission(i);
-				StartCoroutine(TransitionMission(i));
 				UpdateMission(i);
 			}
 		}

@@ -133,12 +133,13 @@ public class EndScreenMission : MonoBehaviour
         endScore.powerups = RunnerHero.current.hudSystem.currentScore.powerups;
         endScore.revive = RunnerHero.current.hudSystem.currentScore.revive;
         endScore.activeSkillUse = RunnerHero.current.hudSystem.currentScore.activeSkillUse;
+        endScore.killShurikenCount = RunnerHero.current.hudSystem.currentScore.killShurikenCount;
 
         rubiesText.AddAmount(endScore.collectableCount);
         sakuraText.AddAmount(endScore.sakuraCount);
 
-        // killShurikenCount is never copied from the HUD, so on a fresh ScoreTable it subtracts
-        // its default value. Example: 5 kills and 2 bosses give (5 + 20) * 8 = 200 experience.
+        // Shuriken kills give no experience. Example: 5 kills (none by shuriken) and 2 bosses give
+        // (5 + 20) * 8 = 200 experience.
         int experience = (endScore.killCount - endScore.killShurikenCount + endScore.bossCount * 10) * 8;
         // The weapon bonus is a percentage on top of the base. A bonus of 25 gives 200 * 1.25 =
         // 250.
@@ -465,8 +466,7 @@ public class EndScreenMission : MonoBehaviour
         {
             text.text = prefix + number.ToString() + suffix;
         }
-        // ChangeText waits on this flag. If the coroutine is stopped early (Open calls
-        // StopAllCoroutines), the flag stays false until the player holds input.
+        // ChangeText waits on this flag.
         transitionFinished = true;
 
         if (GameSettings.GetSound())
@@ -722,8 +722,8 @@ public class EndScreenMission : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the value stored before the addition, or addValue itself when no key exists yet.
-    /// Zero or negative additions change nothing and return 0.
+    /// Returns the value stored after the addition. Zero or negative additions change nothing and
+    /// return 0.
     /// </summary>
     int AddPrefValue(string pref, int addValue)
     {
@@ -734,8 +734,8 @@ public class EndScreenMission : MonoBehaviour
         int returnValue = 0;
         if (PlayerPrefs.HasKey(pref))
         {
-            returnValue = PlayerPrefs.GetInt(pref);
-            PlayerPrefs.SetInt(pref, returnValue + addValue);
+            returnValue = PlayerPrefs.GetInt(pref) + addValue;
+            PlayerPrefs.SetInt(pref, returnValue);
         }
         else
         {
@@ -753,8 +753,7 @@ public class EndScreenMission : MonoBehaviour
             return;
         }
         finishedReplayStats = true;
-        // Because of AddPrefValue, the replay count is the old total. The first play reports 1 and
-        // the second also reports 1.
+        // The replay count is the new total: the first play reports 1 and the second 2.
         int replaysMission = AddPrefValue("Replays Mission ID " + missionId, 1);
         int powerupsMission = AddPrefValue("Powerups Mission ID " + missionId, powerupsUse);
         if (unlockedNewMission)
@@ -850,10 +849,9 @@ public class EndScreenMission : MonoBehaviour
             PlayerPrefs.SetFloat(starSaveKey, starCount);
         }
 
-        // Stops all running coroutines, including ChangeText and any score roll-up, before
-        // starting the star animation.
-        StopAllCoroutines();
-        StartCoroutine(TransitionStars(stars));
+        // Stops an earlier star animation, leaving ChangeText and the score roll-up running.
+        StopCoroutine("TransitionStars");
+        StartCoroutine("TransitionStars", stars);
 
         // Goal texts are filled by goal index. textStars needs at least as many entries as there
         // are goals.

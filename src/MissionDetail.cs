@@ -34,6 +34,12 @@ public class MissionDetail
                 return 1000;
             case 4:
                 return 1500;
+            case 5:
+                return 2000;
+            case 6:
+                return 2500;
+            case 7:
+                return 3000;
         }
         return 0;
     }

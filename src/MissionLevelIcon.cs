@@ -190,13 +190,20 @@ public class MissionLevelIcon : MonoBehaviour
     /// </summary>
     void UpdateStars() {
         float levelStars = this.GetStars();
-        // Zero stars marks the mission as unplayed with a red tint.
+        // Zero stars marks the mission as unplayed with a red tint; any stars clear it.
         if(levelStars == 0) {
             if(unplayedEffect != null) {
                 unplayedEffect.SetActive(true);
             }
             if(backgroundImage != null) {
                 backgroundImage.color = new Color(1.0f, 0.3f, 0.3f, 1.0f);
+            }
+        } else {
+            if(unplayedEffect != null) {
+                unplayedEffect.SetActive(false);
+            }
+            if(backgroundImage != null) {
+                backgroundImage.color = Color.white;
             }
         }
         for (int i = 0; i < sliderStars.Length; i++) {
@@ -315,7 +322,6 @@ public class MissionLevelIcon : MonoBehaviour
 
         if (cantOpen == false) {
             if (this.IsUnlocked() == false) {
-                Debug.Break();
                 // Locked missions show the locked window and the wrong sound instead of opening.
                 MissionWindow.current.OpenLocked();
                 UISoundLibrary.PlayWrong();

@@ -240,7 +240,7 @@ public class MissionWindow : MonoBehaviour {
 		}
 		UISoundLibrary.PlayOkay();
 
-		if (missionLevelIcon != null){
+		if (missionLevelIcon != null && missionLevelIcon.missionSettings == missionLevelSettings){
 			missionLevelIcon.unplayedEffect.SetActive(false);
 			missionLevelIcon.UnlockStars();
 		} else {
@@ -256,7 +256,6 @@ public class MissionWindow : MonoBehaviour {
 	}
 
 	public void OpenLocked(){
-		Debug.Break();
 		lockedWindow.SetActive(true);
 	}
 }

@@ -47,6 +47,7 @@ public class SlotMachine : MonoBehaviour
         }
         // An empty reward array throws here, because of the modulo by zero.
         word = word % reward.Length;
+        lastRandom = word;
 
         spriteRenderer.sprite = reward[word].rewardSprite;
         if(GameSettings.GetSound())

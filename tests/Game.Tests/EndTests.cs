@@ -15,7 +15,8 @@ public class EndTests
 	}
 
 	// Mission 2 (50 rubies for its first star), open after a one-star win of mission 1, with a best of 200
-	// saved: rubies, sakura and kills on the way, as pickups and an enemy's death add them, then a death.
+	// saved: rubies, sakura and kills (two by shuriken) on the way, as pickups and an enemy's death add
+	// them, then a death.
 	static ScoreTable PlayMission2()
 	{
 		Play.Start();
@@ -26,7 +27,7 @@ public class EndTests
 		Mission(1);
 		for (int i = 0; i < 50; i++) Hero.hudSystem.AddCollectable(CollectableType.Ruby);
 		for (int i = 0; i < 5; i++) Hero.hudSystem.AddCollectable(CollectableType.MemoryFragment);
-		for (int i = 0; i < 15; i++) Hero.EnemyKilled(0, false, PlayerDeath.Mook);
+		for (int i = 0; i < 15; i++) Hero.EnemyKilled(0, i < 2, PlayerDeath.Mook);
 		Play.Die();
 		return Hero.hudSystem.currentScore;
 	}
@@ -114,7 +115,7 @@ public class EndTests
 	public void ResultsCountUpAndSaveTheBestStarsTotalsExperienceAndUnlocks()
 	{
 		ScoreTable run = PlayMission2();
-		int score = (int)run.currentScore, xp = run.killCount * 8, level = 0;
+		int score = (int)run.currentScore, xp = (run.killCount - run.killShurikenCount) * 8, level = 0;
 		for (; xp >= ScoreTable.levelXp[level]; level++) xp -= ScoreTable.levelXp[level];
 		string s = Play.GiveUp("seconds 2", "screen");
 		foreach (string line in new[] { "Run Score: " + score.ToString("n0"), "Distance: " + (int)(run.distanceCount * 0.4f) + " meters", "Beaten: " + run.killCount, "Mission Title: Mission 2", "Level: 1" })
@@ -168,6 +169,16 @@ public class EndTests
 		Mission();
 		Play.Die();
 		Assert.Contains("scene 0: Title Screen", Play.GiveUp("seconds 7", "click Main Menu", "frames 40", "screen"));
+		// Unlock-all bought as soon as the results show, before the score step: the score still counts and saves.
+		PlayerPrefs.SetFloat("Star Mission 1", 1);
+		Play.Restart();
+		Mission();
+		Play.Die();
+		float distance = PlayerPrefs.GetFloat("distanceCount");
+		Play.GiveUp();
+		Assert.True(Play.Run(600, () => GameObject.Find("Get 3 Stars") != null, false));
+		Assert.Contains("Final Score: ", Play.Do("click Get 3 Stars", "seconds 3", "screen"));
+		Assert.Equal(distance + Distance, PlayerPrefs.GetFloat("distanceCount"), 2);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -64,6 +64,11 @@ public class MapTests
 		Play.Restart();
 		Assert.Contains("Mission 2 Label: Mission 2", Play.Map("screen"));
 		Assert.Equal("Star", Sprite("Mission 1 Star 3"));
+		// Opened from mission 1's icon, then for mission 2 by its settings: the skip unlocks mission 2.
+		Play.Do("click Mission 1");
+		MissionWindow.current.Open(Missions.All()[1]);
+		Play.Do("click Unlock Stars");
+		Assert.Equal(3f, PlayerPrefs.GetFloat("Star Mission 2"));
 		Assert.Empty(Engine.Errors);
 	}
 
