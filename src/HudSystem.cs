@@ -247,8 +247,8 @@ public class HudSystem : MonoBehaviour
         int currentSakura = currentScore.sakuraCount;
         currentSakura += ScoreTable.GetOverallScore().sakuraCount;
         // The price is checked against the run's currency plus the saved total. It is then taken
-        // from only one pool: the run's count if that alone covers it, otherwise the whole price
-        // from the saved total, floored at 0.
+        // from the run's count if that alone covers it, otherwise from the saved total, with what
+        // the saved total lacks taken from the run's count.
         if (price <= currentSakura)
         {
             if (RunnerHero.DebugMode)
@@ -264,6 +264,7 @@ public class HudSystem : MonoBehaviour
                 ScoreTable.GetOverallScore().sakuraCount -= price;
                 if (ScoreTable.GetOverallScore().sakuraCount < 0)
                 {
+                    currentScore.sakuraCount += ScoreTable.GetOverallScore().sakuraCount;
                     ScoreTable.GetOverallScore().sakuraCount = 0;
                 }
                 
@@ -302,7 +303,7 @@ public class HudSystem : MonoBehaviour
             return;
 
         // Another pickup sound is played only while more than one is queued. The counter still
-        // drops on every due call, so the queue drains to 0 or below.
+        // drops on every due call; once it is drained the deadline is cleared.
         if (pickupSoundQueue > 1)
         {
             audio.Stop();
@@ -312,6 +313,11 @@ public class HudSystem : MonoBehaviour
         }
 
         pickupSoundQueue--;
+        if (pickupSoundQueue <= 0)
+        {
+            pickupSoundQueue = 0;
+            nextSoundQueuePlay = 0;
+        }
     }
     float lastAudio = 0;
     public void PlayAudio(AudioClip audioClip)
@@ -1422,12 +1428,8 @@ public class HudSystem : MonoBehaviour
         if (queuedBonusScored <= 0)
             return;
 
-        // A queued bonus waits until the ninpo effect has been created, no boss, star or ninpo
-        // effect is showing, and time runs at 0.8 or faster. The total is then added once and the
-        // queue cleared.
-        if (ninpoEffectObject == null)
-            return;
-
+        // A queued bonus waits until no boss, star or ninpo effect is showing, and time runs at 0.8
+        // or faster. The total is then added once and the queue cleared.
         if (bossBattleEffectObject != null)
             if (bossBattleEffectObject.gameObject.activeSelf == true)
                 return;
@@ -1437,8 +1439,9 @@ public class HudSystem : MonoBehaviour
                 return;
 
 
-        if (ninpoEffectObject.gameObject.activeSelf == true)
-            return;
+        if (ninpoEffectObject != null)
+            if (ninpoEffectObject.gameObject.activeSelf == true)
+                return;
 
         if (Time.timeScale < .8f)
         {

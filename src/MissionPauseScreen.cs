@@ -181,6 +181,13 @@ public class MissionPauseScreen : MonoBehaviour
         endScore.sakuraCount = RunnerHero.current.hudSystem.currentScore.sakuraCount;
         endScore.currentScore = RunnerHero.current.hudSystem.currentScore.currentScore;
         endScore.killCount = RunnerHero.current.hudSystem.currentScore.killCount;
+        endScore.killCountBerserker = RunnerHero.current.hudSystem.currentScore.killCountBerserker;
+        endScore.killCountJumper = RunnerHero.current.hudSystem.currentScore.killCountJumper;
+        endScore.killCountSuddenMook = RunnerHero.current.hudSystem.currentScore.killCountSuddenMook;
+        endScore.killShurikenCount = RunnerHero.current.hudSystem.currentScore.killShurikenCount;
+        endScore.killSwipeSlash = RunnerHero.current.hudSystem.currentScore.killSwipeSlash;
+        endScore.activeSkillUse = RunnerHero.current.hudSystem.currentScore.activeSkillUse;
+        endScore.time = RunnerHero.current.hudSystem.currentScore.time;
 
         endScore.bossCount = RunnerHero.current.hudSystem.currentScore.bossCount;
         endScore.jumpCount = RunnerHero.current.hudSystem.currentScore.jumpCount;

@@ -11,26 +11,32 @@ public class MissionSliderAnimation : MonoBehaviour {
 	public RectTransform sliderFill;
 	public LayoutElement layoutSize;
 	public MissionSliderAnimationExpand script;
+	// The width that the resize under way grows to; below 0 while none is.
+	float desiredWidth = -1f;
 	
 	void Update () {
 		if (!script.resize) {
+			desiredWidth = -1f;
 			if(slider.value == slider.maxValue) {
 				layoutSize.preferredWidth = Mathf.Lerp(layoutSize.preferredWidth ,0f,Time.deltaTime * 15f);
 			}
 		}
 		else {
 
-			Vector2 newDelta = sliderFill.sizeDelta;
-			newDelta.x += script.toAdd;
+			// The fill and the target grow by toAdd once, when the resize starts.
+			if (desiredWidth < 0) {
+				Vector2 newDelta = sliderFill.sizeDelta;
+				newDelta.x += script.toAdd;
 
-			float desiredWidth = layoutSize.preferredWidth + script.toAdd;
+				desiredWidth = layoutSize.preferredWidth + script.toAdd;
+
+				sliderFill.sizeDelta = newDelta;
+			}
 
 			layoutSize.preferredWidth = Mathf.Lerp(layoutSize.preferredWidth,desiredWidth ,Time.deltaTime * 25f );
 
-			sliderFill.sizeDelta = newDelta;
-
-			// An exact float compare, so it only clears once the Lerp lands exactly on the target.
-			if (layoutSize.preferredWidth == desiredWidth ) {
+			// A Lerp only nears its target, so a width that close to it counts as landed.
+			if (Mathf.Abs(desiredWidth - layoutSize.preferredWidth) < 0.01f) {
 				script.resize =false;
 			}
 			

@@ -260,6 +260,7 @@ public class ScoreTable
         GetOverallScore().slideCount = PlayerPrefs.GetInt("slideCount");
         GetOverallScore().distanceCount = PlayerPrefs.GetFloat("distanceCount");
         GetOverallScore().collectableCount = PlayerPrefs.GetInt("collectableCountOverall");
+        GetOverallScore().earnedCountOverall = PlayerPrefs.GetInt("earnedCountOverall");
         GetOverallScore().sakuraCount = PlayerPrefs.GetInt("sakuraCountOverall");
         GetOverallScore().keysAddCount = PlayerPrefs.GetInt("keysAddCountOverall");
     }

@@ -57,6 +57,12 @@ public class EndTests
 		distance = Distance;
 		Assert.Contains("Paused", Play.Do("leave", "return", "seconds 1", "screen"));
 		Assert.Equal(distance, Distance);
+		// At mission level 3 the first goal (5 skill uses) counts this run's use.
+		PlayerPrefs.SetInt("MissionLevel", 2);
+		Play.Restart();
+		Mission();
+		Hero.hudSystem.AddActiveSkillUse();
+		Assert.Contains("Mission Bar 1 Goal: Use <color=#ff0000>4</color>", Play.Do("seconds 1", "click Pause", "frames 2", "screen"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -84,6 +90,15 @@ public class EndTests
 		Assert.False(Hero.isDying);
 		Assert.True(Distance > distance + 10);
 		Assert.Contains("Score:", Play.Do("screen"));
+		// With 10 saved, the rest of the price comes from the run's sakura.
+		PlayerPrefs.SetInt("sakuraCountOverall", 10);
+		Play.Restart();
+		Mission();
+		for (int i = 0; i < 15; i++) Hero.hudSystem.AddCollectable(CollectableType.MemoryFragment);
+		Play.Die();
+		int sakura = Hero.hudSystem.currentScore.sakuraCount;
+		Play.Do("click Revive");
+		Assert.Equal((0, sakura - 10), (PlayerPrefs.GetInt("sakuraCountOverall"), Hero.hudSystem.currentScore.sakuraCount));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -185,9 +200,11 @@ public class EndTests
 	[Fact]
 	public void ASecondStartShowsTheSavedBestStarsAndUnlocksOnTheMap()
 	{
-		int score = (int)PlayMission2().currentScore;
+		ScoreTable run = PlayMission2();
+		int score = (int)run.currentScore;
 		Play.GiveUp("seconds 7", "click New Best Popup OK", "seconds 3");
 		Play.Restart();
+		Assert.Equal(run.collectableCount, ScoreTable.GetOverallScore().earnedCountOverall);
 		string s = Play.Map("screen");
 		Assert.Contains("Mission 3 Label: Mission 3", s);
 		Assert.Equal("Star", GameObject.Find("Mission 2 Star 1").GetComponent<SpriteRenderer>().sprite.name);

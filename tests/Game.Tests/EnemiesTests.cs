@@ -218,7 +218,10 @@ public class EnemiesTests
 		Assert.Equal(1, Hero.hudSystem.currentScore.bossCount);
 		Assert.False(Hero.IsBossBattle());
 		Assert.True(RunnerEnemySpawner.tileJustEnded);
+		// Its kill's bonus of 1,000 is added once its cut-in is gone.
+		int score = Score();
 		Assert.True(Play.Run(600, () => Hero.tileCanvas.currentTileSet == 1));
+		Assert.True(Score() >= score + 1000);
 		Assert.Empty(Engine.Errors);
 	}
 }

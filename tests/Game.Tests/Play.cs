@@ -26,11 +26,12 @@ public static class Play
 		Launch();
 	}
 
-	// As in a new process, the game's totals cached from the saved data are read again.
+	// As in a new process, the game's totals and missions cached from the saved data are read again.
 	static void Launch()
 	{
 		ScoreTable.LeaderboardLoaded = ScoreTable.loadedKeys = false;
 		ScoreTable.OverallScore = null;
+		MissionDetail.currentMission = null;
 		RunnerHero.FirstPlay = false;
 		RunnerHero.SelectedMission = null;
 		Commands.Start(DataPath);
