@@ -139,10 +139,9 @@ public class FirstSessionData : MonoBehaviour {
 
 
             Hashtable data = new Hashtable();
-            // Values are string hash codes, not the On/Off text itself.
-            data.Add("Music", strMUSIC.GetHashCode());
-            data.Add("Sound", strSOUND.GetHashCode());
-            data.Add("Sensitivity", strSENS.GetHashCode());
+            data.Add("Music", strMUSIC);
+            data.Add("Sound", strSOUND);
+            data.Add("Sensitivity", strSENS);
             FuseboxxTracking.Instance.FirstSession("SETTINGS", string.Empty, data);
             PlayerPrefs.SetInt("TRACKED_SETTINGS", 1);
         }

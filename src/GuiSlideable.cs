@@ -76,7 +76,7 @@ public class GuiSlideable : MonoBehaviour
         }
         else
         {
-            newPositionMove.x = newPositionMove.y = 0;
+            newPositionMove.y = newPositionMove.z = 0;
 
         }
 

@@ -92,6 +92,7 @@ public class Share:MonoBehaviour
 		
         // split the process up--ReadPixels() and the GetPixels() call inside of the encoder are both pretty heavy
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
  
         // save our test image
 		string destination = System.IO.Path.Combine(Application.persistentDataPath, DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -137,7 +138,7 @@ public class Share:MonoBehaviour
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), textOutput);
                     
             // set the type
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
          
             // get the current activity
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

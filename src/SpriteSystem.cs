@@ -108,7 +108,7 @@ public class SpriteSystem : MonoBehaviour
         // Rebuilds only when the text changes; Rebuild records the new text in temp.
         if(temp != text.text)
         {
-            DestroyImages(text.transform);
+            DestroyImages(transform);
             Rebuild();
         }
     }

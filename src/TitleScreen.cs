@@ -42,7 +42,7 @@ public class TitleScreen : MonoBehaviour {
 	}
 	
 	public bool HasAlternateCostume () {
-		if (character.costume[currentCharacterId+1] != null) {
+		if (currentCharacterId+1 < character.costume.Length && character.costume[currentCharacterId+1] != null) {
 			return true;
 		}
 		
@@ -99,9 +99,9 @@ public class TitleScreen : MonoBehaviour {
 				basenum = lastNum-1;
 			}
 		} else if (move == 1) {
-			if (character.costume[basenum] == null) {
+			if (basenum >= character.costume.Length || character.costume[basenum] == null) {
 				
-				int goto0 = (int)(basenum*0.1f) * 10;
+				int goto0 = (int)(currentCharacterId*0.1f) * 10;
 				
 				basenum = goto0;
 			}

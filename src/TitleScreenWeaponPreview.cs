@@ -194,7 +194,8 @@ public class TitleScreenWeaponPreview : MonoBehaviour {
 		weaponSets[currentGear].gameObject.SetActive(false);
 		if(preview)
 		{
-			EquipToPlayer(weaponSets[id].weaponRight.gameObject, weaponSetsSource[id].weaponRight.gameObject, titleScreenCharacter.costume[titleScreenCharacter.currentCharacter].GetComponent<PlayerCostume>().rightHand, 90 );
+			if(weaponSets[id].weaponRight != null)
+				EquipToPlayer(weaponSets[id].weaponRight.gameObject, weaponSetsSource[id].weaponRight.gameObject, titleScreenCharacter.costume[titleScreenCharacter.currentCharacter].GetComponent<PlayerCostume>().rightHand, 90 );
 		}
 		else
 		{

@@ -69,7 +69,7 @@ public class VersionText : MonoBehaviour
 		this.timeleft -= Time.deltaTime;
 		// Sums per-frame rates scaled by timeScale; 0.02 s frames at timeScale 1 add 50 each, and
 		// a paused game adds 0.
-		this.accum += Time.timeScale / Time.deltaTime;
+		this.accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
 		this.frames++;
 		if ((double)this.timeleft <= 0.0)
 		{

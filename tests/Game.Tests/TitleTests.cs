@@ -118,6 +118,8 @@ public class TitleTests
 		Play.Do("click Map", "frames 2", "click Map Button", "click Mission 1", "click Play");
 		var first = events.Skip(before).Where(e => e.name == "FirstSession").Select(e => (string)e.args[0]).ToArray();
 		Assert.Equal(new[] { "STORE", "SETTINGS", "MISSION" }, first);
+		var settings = (System.Collections.Hashtable)events.Skip(before).First(e => (string)e.args[0] == "SETTINGS").args[2];
+		Assert.Equal(new object[] { "On", "On" }, new[] { settings["Music"], settings["Sound"] });
 		Assert.Equal(1, PlayerPrefs.GetInt("TRACKED_MISSION"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TRACKED_STORE"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TRACKED_PREMIUM"));
