@@ -194,10 +194,10 @@ public class EnemyPatternSystem : MonoBehaviour
                         }
                         if (runnerEnemy)
                         {
-                            // A downward step is replaced by +100 on y.
+                            // A downward step is flattened so the enemy stays grounded.
                             if (position.y < 0)
                             {
-                                position.y = 100;
+                                position.y = 0;
                             }
                             runnerEnemy.rigidbody.MovePosition(runnerEnemy.transform.position + position);
                         }

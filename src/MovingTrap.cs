@@ -50,7 +50,7 @@ public class MovingTrap : MonoBehaviour
 
             if (anim.isPlaying)
             {
-                return true;
+                return false;
             }
         }
 

@@ -282,21 +282,23 @@ public class RunnerEnemy : MonoBehaviour {
 			patternObject.enabled = true;
 		}
 		
-		enemyAnimator.StopPlayback();
+		if(enemyAnimator != null){
+			enemyAnimator.StopPlayback();
 
-        if (canManualMecanimRestart >= 0)
-        {
-            // Replays Intro on every layer up to the configured index before the restart trigger.
-            for (int xx = 0; xx <= canManualMecanimRestart; xx++)
+            if (canManualMecanimRestart >= 0)
             {
-                enemyAnimator.Play(m_Intro, xx);
+                // Replays Intro on every layer up to the configured index before the restart trigger.
+                for (int xx = 0; xx <= canManualMecanimRestart; xx++)
+                {
+                    enemyAnimator.Play(m_Intro, xx);
+                }
+                enemyAnimator.SetTrigger(m_Restart);
             }
-            enemyAnimator.SetTrigger(m_Restart);
-        }
-        else
-            enemyAnimator.SetTrigger(m_Restart);
+            else
+                enemyAnimator.SetTrigger(m_Restart);
 		
-		enemyAnimator.SetBool(m_Death, false);
+			enemyAnimator.SetBool(m_Death, false);
+		}
 
 		StartExtra();
 
@@ -1488,18 +1490,19 @@ public class RunnerEnemy : MonoBehaviour {
 			}
 		}else if(hasPreAttack){
 			float range = 30f;
+			float z = distance.z;
 
 			if(RunnerHero.current.BackwardScene()){
 				// Backward scenes compare absolute distance against the shorter 25 range.
-				distance.z = Mathf.Abs(distance.z);
+				z = Mathf.Abs(z);
 				range = 25f;
 			}
 
 			if(hasPreAttackAll){
-				if(distance.z < range){
+				if(z < range){
 					PreAttack();
 				}
-			}else if(distance.x > -1f && distance.x < 1f && distance.z < range){
+			}else if(distance.x > -1f && distance.x < 1f && z < range){
 				PreAttack();				
 			}
 		}

@@ -576,7 +576,9 @@ public class RunnerEnemySpawner : MonoBehaviour
                 return unSpawnable;
         }
 
-        // Hits on layer 21 only act as blockers. They are never used as a placement surface.
+        // Hits on layer 21 only act as blockers. They are never used as a placement surface; the
+        // nearest other hit is.
+        System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
         foreach (RaycastHit h in hits)
         {
             if (h.transform.gameObject.layer == 21)
@@ -1182,8 +1184,8 @@ public class RunnerEnemySpawner : MonoBehaviour
 
     /// <summary>
     /// Picks a slot index in [0, max) for placement. During bullet time, SpeedUp or
-    /// UnlimitedShuriken, it returns 0 to 2 without regard to max. If the hero cannot move both
-    /// left and right, it always uses slot 1.
+    /// UnlimitedShuriken, it returns any of the max slots. If the hero cannot move both left and
+    /// right, it uses slot 1, or slot 0 when that is the only one.
     /// </summary>
     int Randomize(int max, SpawnType spawnType)
     {
@@ -1191,10 +1193,10 @@ public class RunnerEnemySpawner : MonoBehaviour
             RunnerHero.current.isSkillUsable(BuffSkills.SpeedUp) ||
             RunnerHero.current.isSkillUsable(BuffSkills.UnlimitedShuriken))
         {
-            return UnityEngine.Random.Range(0, 3);
+            return UnityEngine.Random.Range(0, max);
         }
 
-        if (!RunnerHero.current.moveList.moveLeft || !RunnerHero.current.moveList.moveRight) return 1;
+        if (!RunnerHero.current.moveList.moveLeft || !RunnerHero.current.moveList.moveRight) return max > 1 ? 1 : 0;
 
         switch (spawnType)
         {
@@ -1207,7 +1209,7 @@ public class RunnerEnemySpawner : MonoBehaviour
                     if (condition == QuotaCondition.Platformer || RunnerHero.current.BackwardScene()) { }
                     else
                     {
-                        if (lastPosition > max) return max;
+                        if (lastPosition >= max) return max - 1;
                         return lastPosition;
                     }
                 }
@@ -1217,7 +1219,7 @@ public class RunnerEnemySpawner : MonoBehaviour
                 break;
             case SpawnType.Collectable:
             case SpawnType.GenericEnemy:
-                if (lastPosition > max) return max;
+                if (lastPosition >= max) return max - 1;
                 return lastPosition;
 
         }
@@ -1419,10 +1421,9 @@ public class RunnerEnemySpawner : MonoBehaviour
                     if (lastPosition2 == lastPosition)
                     {
                         lastPosition++;
-                        // The test is toSpawnAmount >= lastPosition, so in most cases the bumped
-                        // lane becomes the last accepted slot. The floor at 0 below covers
-                        // toSpawnAmount being 0.
-                        if (toSpawnAmount >= lastPosition)
+                        // A bumped lane past the accepted slots is clamped to the last one. The
+                        // floor at 0 below covers toSpawnAmount being 0.
+                        if (lastPosition >= toSpawnAmount)
                             lastPosition = toSpawnAmount - 1;
 
                         if (lastPosition < 0)
@@ -1738,7 +1739,7 @@ public class RunnerEnemySpawner : MonoBehaviour
     {
         if (isBossBattleCurrent)
         {
-            if (spawnedOnce)
+            if (!spawnedOnce)
                 return;
             if (dontSpawnIfAlive != null)
             {

@@ -115,7 +115,7 @@ public class Shuriken : MonoBehaviour {
 		}
 		transform.position += move;
 		
-		rigidbody.MovePosition(transform.position+move);
+		rigidbody.MovePosition(transform.position);
 		UpdateSpeed();
 	}
 }

@@ -12,7 +12,7 @@ public class SpiderBot : MonoBehaviour {
 
 	void OnEnable()
     {
-        transform.Translate(transform.forward * -30);
+        transform.Translate(Vector3.forward * -30);
     }
 
 	void RandomSpeed()
@@ -27,12 +27,12 @@ public class SpiderBot : MonoBehaviour {
         if (!runForward)
         {
             // Backing off runs 1.5 times faster than advancing.
-            transform.Translate(transform.forward * -moveSpeed * 1.5f * Time.deltaTime);
+            transform.Translate(Vector3.forward * -moveSpeed * 1.5f * Time.deltaTime);
 
         }
         else
         {
-            transform.Translate(transform.forward * moveSpeed * Time.deltaTime);
+            transform.Translate(Vector3.forward * moveSpeed * Time.deltaTime);
         }
 
         if (runForward)

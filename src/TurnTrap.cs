@@ -21,7 +21,7 @@ public class TurnTrap : MonoBehaviour
 	{
 		// Position in the hero's local space; z is the distance ahead of the hero.
 		var retVal = RunnerHero.current.GetTransformPoint(transform.position);
-		if(retVal.z > activationDistance)
+		if(!trapAnimated && (retVal.z > activationDistance || retVal.z < 0))
 		{
 			animation.Play(idleClip.name);
 		}

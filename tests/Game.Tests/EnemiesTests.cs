@@ -65,6 +65,10 @@ public class EnemiesTests
 		Assert.False(trap.anim.isPlaying);
 		Assert.True(Play.Run(300, () => trap.anim.isPlaying));
 		Assert.True(At(trap).z < 40);
+		// While it drops it has not ended, and midway it is not near its end (enemies stop at it).
+		Assert.False(trap.HasEnded());
+		Play.Do("frames 15");
+		Assert.False(trap.HasEndedOrNearEnd());
 		RunnerEnemy enemy = null;
 		Assert.True(Fight(3600, () => (enemy = Find<RunnerEnemy>(e => At(e).z > 80)) != null));
 		Vector3 at = At(enemy), pattern = enemy.patternObject.transform.localPosition, position = enemy.transform.position;
@@ -73,6 +77,11 @@ public class EnemiesTests
 		Play.Do("frames 10");
 		Assert.NotEqual(pattern, enemy.patternObject.transform.localPosition);
 		Assert.True(Vector3.Distance(position, enemy.transform.position) > 2);
+		// Running down a slope it keeps to the ground.
+		float y = enemy.transform.position.y;
+		enemy.transform.rotation *= Quaternion.Euler(10, 0, 0);
+		Play.Do("frames 10");
+		Assert.InRange(enemy.transform.position.y, y - 1, y + 1);
 		// With repeats allowed, the loop's shuffle picks any of its sections, the last too.
 		MapSectionLoopStart loop = UnityEngine.Object.FindObjectOfType<MapSectionLoopStart>();
 		loop.enableQueue = loop.enableQueue.Distinct().ToArray();
@@ -117,6 +126,11 @@ public class EnemiesTests
 			score = Score();
 			shuriken = (int)Hero.hudSystem.shurikenCurrent;
 			Play.Do("tap");
+			// A star thrown flies at 160 a second.
+			Shuriken star = Find<Shuriken>(s => true);
+			Vector3 from = star != null ? star.transform.position : Vector3.zero;
+			Play.Do("frames 1");
+			Assert.True(star == null || Vector3.Distance(from, star.transform.position) < 3);
 			Play.Run(30, () => enemy.isDying);
 		}
 		Assert.True(enemy.isDying && At(enemy).z > 20);
@@ -163,12 +177,20 @@ public class EnemiesTests
 	[Fact]
 	public void GodModeFromTheSettingsKeepsTheHeroAliveWhenAnEnemyReachesIt()
 	{
-		// Toggles the setting, then plays mission 1 without tapping; true when the hero dies.
+		// Toggles the setting, then plays mission 1 without tapping; true when the hero dies. Meanwhile each enemy or
+		// crate placed appears on a lane, far ahead (or behind in a backward section).
+		Component[] live = new Component[0];
 		Func<bool> togglePlay = () =>
 		{
 			Play.Do("frames 2", "click Settings", "frames 2", "click God Mode");
 			Play.Map("click Mission 1", "click Play", "frames 60");
-			return Play.Run(3000, () => Hero.isDying);
+			return Play.Run(3000, () =>
+			{
+				Component[] now = UnityEngine.Object.FindObjectsOfType<RunnerEnemy>().Concat<Component>(UnityEngine.Object.FindObjectsOfType<PlatformObjectStatic>().Where(p => p.crate)).ToArray();
+				Assert.DoesNotContain(now.Except(live), c => Mathf.Abs(At(c).x) > 4 || Mathf.Abs(At(c).z) < 40);
+				live = now;
+				return Hero.isDying;
+			});
 		};
 		Play.Start();
 		Assert.False(togglePlay());
@@ -209,19 +231,25 @@ public class EnemiesTests
 		Assert.Equal(7, Hero.GetSpawnCountReal());
 		Assert.True(Play.Run(300, () => HudSystem.FinishedPopup));
 		RunnerEnemy boss = RunnerEnemyBoss.current.runnerEnemy;
+		GameObject section = RunnerEnemySpawnerChapterBoss.current.gameObject;
 		Assert.Contains("Oni General", Play.Do("screen"));
 		// Tapping away (on during its stuns too): the first star to hit stuns and hurts it, a later one kills it.
 		for (int i = 0; i < 100 && !boss.hitStun; i++) Play.Do("tap", "frames 2");
 		Assert.True(boss.enemyAnimator.GetCurrentAnimatorStateInfo(0).IsName("Damage") && !boss.isDying);
+		// Its kill's bonus of 1,000 is added once its cut-in is gone.
+		int score = Score();
 		for (int i = 0; i < 300 && !boss.isDying; i++) Play.Do("tap", "frames 2");
 		Assert.True(boss.isDying);
 		Assert.Equal(1, Hero.hudSystem.currentScore.bossCount);
 		Assert.False(Hero.IsBossBattle());
 		Assert.True(RunnerEnemySpawner.tileJustEnded);
-		// Its kill's bonus of 1,000 is added once its cut-in is gone.
-		int score = Score();
 		Assert.True(Play.Run(600, () => Hero.tileCanvas.currentTileSet == 1));
 		Assert.True(Score() >= score + 1000);
+		// A spider bot on the turned road shuttles along its lane; the boss section then finishes and hands the run back.
+		SpiderBot bot = Find<SpiderBot>(b => true);
+		Fight(30, () => false);
+		Assert.Equal(0, bot.transform.localPosition.x, 1);
+		Assert.True(Fight(1200, () => !section.activeSelf));
 		Assert.Empty(Engine.Errors);
 	}
 }
