@@ -430,14 +430,14 @@ public partial class RunnerHero : MonoBehaviour {
 		
 		// The queue is trimmed to the slots actually filled, so that later consumers never see the
 		// trailing null entries of the 20-slot buffer.
-		Transform[] prototypeObjectCache = new Transform[queueIndex];
+		Transform[] filledQueue = new Transform[queueIndex];
 		
-		for (int i = 0; i < prototypeObjectCache.Length; i++)
+		for (int i = 0; i < filledQueue.Length; i++)
 		{
-			prototypeObjectCache[i] = newEnableQueue[i];
+			filledQueue[i] = newEnableQueue[i];
 		}
 		
-		loopStart.enableQueue = prototypeObjectCache;
+		loopStart.enableQueue = filledQueue;
 		loopStart.genericsAdded = true;
 	}
 	
@@ -683,13 +683,13 @@ public partial class RunnerHero : MonoBehaviour {
 	}
 	
 	public bool IsSameLane(Vector3 position) {
-		Vector3 newposition = GetTransformPoint(position);
+		Vector3 localPosition = GetTransformPoint(position);
 		if (DebugMode)
 		{
-			Debug.Log(newposition);
+			Debug.Log(localPosition);
 		}
 		
-		if (newposition.x < -3f || newposition.x > 3f) {
+		if (localPosition.x < -3f || localPosition.x > 3f) {
 			return false;
 		}
 		return true;
@@ -763,11 +763,11 @@ public partial class RunnerHero : MonoBehaviour {
 	}
 	
 	public float TimeSinceSceneStart() {
-		float score = Time.time - timeWhenStart;
-		if (score < 0) {
-			score = 0;
+		float elapsed = Time.time - timeWhenStart;
+		if (elapsed < 0) {
+			elapsed = 0;
 		}
-		return score;
+		return elapsed;
 	}
 	
 	public void StartTeleport () {
@@ -867,7 +867,7 @@ public partial class RunnerHero : MonoBehaviour {
 		}
 	}
 	
-	private void Cover(Transform transform) {
+	private void Cover(Transform cover) {
 		if (isCovering || isCover) {
 			return;
 		}
@@ -883,7 +883,7 @@ public partial class RunnerHero : MonoBehaviour {
 		isCovering = true;
 		jumpStrength = 0;
 		Animate("cover-to");
-		coverObject = transform;
+		coverObject = cover;
 		returnToX = false;
 	}
 	
@@ -1373,7 +1373,7 @@ public partial class RunnerHero : MonoBehaviour {
 		// This call is only a probe for an unassigned reference and its result is discarded. The
 		// next line calls GetCurrentSpawner again without a guard.
 		try {
-			GameObject obj = mapSectionLoopStart.GetCurrentSpawner();
+			GameObject spawner = mapSectionLoopStart.GetCurrentSpawner();
 		} catch (UnassignedReferenceException) {
 			
 		}
@@ -1524,9 +1524,9 @@ public partial class RunnerHero : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator setEnableDelay (float delay, GameObject obj, bool enable){
+	IEnumerator setEnableDelay (float delay, GameObject target, bool enable){
 		yield return new WaitForSeconds(delay);
-		obj.SetActive(enable);
+		target.SetActive(enable);
 	}
 	
 	
@@ -1617,10 +1617,10 @@ public partial class RunnerHero : MonoBehaviour {
 	
 	IEnumerator CoroutineDisableSkillParticle() {
 		yield return new WaitForSeconds(1f);
-		foreach (GameObject b in skillActivateEffects) {
-			if (b != null)
+		foreach (GameObject effect in skillActivateEffects) {
+			if (effect != null)
 			{
-				b.SetActive(false);
+				effect.SetActive(false);
 			}
 		}
 		skillGenericActivateEffects.SetActive(false);
@@ -1826,19 +1826,19 @@ public partial class RunnerHero : MonoBehaviour {
 	{
 		// The first inspector element is the template. The array is rebuilt to 6 entries: the
 		// original plus 5 clones under the same parent and with the same local transform.
-		GameObject orix = rubySkillParticle[0].gameObject;
+		GameObject template = rubySkillParticle[0].gameObject;
 		rubySkillParticleOffset = new Vector3[6];
 		rubySkillParticle = new GameObject[6];
 		for (int i = 1; i < 6; i++)
 		{
-			GameObject gobj = (GameObject)GameObject.Instantiate(orix);
-			gobj.transform.parent = orix.transform.parent;
-			gobj.transform.localPosition = orix.transform.localPosition;
-			gobj.transform.localRotation = orix.transform.localRotation;
-			gobj.transform.localScale = orix.transform.localScale;
-			rubySkillParticle[i] = gobj;
+			GameObject clone = (GameObject)GameObject.Instantiate(template);
+			clone.transform.parent = template.transform.parent;
+			clone.transform.localPosition = template.transform.localPosition;
+			clone.transform.localRotation = template.transform.localRotation;
+			clone.transform.localScale = template.transform.localScale;
+			rubySkillParticle[i] = clone;
 		}
-		rubySkillParticle[0] = orix;
+		rubySkillParticle[0] = template;
 	}
 	
 	void InitSpotAudioListeners () {
@@ -2022,9 +2022,9 @@ public partial class RunnerHero : MonoBehaviour {
 				MapSectionTimed[] multipleSection = pivotPath[i].GetComponentsInChildren<MapSectionTimed>();
 				if (multipleSection.Length > 0) {
 					
-					foreach(MapSectionTimed mapsectionT in multipleSection) {
-						ChangeCamera(mapsectionT.newCamera);
-						ChangeState(mapsectionT.newState);
+					foreach(MapSectionTimed timedSection in multipleSection) {
+						ChangeCamera(timedSection.newCamera);
+						ChangeState(timedSection.newState);
 						// Returning inside the loop means only the closest earlier section
 						// applies. The special pivot search below is also skipped whenever such a
 						// section is found.
@@ -2245,7 +2245,7 @@ public partial class RunnerHero : MonoBehaviour {
 		// The freeze lasts frames/60 s of real time, because 1 - (60 - frames)/60 equals
 		// frames/60. Example: HitStop(2) freezes for about 0.033 s. The do-while always freezes
 		// for at least one frame.
-		float timeToStop = Time.realtimeSinceStartup + 1f - ((chargeSeconds - frames) / 60f);
+		float timeToStop = Time.realtimeSinceStartup + 1f - ((60 - frames) / 60f);
 		do {
 			
 			Time.timeScale = 0;
@@ -2769,11 +2769,11 @@ public partial class RunnerHero : MonoBehaviour {
 		
 	}
 	
-	public void GenerateKillParticle (Transform transform) {
-		KillParticle.transform.position = transform.position;
+	public void GenerateKillParticle (Transform target) {
+		KillParticle.transform.position = target.position;
 		KillParticle.gameObject.SetActive(false);
 		KillParticle.gameObject.SetActive(true);
-		KillParticle.transform.rotation = transform.rotation;
+		KillParticle.transform.rotation = target.rotation;
 		// Adding 270 to the pitch, with ±10° of random spread, points the particle along the hit's
 		// facing.
 		KillParticle.transform.Rotate(270 + UnityEngine.Random.Range(-10,10), 90f, 0);
@@ -2905,19 +2905,19 @@ public partial class RunnerHero : MonoBehaviour {
 		AttackSlowdown(shuriken);
 		
 		
-		Vector3 changeAttack = comboTextPopup.transform.parent.parent.localPosition;
+		Vector3 popupPosition = comboTextPopup.transform.parent.parent.localPosition;
 		if (BackwardScene()) {
 			// The popup is pushed at least 8 units ahead of the player on the side the camera
 			// faces, so the model does not hide it.
-			if (changeAttack.z >= -8f) {
-				changeAttack.z = -8f;
+			if (popupPosition.z >= -8f) {
+				popupPosition.z = -8f;
 			}
 		} else {
-			if (changeAttack.z <= 8f) {
-				changeAttack.z = 8;
+			if (popupPosition.z <= 8f) {
+				popupPosition.z = 8;
 			}
 		}
-		comboTextPopup.transform.parent.parent.localPosition = changeAttack;
+		comboTextPopup.transform.parent.parent.localPosition = popupPosition;
 	}
 	
 	public void ImpactObject(Transform hit) {
@@ -3113,19 +3113,19 @@ public partial class RunnerHero : MonoBehaviour {
 		// still caught. Two 5-radius sweeps are made, the second 5 units lower, each reaching 87
 		// units.
 		Vector3 center = position + moveRotation * -finalDirection * distancing;
-		RaycastHit[] hitAll1 = Physics.SphereCastAll(center, 5f,
+		RaycastHit[] upperHits = Physics.SphereCastAll(center, 5f,
 		                                              moveRotation * (finalDirection),
 		                                              shurikenRange + distancing);
 		center.y -= 5f;
-		RaycastHit[] hitAll2 = Physics.SphereCastAll(center, 5f,
+		RaycastHit[] lowerHits = Physics.SphereCastAll(center, 5f,
 		                                             moveRotation * (finalDirection),
 		                                             shurikenRange + distancing);
 
 		Debug.DrawLine(center, center + moveRotation * finalDirection * shurikenRange);
 
-		var raycasts = new RaycastHit[hitAll1.Length + hitAll2.Length];
-		hitAll1.CopyTo(raycasts, 0);
-		hitAll2.CopyTo(raycasts, hitAll1.Length);
+		var raycasts = new RaycastHit[upperHits.Length + lowerHits.Length];
+		upperHits.CopyTo(raycasts, 0);
+		lowerHits.CopyTo(raycasts, upperHits.Length);
 		return raycasts;
 	}
 	
@@ -3205,9 +3205,9 @@ public partial class RunnerHero : MonoBehaviour {
 				ThrowShuriken(hits, true, lockOnlyOne, 0);
 				return true;
 			}
-			string test = string.Empty;
+			string hitNames = string.Empty;
 			for (int i = 0; i < hits.Length; i++) {
-				test = test + hits[i].transform.name + " ";
+				hitNames = hitNames + hits[i].transform.name + " ";
 				Vector3 newdistance = playerModel.transform.InverseTransformPoint(hits[i].point);
 				if (BackwardScene()) {
 					newdistance.z *= -1;
@@ -4596,26 +4596,26 @@ public partial class RunnerHero : MonoBehaviour {
 	
 	void UpdateRubySkillParticle () {
 		for (int i = 0; i < rubySkillParticle.Length; i++) {
-			GameObject gameObj = rubySkillParticle[i];
-			if (gameObj.activeSelf == false) {
+			GameObject particle = rubySkillParticle[i];
+			if (particle.activeSelf == false) {
 				continue;
 			}
 			
 			
-			Vector3 newPosition = Vector3.Lerp(gameObj.transform.localPosition, Vector3.zero, Time.deltaTime * 10f);
+			Vector3 newPosition = Vector3.Lerp(particle.transform.localPosition, Vector3.zero, Time.deltaTime * 10f);
 			newPosition += rubySkillParticleOffset[i]*Time.deltaTime*100f;
-			gameObj.transform.localPosition = newPosition;
+			particle.transform.localPosition = newPosition;
 			
 			rubySkillParticleOffset[i] = Vector3.Lerp(rubySkillParticleOffset[i], Vector3.zero, Time.deltaTime * 10f);
 			
-			if (gameObj.transform.localPosition.magnitude < 0.1f) {
-				gameObj.SetActive(false);
+			if (particle.transform.localPosition.magnitude < 0.1f) {
+				particle.SetActive(false);
 				continue;
 			}
 			
-			float localScale = Mathf.Abs(gameObj.transform.localPosition.z*2f)+1f;
+			float localScale = Mathf.Abs(particle.transform.localPosition.z*2f)+1f;
 			localScale *= 0.3f;
-			gameObj.transform.localScale =  Vector3.one * localScale;
+			particle.transform.localScale =  Vector3.one * localScale;
 		}
 	}
 	
@@ -4636,7 +4636,7 @@ public partial class RunnerHero : MonoBehaviour {
 		// 0.025 before the first use to 0.002 after it and 0.001 later. Example: 60 × 0.025 = 1.5
 		// s.
 		skillCharge += chargeSeconds*skillMeter * multiplier;
-		if (skillCharge >= 60) {
+		if (skillCharge >= chargeSeconds) {
 			ResetSkill();
 		}
 	}
@@ -4928,9 +4928,9 @@ public partial class RunnerHero : MonoBehaviour {
 	}
 	
 	private void AnimateMove () {
-		float tarSpotX = spotX;
+		float targetSpotX = spotX;
 		if (returnToX) {
-			tarSpotX = 0;
+			targetSpotX = 0;
 		}
 		
 		float animateMoveSpeed = Time.deltaTime;
@@ -4939,7 +4939,7 @@ public partial class RunnerHero : MonoBehaviour {
 		if (playerModel.costume.CanInstantLane()) {
 			animateMoveSpeed *= 3f;
 		}
-		Vector3 spot = new Vector3(tarSpotX, 0f, 0f);
+		Vector3 spot = new Vector3(targetSpotX, 0f, 0f);
 		Vector3 currentSpot = new Vector3(playerModel.transform.localPosition.x, 0f, 0f);
 		Vector3 step = Vector3.Lerp(currentSpot, spot, animateMoveSpeed) - currentSpot;
 		
@@ -5193,12 +5193,12 @@ public partial class RunnerHero : MonoBehaviour {
 		}
 	}
 	
-	public void ForceMove(Vector3 position, bool gravity) {
+	public void ForceMove(Vector3 motion, bool withGravity) {
 		// Only the lateral local x is kept. Forward and vertical motion is moved onto the rail
 		// root through UpdateCamera, and the model is then reset to its lane offset.
 		Vector3 posPrev = new Vector3(playerController.transform.localPosition.x, 0f, 0f);
-		playerController.Move(position);
-		if (gravity) {
+		playerController.Move(motion);
+		if (withGravity) {
 			UpdateGravity();
 		}
 		
@@ -5381,12 +5381,12 @@ public partial class RunnerHero : MonoBehaviour {
 				return null;
 			}
 		}
-		GameObject baloggle = alertBalloon.GetSpawn();
-		AlertBalloon alert = baloggle.GetComponent<AlertBalloon>();
+		GameObject balloonObject = alertBalloon.GetSpawn();
+		AlertBalloon alert = balloonObject.GetComponent<AlertBalloon>();
 		alert.SetAlert(alertState);
 		alert.SetTrap(movingTrap);
-		baloggle.SetActive(true);
-		baloggle.transform.position = pos;
+		balloonObject.SetActive(true);
+		balloonObject.transform.position = pos;
 		
 		return alert;
 	}
@@ -5541,8 +5541,8 @@ public partial class RunnerHero : MonoBehaviour {
 		}
 	}
 	
-	public static void PlaySound (AudioClip clip, Transform transform) {
-		current.PlaySound3DClip(clip, transform);
+	public static void PlaySound (AudioClip clip, Transform transformOwner) {
+		current.PlaySound3DClip(clip, transformOwner);
 	}
 	
 	public void StopSpotAudioListener (Transform transformOwner) {
