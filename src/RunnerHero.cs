@@ -895,37 +895,37 @@ public partial class RunnerHero : MonoBehaviour {
 	}
 	
 	public bool CheckKillOnLane(LanePosition lane) {
-		bool[] lane2 = new bool[3];
+		bool[] lanes = new bool[3];
 		switch (lane)
 		{
 			case LanePosition.Left:
-				lane2[0] = true;
+				lanes[0] = true;
 				break;
 			case LanePosition.Middle:
-				lane2[1] = true;
+				lanes[1] = true;
 				break;
 			case LanePosition.Right:
-				lane2[2] = true;
+				lanes[2] = true;
 				break;
 			// The No* values list the lanes that are hit, not the safe one. NoLeft marks middle
 			// and right as dangerous.
 			case LanePosition.NoLeft:
 				// Note that nolanes are flipped (because you are avoiding the lane)
-				lane2[1] = true;
-				lane2[2] = true;
+				lanes[1] = true;
+				lanes[2] = true;
 				break;
 			case LanePosition.NoMiddle:
-				lane2[0] = true;
-				lane2[2] = true;
+				lanes[0] = true;
+				lanes[2] = true;
 				break;
 			case LanePosition.NoRight:
-				lane2[0] = true;
-				lane2[1] = true;
+				lanes[0] = true;
+				lanes[1] = true;
 				break;
 			case LanePosition.All:
-				lane2[0] = true;
-				lane2[1] = true;
-				lane2[2] = true;
+				lanes[0] = true;
+				lanes[1] = true;
+				lanes[2] = true;
 				break;
 		}
 		// In the backward camera the lanes are mirrored, so spotX is negated before it is
@@ -933,15 +933,15 @@ public partial class RunnerHero : MonoBehaviour {
 		// counts as no lane and returns false.
 		float newSpotX = spotX * (BackwardScene() ? -1 : 1);
 		// Only you can be unsafe on one lane
-		if (newSpotX < -1.1f && lane2[0])
+		if (newSpotX < -1.1f && lanes[0])
 		{
 			return true;
 		}
-		else if (newSpotX == 0f && lane2[1])
+		else if (newSpotX == 0f && lanes[1])
 		{
 			return true;
 		}
-		else if (newSpotX > 1.1f && lane2[2])
+		else if (newSpotX > 1.1f && lanes[2])
 		{
 			return true;
 		}
@@ -976,60 +976,60 @@ public partial class RunnerHero : MonoBehaviour {
 			newSpot.x = -newSpot.x;
 		}
 		
-		bool[] lane2 = new bool[3];
+		bool[] lanes = new bool[3];
 		
 		if (newSpot.x < -1.1f) {
-			lane2[0] = true;
+			lanes[0] = true;
 		}
 		else if (newSpot.x > 1.1f) {
-			lane2[2] = true;
+			lanes[2] = true;
 		}
 		else {
-			lane2[1] = true;
+			lanes[1] = true;
 		}
-		return lane2;
+		return lanes;
 	}
 	
 	public bool[] GetLaneBool(int lane)
 	{
-		bool[] lane2 = new bool[3];
-		lane2[lane] = true;
-		return lane2;
+		bool[] lanes = new bool[3];
+		lanes[lane] = true;
+		return lanes;
 	}
 	
 	public bool[] GetLaneBool (LanePosition lane) {
-		bool[] lane2 = new bool[3];
+		bool[] lanes = new bool[3];
 		switch (lane)
 		{
 			case LanePosition.Left:
-				lane2[0] = true;
+				lanes[0] = true;
 				break;
 			case LanePosition.Middle:
-				lane2[1] = true;
+				lanes[1] = true;
 				break;
 			case LanePosition.Right:
-				lane2[2] = true;
+				lanes[2] = true;
 				break;
 			case LanePosition.NoLeft:
 				// Note that nolanes are flipped (because you are avoiding the lane)
-				lane2[1] = true;
-				lane2[2] = true;
+				lanes[1] = true;
+				lanes[2] = true;
 				break;
 			case LanePosition.NoMiddle:
-				lane2[0] = true;
-				lane2[2] = true;
+				lanes[0] = true;
+				lanes[2] = true;
 				break;
 			case LanePosition.NoRight:
-				lane2[0] = true;
-				lane2[1] = true;
+				lanes[0] = true;
+				lanes[1] = true;
 				break;
 			case LanePosition.All:
-				lane2[0] = true;
-				lane2[1] = true;
-				lane2[2] = true;
+				lanes[0] = true;
+				lanes[1] = true;
+				lanes[2] = true;
 				break;
 		}
-		return lane2;
+		return lanes;
 	}
 	
 	public void AlertOnLane (LanePosition lane) {
@@ -1069,20 +1069,19 @@ public partial class RunnerHero : MonoBehaviour {
 	}
 	
 	public void GenerateLaneParticle(LanePosition lane, GameObject particle) {
-		bool[] lane2 = GetLaneBool(lane);
-		for (int i = 0; i < lane2.Length; i++)
+		bool[] lanes = GetLaneBool(lane);
+		for (int i = 0; i < lanes.Length; i++)
 		{
 			// The mirrored index is used only to test the lane flag, while the grid position uses
 			// the unmirrored i. The same particle object is moved and restarted for every flagged
 			// lane, so only the last lane keeps it.
-			if (lane2[ BackwardScene() ? 2-i : i])
+			if (lanes[ BackwardScene() ? 2-i : i])
 			{
-				GameObject spawnedObject = particle;
-				spawnedObject.transform.parent = null;
-				spawnedObject.transform.position = hudSystem.movementGrids[i].position;
-				spawnedObject.transform.rotation = hudSystem.movementGrids[i].rotation;
-				spawnedObject.SetActive(false);
-				spawnedObject.SetActive(true);
+				particle.transform.parent = null;
+				particle.transform.position = hudSystem.movementGrids[i].position;
+				particle.transform.rotation = hudSystem.movementGrids[i].rotation;
+				particle.SetActive(false);
+				particle.SetActive(true);
 			}
 		}
 	}
@@ -3027,15 +3026,15 @@ public partial class RunnerHero : MonoBehaviour {
 		
 		bool slashUsed = false;
 		for (int i = 0; i < hitAll.Length; i++) {
-			Vector3 newdistance = GetTransformPoint(hitAll[i].point);
+			Vector3 localPoint = GetTransformPoint(hitAll[i].point);
 			bool minimumRange = false;
 			// With range limits in place, and outside slash-only mode, hits more than 1.3 sideways
 			// or beyond attackRange (13) ahead are skipped.
 			if (hasAttackRangeLimits () && slashOnly == false) {
-				if (newdistance.x >= 1.3f || newdistance.x <= -1.3f) {
+				if (localPoint.x >= 1.3f || localPoint.x <= -1.3f) {
 					continue;
 				}
-				if (newdistance.z > attackRange) {
+				if (localPoint.z > attackRange) {
 					continue;
 				}
 			}
@@ -3129,18 +3128,18 @@ public partial class RunnerHero : MonoBehaviour {
 		return raycasts;
 	}
 	
-	public bool IsAtAttackRange_TrasformPoint (Vector3 newdistance) {
-		if (newdistance.x >= 1.3f || newdistance.x <= -1.3f) {
+	public bool IsAtAttackRange_TrasformPoint (Vector3 localPoint) {
+		if (localPoint.x >= 1.3f || localPoint.x <= -1.3f) {
 			return false;
 		}
-		if (newdistance.z < attackRange) {
+		if (localPoint.z < attackRange) {
 			return true;
 		}
 		return false;
 	}
 	
-	public bool IsAtShurikenRange_TrasformPoint (Vector3 newdistance) {
-		if (newdistance.x >= 1.3f || newdistance.x <= -1.3f) {
+	public bool IsAtShurikenRange_TrasformPoint (Vector3 localPoint) {
+		if (localPoint.x >= 1.3f || localPoint.x <= -1.3f) {
 			return false;
 		}
 		return true;
@@ -3208,21 +3207,21 @@ public partial class RunnerHero : MonoBehaviour {
 			string hitNames = string.Empty;
 			for (int i = 0; i < hits.Length; i++) {
 				hitNames = hitNames + hits[i].transform.name + " ";
-				Vector3 newdistance = playerModel.transform.InverseTransformPoint(hits[i].point);
+				Vector3 localPoint = playerModel.transform.InverseTransformPoint(hits[i].point);
 				if (BackwardScene()) {
-					newdistance.z *= -1;
+					localPoint.z *= -1;
 				}
 				
 				if (hasAttackRangeLimits()
 				    && slashOnly == false
-				    && (newdistance.x >= 1.3f || newdistance.x <= -1.3f)) {
+				    && (localPoint.x >= 1.3f || localPoint.x <= -1.3f)) {
 					continue;
 				}
 				if (hits[i].transform.tag == "Enemy"
 				    || hits[i].transform.tag == "Enemy Unprepared"
 				    || hits[i].transform.tag == "Breakable") {
-					if (lastAttackDistance > newdistance.z) {
-						lastAttackDistance = newdistance.z;
+					if (lastAttackDistance > localPoint.z) {
+						lastAttackDistance = localPoint.z;
 						closestId = i;
 					}
 				}
@@ -3296,11 +3295,11 @@ public partial class RunnerHero : MonoBehaviour {
 			if (hits[i].transform.tag != "Enemy") {
 				continue;
 			}
-			Vector3 newdistance = GetTransformPoint(hits[i].point);
+			Vector3 localPoint = GetTransformPoint(hits[i].point);
 
 			
 			if (hasAttackRangeLimits()) {
-				if (newdistance.x >= 1.3f || newdistance.x <= -1.3f) {
+				if (localPoint.x >= 1.3f || localPoint.x <= -1.3f) {
 					continue;
 				}
 			}
@@ -3503,9 +3502,7 @@ public partial class RunnerHero : MonoBehaviour {
 		}
 		GameObject shuriken = shurikenObject.GetSpawn();
 		
-		Vector3 shurikenPos = playerModel.costume.shurikenSpawn.transform.position + playerModel.transform.forward * 5;
-
-		shuriken.transform.position = shurikenPos;
+		shuriken.transform.position = playerModel.costume.shurikenSpawn.transform.position + playerModel.transform.forward * 5;
 		shuriken.transform.rotation = Quaternion.identity;
 		
 		shuriken.transform.LookAt(target.position);
@@ -4030,8 +4027,7 @@ public partial class RunnerHero : MonoBehaviour {
 	}
 	
 	public float GetSpeedValue() {
-		float countSpeed = (GetSpawnCountForSpeed() * 0.03f);
-		return 1.1f + countSpeed;
+		return 1.1f + GetSpawnCountForSpeed() * 0.03f;
 	}
 	
 	private void SwipeControls() {
@@ -4440,19 +4436,19 @@ public partial class RunnerHero : MonoBehaviour {
 					runners[i].UnlockEnemy();
 					return;
 				} else {
-					Vector3 newdistance = playerModel.transform.InverseTransformPoint(runners[i].transform.position);
+					Vector3 localPoint = playerModel.transform.InverseTransformPoint(runners[i].transform.position);
 					if (BackwardScene()) {
-						newdistance.z *= -1;
+						localPoint.z *= -1;
 					}
 					
 					if (isDying) {
 						runners[i].UnlockEnemy();
-					} else if (!BackwardScene() && newdistance.z < blindAttackRange) {
+					} else if (!BackwardScene() && localPoint.z < blindAttackRange) {
 						runners[i].UnlockEnemy();
-					} else if (BackwardScene () && newdistance.z < -1) {
+					} else if (BackwardScene () && localPoint.z < -1) {
 						runners[i].UnlockEnemy();
 					} else
-						if (!IsAtShurikenRange_TrasformPoint(newdistance))
+						if (!IsAtShurikenRange_TrasformPoint(localPoint))
 					{
 						runners[i].UnlockEnemy();
 					}
@@ -4471,14 +4467,14 @@ public partial class RunnerHero : MonoBehaviour {
 			for (int i = 0; 
 				i < runners.Length; 
 				i++) {
-				Vector3 newdistance = playerModel.transform.InverseTransformPoint(runners[i].transform.position);
+				Vector3 localPoint = playerModel.transform.InverseTransformPoint(runners[i].transform.position);
 				if (BackwardScene()) {
-					newdistance.z *= -1;
+					localPoint.z *= -1;
 				}
-				if (newdistance.z < -1) {
+				if (localPoint.z < -1) {
 					runners[i].UnlockEnemy();
 				} else if (!BackwardScene() && 
-					IsAtAttackRange_TrasformPoint(newdistance)) {
+					IsAtAttackRange_TrasformPoint(localPoint)) {
 					// A locked enemy that comes in range forward is auto-slashed using the -100-i
 					// encoding.
 					Slash(-100-i);
