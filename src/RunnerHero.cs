@@ -849,8 +849,8 @@ public partial class RunnerHero : MonoBehaviour {
 		return current.currentAngle == CameraState.Backward;
 	}
 	
-	private void UpdateCamera(Vector3 newPos) {
-		transform.Translate(newPos);
+	private void UpdateCamera(Vector3 offset) {
+		transform.Translate(offset);
 		return;
 	}
 	
@@ -2259,7 +2259,7 @@ public partial class RunnerHero : MonoBehaviour {
 		bool damaged = false;
 		Vector3 originalEuler = GetMainCamera().transform.localRotation.eulerAngles;
 		HitConfirmParticle.transform.parent.gameObject.SetActive(true);
-		if (shake && shake) {
+		if (shake) {
 			GetMainCamera().transform.localRotation = Quaternion.Euler(originalEuler.x, originalEuler.y + UnityEngine.Random.Range(-1,1), originalEuler.z);
 		}
 		Time.timeScale = 0.02f;
@@ -2313,7 +2313,7 @@ public partial class RunnerHero : MonoBehaviour {
 		bool shake = true;
 		Vector3 originalEuler = GetMainCamera().transform.rotation.eulerAngles;
 		HitConfirmParticle.transform.parent.gameObject.SetActive(true);
-		if (shake && shake) {
+		if (shake) {
 			GetMainCamera().transform.localRotation = Quaternion.Euler(originalEuler.x, originalEuler.y + UnityEngine.Random.Range(-1,1), originalEuler.z);
 		}
 		Time.timeScale = 0.02f;
@@ -2379,7 +2379,7 @@ public partial class RunnerHero : MonoBehaviour {
 	IEnumerator CoroutineQuake(float strength) {
 		bool shake = true;
 		Vector3 originalEuler = GetMainCamera().transform.localRotation.eulerAngles;
-		if (shake && shake) {
+		if (shake) {
 			GetMainCamera().transform.localRotation = Quaternion.Euler(originalEuler.x, originalEuler.y + UnityEngine.Random.Range(-1,1), originalEuler.z);
 		}
 		float timeToStart = Time.realtimeSinceStartup;
@@ -2387,7 +2387,7 @@ public partial class RunnerHero : MonoBehaviour {
 		// A strength of exactly 0.5 (QuakeWeak) shortens the shake to 0.05 s.
 		if (strength == 0.5f) {
 			duration = 0.05f;
-			if (shake && shake) {
+			if (shake) {
 				GetMainCamera().transform.localRotation = Quaternion.Euler(originalEuler.x, originalEuler.y + UnityEngine.Random.Range(-0.5f,0.5f), originalEuler.z);
 			}
 		}
@@ -2440,7 +2440,7 @@ public partial class RunnerHero : MonoBehaviour {
 	IEnumerator CoroutineHeavyAttack() {
 		bool shake = true;
 		Vector3 originalEuler = GetMainCamera().transform.localRotation.eulerAngles;
-		if (shake && shake) {
+		if (shake) {
 			GetMainCamera().transform.localRotation = Quaternion.Euler(originalEuler.x, originalEuler.y + UnityEngine.Random.Range(-1,1), originalEuler.z);
 		}
 		Time.timeScale = 0.02f;
@@ -3991,7 +3991,7 @@ public partial class RunnerHero : MonoBehaviour {
 							Debug.Log(distance);
 						}
 					}
-					if (isCover || isCover || IsPlaying("cover-from") || IsPlaying("cover-to")) {
+					if (isCover || IsPlaying("cover-from") || IsPlaying("cover-to")) {
 						continue;
 					}
 					if (playerModel.transform.localPosition.x > 1f) {
@@ -4241,34 +4241,34 @@ public partial class RunnerHero : MonoBehaviour {
 		}
 	}
 	
-	void TriggerState (string state) {
+	void TriggerState (string trigger) {
 		editedMechanim = true;
-		playerModel.costume.animator.SetTrigger(state);
+		playerModel.costume.animator.SetTrigger(trigger);
 	}
 	
-	void ActivateState (int state) {
+	void ActivateState (int parameter) {
 		editedMechanim = true;
-		playerModel.costume.animator.SetBool(state, true);
+		playerModel.costume.animator.SetBool(parameter, true);
 	}
 	
-	void ActivateState (int state, bool value) {
+	void ActivateState (int parameter, bool value) {
 		editedMechanim = true;
-		playerModel.costume.animator.SetBool(state, value);
+		playerModel.costume.animator.SetBool(parameter, value);
 	}
 	
-	void ToggleState(int state) {
+	void ToggleState(int parameter) {
 		editedMechanim = true;
-		playerModel.costume.animator.SetBool(state, !playerModel.costume.animator.GetBool(state));
+		playerModel.costume.animator.SetBool(parameter, !playerModel.costume.animator.GetBool(parameter));
 	}
 	
-	void ActivateState (int state, float value) {
+	void ActivateState (int parameter, float value) {
 		editedMechanim = true;
-		playerModel.costume.animator.SetFloat(state, value);
+		playerModel.costume.animator.SetFloat(parameter, value);
 	}
 	
-	void ActivateStateInt (int state, int value) {
+	void ActivateStateInt (int parameter, int value) {
 		editedMechanim = true;
-		playerModel.costume.animator.SetInteger(state, value);
+		playerModel.costume.animator.SetInteger(parameter, value);
 	}
 	
 	
@@ -5348,8 +5348,8 @@ public partial class RunnerHero : MonoBehaviour {
 	public AlertBalloon AlertBalloon (Vector3 pos, PlatformState platformState) {
 		return AlertBalloon (pos, (AlertState)platformState);
 	}
-	public AlertBalloon AlertBalloon (Vector3 pos, AlertState platformState) {
-		return AlertBalloon (pos, platformState, null);
+	public AlertBalloon AlertBalloon (Vector3 pos, AlertState alertState) {
+		return AlertBalloon (pos, alertState, null);
 	}
 	
 	public bool CanAlertBalloon () {
