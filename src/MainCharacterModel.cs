@@ -57,16 +57,16 @@ public class MainCharacterModel : MonoBehaviour
 		{
 			playerCostume = defaultCostume;
 		}
-		GameObject gameObject = (GameObject)Object.Instantiate(playerCostume.gameObject);
+		GameObject costumeObject = (GameObject)Object.Instantiate(playerCostume.gameObject);
 		// Reparenting keeps world values, so the prefab's local offsets are copied back to place
 		// the copy relative to this model.
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localPosition = playerCostume.transform.localPosition;
-		gameObject.transform.localRotation = playerCostume.transform.localRotation;
-		gameObject.transform.localScale = playerCostume.transform.localScale;
+		costumeObject.transform.parent = base.transform;
+		costumeObject.transform.localPosition = playerCostume.transform.localPosition;
+		costumeObject.transform.localRotation = playerCostume.transform.localRotation;
+		costumeObject.transform.localScale = playerCostume.transform.localScale;
 		// Points at the spawned copy, not the prefab, so Update rotation and voice clips act on
 		// the instance.
-		costume = gameObject.GetComponent<PlayerCostume>();
+		costume = costumeObject.GetComponent<PlayerCostume>();
 		equipments.Init(costume);
 	}
 
@@ -75,19 +75,19 @@ public class MainCharacterModel : MonoBehaviour
 		// Z leans against the tilt. Y yaws at three times the tilt, or during a skid eases toward
 		// 90 times the direction at rate 5/s. With spin 0, direction 1 and deltaTime 0.02, the
 		// first frame gives 9°.
-		Vector3 zero = Vector3.zero;
-		zero.z -= RunnerHero.current.tiltRotation;
+		Vector3 rotation = Vector3.zero;
+		rotation.z -= RunnerHero.current.tiltRotation;
 		if (RunnerHero.current.skidTurnDirection != 0)
 		{
-			zero.y = (spinRotation = Mathf.Lerp(spinRotation, 90 * RunnerHero.current.skidTurnDirection, Time.deltaTime * 5f));
+			rotation.y = (spinRotation = Mathf.Lerp(spinRotation, 90 * RunnerHero.current.skidTurnDirection, Time.deltaTime * 5f));
 		}
 		else
 		{
 			// Zeroing the spin makes the next skid ease in from 0 again.
 			spinRotation = 0f;
-			zero.y += RunnerHero.current.tiltRotation * 3f;
+			rotation.y += RunnerHero.current.tiltRotation * 3f;
 		}
-		costume.transform.localRotation = Quaternion.Euler(zero);
+		costume.transform.localRotation = Quaternion.Euler(rotation);
 	}
 
 	private void OnControllerColliderHit(ControllerColliderHit hit)
@@ -115,20 +115,20 @@ public class MainCharacterModel : MonoBehaviour
 	/// </summary>
 	private void CollideWithObjects(Collider hit, bool exit = false)
 	{
-		if (!(hit == null))
+		if (hit != null)
 		{
 			if (RunnerHero.current.isDying)
 			{
 				return;
 			}
-			Transform transform = hit.transform;
+			Transform target = hit.transform;
 			// Dispatch is by the hit object's tag; any other tag does nothing.
 			switch (hit.transform.tag)
 			{
 			case "Enemy":
 			{
-				RunnerEnemy component2 = hit.transform.GetComponent<RunnerEnemy>();
-				component2.SlashDeath();
+				RunnerEnemy enemy = hit.transform.GetComponent<RunnerEnemy>();
+				enemy.SlashDeath();
 				break;
 			}
 			case "JumpTrigger":
@@ -139,24 +139,24 @@ public class MainCharacterModel : MonoBehaviour
 				break;
 			case "TutorialEnder":
 			{
-				TutorialEnder componentInChildren = hit.transform.GetComponentInChildren<TutorialEnder>();
-				componentInChildren.tutorialParent.FinishTutorial();
+				TutorialEnder tutorialEnder = hit.transform.GetComponentInChildren<TutorialEnder>();
+				tutorialEnder.tutorialParent.FinishTutorial();
 				break;
 			}
 			case "Collectable":
 			{
-				CollectableObject component3 = hit.transform.GetComponent<CollectableObject>();
-				if (component3 != null)
+				CollectableObject collectable = hit.transform.GetComponent<CollectableObject>();
+				if (collectable != null)
 				{
-					RunnerHero.current.AddCollectable(component3.GetCollectable());
+					RunnerHero.current.AddCollectable(collectable.GetCollectable());
 				}
 				else
 				{
-					CollectableBuffObject component4 = hit.transform.GetComponent<CollectableBuffObject>();
-					if (component4 != null)
+					CollectableBuffObject buffObject = hit.transform.GetComponent<CollectableBuffObject>();
+					if (buffObject != null)
 					{
-						RunnerHero.current.ChangeBuff(component4.buffSkill);
-						component4.GetCollectable();
+						RunnerHero.current.ChangeBuff(buffObject.buffSkill);
+						buffObject.GetCollectable();
 					}
 				}
 				break;
@@ -184,23 +184,23 @@ public class MainCharacterModel : MonoBehaviour
 				}
 				PlayerDeath playerDeath = PlayerDeath.TrapStatic;
 				// Lookups, hiding and the death reference use the parent when there is one.
-				if (transform.parent != null)
+				if (target.parent != null)
 				{
-					transform = transform.parent;
+					target = target.parent;
 				}
 				if (hit.transform.tag == "EnemyProjectile")
 				{
 					playerDeath = PlayerDeath.Projectile;
-					MoveScriptLocalEnemy component = transform.GetComponent<MoveScriptLocalEnemy>();
-					if (component != null)
+					MoveScriptLocalEnemy projectileMover = target.GetComponent<MoveScriptLocalEnemy>();
+					if (projectileMover != null)
 					{
-						component.SpawnDeathObject();
+						projectileMover.SpawnDeathObject();
 					}
 					// Hidden only after its death object has been spawned from the same transform.
-					transform.gameObject.SetActive(value: false);
+					target.gameObject.SetActive(value: false);
 				}
-				RunnerEnemy.RemoveRemainingEnemiesToKill(transform.gameObject);
-				RunnerHero.current.KillMe(playerDeath, transform);
+				RunnerEnemy.RemoveRemainingEnemiesToKill(target.gameObject);
+				RunnerHero.current.KillMe(playerDeath, target);
 				break;
 			}
 			case "PlatformKill":
@@ -222,56 +222,56 @@ public class MainCharacterModel : MonoBehaviour
 					RunnerHero.current.Jump(force: true);
 					break;
 				}
-				PlatformObject component2 = transform.transform.GetComponent<PlatformObject>();
-				RunnerEnemy component7 = transform.transform.GetComponent<RunnerEnemy>();
+				PlatformObject platformObject = target.GetComponent<PlatformObject>();
+				RunnerEnemy enemy = target.GetComponent<RunnerEnemy>();
 				// With no RunnerEnemy, a PlatformObject always kills. With one, a matching state
 				// passes it and a Run obstacle kills; otherwise an enemy that canAttack kills and
 				// is removed.
-				if (component2 != null)
+				if (platformObject != null)
 				{
-					if (component7 == null)
+					if (enemy == null)
 					{
-						RunnerHero.current.KillMe(PlayerDeath.TrapStatic, transform);
+						RunnerHero.current.KillMe(PlayerDeath.TrapStatic, target);
 					}
-					else if (component2.platformState == RunnerHero.current.platformState || component2.platformState == PlatformState.Run)
+					else if (platformObject.platformState == RunnerHero.current.platformState || platformObject.platformState == PlatformState.Run)
 					{
 						PlayerDeath death = PlayerDeath.TrapStatic;
-						if (component2.platformState == PlatformState.Jump)
+						if (platformObject.platformState == PlatformState.Jump)
 						{
 							death = PlayerDeath.TrapJump;
 						}
-						if (component2.platformState == PlatformState.Slide)
+						if (platformObject.platformState == PlatformState.Slide)
 						{
 							death = PlayerDeath.TrapSlide;
 						}
 						// On exit, a jump or slide obstacle adds to the HUD platforming count.
 						if (exit)
 						{
-							if (component2.platformState == PlatformState.Jump)
+							if (platformObject.platformState == PlatformState.Jump)
 							{
 								RunnerHero.current.hudSystem.AddPlatforming(includeJump: true);
 							}
-							if (component2.platformState == PlatformState.Slide)
+							if (platformObject.platformState == PlatformState.Slide)
 							{
 								RunnerHero.current.hudSystem.AddPlatforming(includeJump: false);
 							}
 						}
-						if (component2.platformState != RunnerHero.current.platformState)
+						if (platformObject.platformState != RunnerHero.current.platformState)
 						{
-							RunnerHero.current.KillMe(death, transform);
+							RunnerHero.current.KillMe(death, target);
 						}
 					}
-					else if (component7.canAttack)
+					else if (enemy.canAttack)
 					{
-						RunnerHero.current.KillMe(component7.playerDeath, transform, damage: true);
-						component7.KillImmediate();
+						RunnerHero.current.KillMe(enemy.playerDeath, target, damage: true);
+						enemy.KillImmediate();
 					}
 					break;
 				}
 				// Without a PlatformObject, the collider is read as PlatformObjectStatic. A
 				// pitfall sets the pitfall state on contact, and OnTriggerExit clears it.
-				PlatformObjectStatic component8 = transform.transform.GetComponent<PlatformObjectStatic>();
-				if (component8.pitfall)
+				PlatformObjectStatic staticObstacle = target.GetComponent<PlatformObjectStatic>();
+				if (staticObstacle.pitfall)
 				{
 					RunnerHero.current.EnterPitfall(enter: true);
 				}
@@ -279,45 +279,45 @@ public class MainCharacterModel : MonoBehaviour
 				// hero and is smashed unless it is a pillar. On a mismatch, a pitfall kills, a
 				// crate smashes and stuns, and anything else kills with a death kind from its
 				// state.
-				if (component8.platformState == RunnerHero.current.platformState || component8.platformState == PlatformState.Run)
+				if (staticObstacle.platformState == RunnerHero.current.platformState || staticObstacle.platformState == PlatformState.Run)
 				{
-					if (component8.platformState == PlatformState.Run && component8.crate)
+					if (staticObstacle.platformState == PlatformState.Run && staticObstacle.crate)
 					{
-						if (!component8.IsPillar())
+						if (!staticObstacle.IsPillar())
 						{
-							component8.Smash();
+							staticObstacle.Smash();
 						}
-						RunnerHero.current.Groggy(component8);
+						RunnerHero.current.Groggy(staticObstacle);
 					}
 					if (exit)
 					{
-						if (component8.platformState == PlatformState.Jump)
+						if (staticObstacle.platformState == PlatformState.Jump)
 						{
 							RunnerHero.current.hudSystem.AddPlatforming(includeJump: true);
 						}
-						if (component8.platformState == PlatformState.Slide)
+						if (staticObstacle.platformState == PlatformState.Slide)
 						{
 							RunnerHero.current.hudSystem.AddPlatforming(includeJump: false);
 						}
 					}
 				}
-				else if (component8.pitfall)
+				else if (staticObstacle.pitfall)
 				{
 					RunnerHero.current.KillMe(PlayerDeath.Pitfall);
 				}
-				else if (component8.crate)
+				else if (staticObstacle.crate)
 				{
-					component8.Smash();
-					RunnerHero.current.Groggy(component8);
+					staticObstacle.Smash();
+					RunnerHero.current.Groggy(staticObstacle);
 				}
 				else
 				{
 					PlayerDeath death2 = PlayerDeath.TrapStatic;
-					if (component8.platformState == PlatformState.Jump)
+					if (staticObstacle.platformState == PlatformState.Jump)
 					{
 						death2 = PlayerDeath.TrapJump;
 					}
-					if (component8.platformState == PlatformState.Slide)
+					if (staticObstacle.platformState == PlatformState.Slide)
 					{
 						death2 = PlayerDeath.TrapSlide;
 					}
@@ -343,8 +343,8 @@ public class MainCharacterModel : MonoBehaviour
 		case "Stunnable":
 		case "SpikeParent":
 		{
-			PlatformObjectStatic component = hit.transform.GetComponent<PlatformObjectStatic>();
-			if (component != null && component.pitfall)
+			PlatformObjectStatic staticObstacle = hit.transform.GetComponent<PlatformObjectStatic>();
+			if (staticObstacle != null && staticObstacle.pitfall)
 			{
 				RunnerHero.current.EnterPitfall(enter: false);
 			}
