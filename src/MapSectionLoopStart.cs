@@ -14,7 +14,7 @@ public class MapSectionLoopStart : MonoBehaviour
 
 	private int spawnersGenerated;
 
-	private bool hasNewSpawner2;
+	private bool hasNewSpawner;
 
 	private bool firstSpawn;
 
@@ -45,25 +45,25 @@ public class MapSectionLoopStart : MonoBehaviour
 	{
 		// Walks forward from a random start, wrapping, until an entry CanSpawn. With length 4 and
 		// start 2 it tries 2, 3, 0, 1, and returns null after a full lap.
-		int num = Random.Range(0, genericDoodads.Length);
-		int num2 = num;
+		int index = Random.Range(0, genericDoodads.Length);
+		int start = index;
 		SpawnableData result = null;
-		bool flag = true;
+		bool firstTry = true;
 		do
 		{
-			if (!flag)
+			if (!firstTry)
 			{
-				num++;
-				num %= genericDoodads.Length;
-				if (num2 == num)
+				index++;
+				index %= genericDoodads.Length;
+				if (start == index)
 				{
 					return null;
 				}
 			}
-			flag = false;
-			result = genericDoodads[num];
+			firstTry = false;
+			result = genericDoodads[index];
 		}
-		while (!genericDoodads[num].CanSpawn());
+		while (!genericDoodads[index].CanSpawn());
 		return result;
 	}
 
@@ -79,11 +79,10 @@ public class MapSectionLoopStart : MonoBehaviour
 	/// </summary>
 	public void Initialize()
 	{
-		if (!init && !(RunnerHero.current == null))
+		if (!init && RunnerHero.current != null)
 		{
 			RunnerHero.current.AddGenericsToSpawn(this);
-			SpawnableData[] array = genericDoodads;
-			foreach (SpawnableData spawnableData in array)
+			foreach (SpawnableData spawnableData in genericDoodads)
 			{
 				spawnableData.Init();
 			}
@@ -125,15 +124,15 @@ public class MapSectionLoopStart : MonoBehaviour
 	private int[] GetUsableSpawns()
 	{
 		// Only the first availableSpawners entries are valid; the rest stay 0.
-		int[] array = new int[enableQueue.Length];
+		int[] usableIds = new int[enableQueue.Length];
 		if (!firstGetUsableSpawns)
 		{
 			for (int i = 0; i < enableQueue.Length; i++)
 			{
-				array[availableSpawners] = i;
+				usableIds[availableSpawners] = i;
 				availableSpawners++;
 			}
-			return array;
+			return usableIds;
 		}
 		availableSpawners = 0;
 		for (int j = 0; j < enableQueue.Length; j++)
@@ -146,24 +145,24 @@ public class MapSectionLoopStart : MonoBehaviour
 			{
 				continue;
 			}
-			array[availableSpawners] = j;
+			usableIds[availableSpawners] = j;
 			availableSpawners++;
 		}
-		return array;
+		return usableIds;
 	}
 
 	public void EnableSpawner()
 	{
 		try
 		{
-			RunnerEnemySpawner component = currentSpawnerObject.GetComponent<RunnerEnemySpawner>();
-			if (component != null)
+			RunnerEnemySpawner spawner = currentSpawnerObject.GetComponent<RunnerEnemySpawner>();
+			if (spawner != null)
 			{
-				if (component.HasInitStart())
+				if (spawner.HasInitStart())
 				{
-					component.Update();
+					spawner.Update();
 				}
-				component.RestartNumbers();
+				spawner.RestartNumbers();
 			}
 			currentSpawnerObject.gameObject.SetActive(value: true);
 		}
@@ -187,7 +186,7 @@ public class MapSectionLoopStart : MonoBehaviour
 		if (currentSpawnerObject != null)
 		{
 			// Clearing this makes the next GetCurrentSpawner generate a new spawner.
-			hasNewSpawner2 = false;
+			hasNewSpawner = false;
 			currentSpawnerObject.gameObject.SetActive(value: false);
 			currentSpawnerObject.transform.parent = null;
 			currentSpawnerObject = null;
@@ -219,7 +218,7 @@ public class MapSectionLoopStart : MonoBehaviour
 			spawnedTutorial = true;
 			lastBossbattle = false;
 			StartSpawner(TutorialSpawnersQueue.current.tutorialQueue[spawnersGenerated % TutorialSpawnersQueue.current.tutorialQueue.Length]);
-			hasNewSpawner2 = true;
+			hasNewSpawner = true;
 			firstSpawn = false;
 		}
 		else if (!lastBossbattle && spawnersGenerated % GetBossInterval() == GetBossInterval() - 1)
@@ -228,19 +227,19 @@ public class MapSectionLoopStart : MonoBehaviour
 			firstSpawn = false;
 			RunnerHero.current.ActivateBossBattle();
 			StartSpawner(RunnerHero.current.GetGenericBossSpawn());
-			hasNewSpawner2 = true;
+			hasNewSpawner = true;
 		}
 		else
 		{
 			lastBossbattle = false;
-			int num = 0;
+			int spawnerIndex = 0;
 			switch (playMode)
 			{
 			case SpawnOrder.Queue:
-				num = spawnersGenerated;
+				spawnerIndex = spawnersGenerated;
 				break;
 			case SpawnOrder.ShuffleAllowRepeat:
-				num = Random.Range(0, enableQueue.Length);
+				spawnerIndex = Random.Range(0, enableQueue.Length);
 				break;
 			case SpawnOrder.Shuffle:
 			{
@@ -249,21 +248,21 @@ public class MapSectionLoopStart : MonoBehaviour
 				// Before any spawner has started, the first pick is index 0.
 				if (!firstGetUsableSpawns && GetFirstId() >= 0)
 				{
-					num = usableSpawns[GetFirstId()];
+					spawnerIndex = usableSpawns[GetFirstId()];
 				}
 				else
 				{
-					num = usableSpawns[Random.Range(0, availableSpawners)];
+					spawnerIndex = usableSpawns[Random.Range(0, availableSpawners)];
 				}
 				break;
 			}
 			}
 			// Wraps a Queue-mode count into range: 7 with 5 spawners gives 2.
-			num %= enableQueue.Length;
-			StartSpawner(enableQueue[num]);
+			spawnerIndex %= enableQueue.Length;
+			StartSpawner(enableQueue[spawnerIndex]);
 			// Shuffle skips this spawner until the next reset.
-			spawnerUsable[num] = false;
-			hasNewSpawner2 = true;
+			spawnerUsable[spawnerIndex] = false;
+			hasNewSpawner = true;
 			firstSpawn = false;
 		}
 	}
@@ -277,7 +276,7 @@ public class MapSectionLoopStart : MonoBehaviour
 			{
 				// Generates only when none is pending. A null or destroyed spawner falls through
 				// to regenerate and then enable.
-				if (!hasNewSpawner2)
+				if (!hasNewSpawner)
 				{
 					GenerateNewSpawner();
 					EnableSpawner();
