@@ -9,14 +9,14 @@ public class FollowCameraTwist : MonoBehaviour {
         
         // Half a degree per unit of player x, plus tilt: x = 4 with tilt 1 gives 3, so y = -3 or z
         // = 3.
-        float t = (RunnerHero.current.playerModel.transform.localPosition.x * 0.5f) + RunnerHero.current.tiltRotation;
+        float twist = (RunnerHero.current.playerModel.transform.localPosition.x * 0.5f) + RunnerHero.current.tiltRotation;
         if (newAngleZ)
         {
-            euler.z = t * 1f;
+            euler.z = twist * 1f;
         }
         else
         {
-            euler.y = t*-1f;
+            euler.y = twist*-1f;
         }
 
 

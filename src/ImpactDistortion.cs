@@ -59,8 +59,8 @@ public class ImpactDistortion : MonoBehaviour
 	{
 		// Growth is 10 per frame scaled by timeScale, not deltaTime. At timeScale 1 a mini ring
 		// goes from 2 to 12 after one frame, and Y flattens to 1.
-		float num = base.transform.localScale.x + Time.timeScale * 10f;
-		base.transform.localScale = new Vector3(num, 1f, num);
+		float width = base.transform.localScale.x + Time.timeScale * 10f;
+		base.transform.localScale = new Vector3(width, 1f, width);
 		timeToDisable -= Time.deltaTime;
 		if (timeToDisable < 0f)
 		{

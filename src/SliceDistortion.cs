@@ -32,26 +32,26 @@ public class SliceDistortion : MonoBehaviour {
 	void Update () {
 		float dt = Time.realtimeSinceStartup - lastUpdate;
 		offset += speed*0.1f*dt;
-		Vector3 directory = Vector3.zero;
-		directory.z = Mathf.Sin(Mathf.Deg2Rad*rotZ);
-		directory.x = Mathf.Cos(Mathf.Deg2Rad*rotZ);
-		if(directory.z > 1)
+		Vector3 direction = Vector3.zero;
+		direction.z = Mathf.Sin(Mathf.Deg2Rad*rotZ);
+		direction.x = Mathf.Cos(Mathf.Deg2Rad*rotZ);
+		if(direction.z > 1)
 		{
-			directory.z = 0;
+			direction.z = 0;
 		}
-		if(directory.x > 1)
+		if(direction.x > 1)
 		{
-			directory.x = 0;
+			direction.x = 0;
 		}
-		directory.x *= offset;
-		directory.z *= offset;
-		renderer.materials[0].SetFloat("offsetx",directory.x);
+		direction.x *= offset;
+		direction.z *= offset;
+		renderer.materials[0].SetFloat("offsetx",direction.x);
 		// The two materials shift in opposite directions along the slice angle, splitting the
 		// image apart.
-		renderer.materials[1].SetFloat("offsetx",-directory.x);
+		renderer.materials[1].SetFloat("offsetx",-direction.x);
 		
-		renderer.materials[0].SetFloat("offsety",directory.z);
-		renderer.materials[1].SetFloat("offsety",-directory.z);
+		renderer.materials[0].SetFloat("offsety",direction.z);
+		renderer.materials[1].SetFloat("offsety",-direction.z);
 		
 		if(speed < 0.2f)
 		{
