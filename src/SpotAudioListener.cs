@@ -13,12 +13,12 @@ public class SpotAudioListener : MonoBehaviour
 
     public bool usable = true;
 
-    public void Assign(int newAudioNumber, Transform trans)
+    public void Assign(int newAudioNumber, Transform owner)
     {
         usable = false;
         audioNumber = newAudioNumber;
-        transformOwner = trans;
-        Debug.Log("assigned" + trans.name);
+        transformOwner = owner;
+        Debug.Log("assigned" + owner.name);
 
         transform.position = transformOwner.position;
         // For one real second after Assign or PlayAudio, LateUpdate neither follows nor releases
