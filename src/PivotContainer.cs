@@ -75,7 +75,7 @@ public class PivotContainer : MonoBehaviour
             Debug.Log(list.Count);
         foreach( Transform t in newList)
         {
-            t.name = ChangeNumber(t.transform.name, count);
+            t.name = ChangeNumber(t.name, count);
             pivots.Add(t);
             count++;
 

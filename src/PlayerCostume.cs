@@ -157,10 +157,10 @@ public class PlayerCostume : MonoBehaviour {
     {
         // Each read of materials returns a fresh array, so it is read again on every pass of the
         // loop.
-        Material[] t = new Material[modelObject.materials.Length];
+        Material[] materials = new Material[modelObject.materials.Length];
         for (int i = 0; i < modelObject.materials.Length; i++)
-            t[i] = modelObject.materials[i];
-        return t;
+            materials[i] = modelObject.materials[i];
+        return materials;
     }
 
     /// <summary>

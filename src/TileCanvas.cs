@@ -176,7 +176,7 @@ public class TileCanvas : MonoBehaviour {
 	
 	public int currentTileSet = -1;
 	public int GetCurrentTileSet() {
-		if (currentTileSet >= (int)tileSet.Length) currentTileSet = (int)tileSet.Length-1;
+		if (currentTileSet >= tileSet.Length) currentTileSet = tileSet.Length-1;
 		if (currentTileSet < 0) currentTileSet = 0;
 		
 		return currentTileSet;
@@ -236,9 +236,8 @@ public class TileCanvas : MonoBehaviour {
 		if (nextIdx < 0) nextIdx = 0;
 		
 		if (tileSetAsyncScenesLoaded[nextIdx]) return;
-		int loadScene = nextIdx;
 		
-		StartCoroutine(AdditiveLoadNextTile(loadScene));
+		StartCoroutine(AdditiveLoadNextTile(nextIdx));
 	}
 	
 	private bool nextTileIsLoading = false;
@@ -283,7 +282,7 @@ public class TileCanvas : MonoBehaviour {
 		}
 		
 		if (currentTileSet < 0) currentTileSet = 0;
-		if (currentTileSet >= (int)tileSet.Length) currentTileSet = 0;
+		if (currentTileSet >= tileSet.Length) currentTileSet = 0;
 		
 		if (ForceMap >= 0) currentTileSet = ForceMap;
 		ForceMap = -1;
@@ -348,7 +347,7 @@ public class TileCanvas : MonoBehaviour {
 		// Past the last tile of a non-looping set, or at the end of a loop with no load pending,
 		// the final set joins its last two tiles' pivots into one route and stops generating.
 		if ((!isLoop && loopCounts >= GetGameTiles().Length) || (loopEnded && nextTileIsLoading == false)) {
-			if ((currentTileSet+1) >= (int)tileSet.Length) {
+			if ((currentTileSet+1) >= tileSet.Length) {
 				endReached = true;
 				return FusePivot(1,2);
 			}
