@@ -288,9 +288,9 @@ public class RunnerEnemy : MonoBehaviour {
             if (canManualMecanimRestart >= 0)
             {
                 // Replays Intro on every layer up to the configured index before the restart trigger.
-                for (int xx = 0; xx <= canManualMecanimRestart; xx++)
+                for (int layer = 0; layer <= canManualMecanimRestart; layer++)
                 {
-                    enemyAnimator.Play(m_Intro, xx);
+                    enemyAnimator.Play(m_Intro, layer);
                 }
                 enemyAnimator.SetTrigger(m_Restart);
             }
@@ -496,19 +496,19 @@ public class RunnerEnemy : MonoBehaviour {
 
 	void SetBlink(string materialName, float alpha)
 	{
-		Renderer renderer = null;
+		Renderer modelRenderer = null;
 		
 		if(playerModelRenderer != null){
-			renderer = playerModelRenderer.renderer;
+			modelRenderer = playerModelRenderer.renderer;
 		}else if(playerModel.renderer != null){
-			renderer = playerModel.renderer;
+			modelRenderer = playerModel.renderer;
 		}
 		
-		if(renderer == null) return;
+		if(modelRenderer == null) return;
 		
-		for(int i = 0; i < renderer.materials.Length; ++i)
+		for(int i = 0; i < modelRenderer.materials.Length; ++i)
 		{
-			Material material = renderer.materials[i];
+			Material material = modelRenderer.materials[i];
 			
 			// Negative alphas are clamped to zero before writing.
 			if(alpha < 0f) alpha = 0f;
@@ -520,12 +520,12 @@ public class RunnerEnemy : MonoBehaviour {
 		
 	}
 	
-	private void Blink(float Length) 
+	private void Blink(float duration) 
 	{
 		// Spawn blinks are skipped during bullet time.
 		if(RunnerHero.current.IsBulletTime()) return;
 		ResetBlink("_Blink");
-		StartCoroutine(BlinkCoroutine("_Blink", Length, 1f));
+		StartCoroutine(BlinkCoroutine("_Blink", duration, 1f));
 	}
 
 	void BlinkDamage()
@@ -534,10 +534,10 @@ public class RunnerEnemy : MonoBehaviour {
 		StartCoroutine(BlinkDamageCoroutine());
 	}
 
-	private void InvincibilityBlink(float Length)
+	private void InvincibilityBlink(float duration)
 	{
 		ResetBlink("_Invincibility");
-		StartCoroutine(BlinkCoroutine("_Invincibility", Length, 3f));
+		StartCoroutine(BlinkCoroutine("_Invincibility", duration, 3f));
 	}
 	
 	
@@ -825,8 +825,7 @@ public class RunnerEnemy : MonoBehaviour {
 			if(shuriken){
 				// Shuriken deaths use Randomizer values 100 to 107 and slash deaths use 0 to 17,
 				// with the upper bound exclusive, so the animator can pick different death sets.
-				int some = Random.Range(100, 108);
-				ActivateState(m_Randomizer, some, true);
+				ActivateState(m_Randomizer, Random.Range(100, 108), true);
 			}else{
 				ActivateState(m_Randomizer, Random.Range(0, 18), true);
 			}
@@ -1310,10 +1309,7 @@ public class RunnerEnemy : MonoBehaviour {
 	
 	private bool CanDetectDamage(){
 
-		Vector3 distance = RunnerHero.current.GetTransformPoint(transform.position);
-
-
-		return CanDetectDamage(distance);
+		return CanDetectDamage(RunnerHero.current.GetTransformPoint(transform.position));
 	}
 
 	private bool CanDetectDamage(Vector3 distance){
@@ -1326,16 +1322,16 @@ public class RunnerEnemy : MonoBehaviour {
 			return true;
 		}
 
-		Renderer renderer = null;
+		Renderer modelRenderer = null;
 		if(playerModel != null && playerModel.renderer != null){
-			renderer = playerModel.renderer;
+			modelRenderer = playerModel.renderer;
 		}
 
 		if(playerModelRenderer != null && playerModelRenderer.renderer != null){
-			renderer = playerModelRenderer.renderer;
+			modelRenderer = playerModelRenderer.renderer;
 		}
 
-		if(renderer != null && !renderer.isVisible){
+		if(modelRenderer != null && !modelRenderer.isVisible){
 			return false;
 		}
 		
@@ -1452,7 +1448,7 @@ public class RunnerEnemy : MonoBehaviour {
 		}
 
 		if(tutorialStatic || positionStatic){
-			transform.localPosition = new Vector3(originalLocalPosition.x, originalLocalPosition.y, originalLocalPosition.z);
+			transform.localPosition = originalLocalPosition;
 		}
 
 		
@@ -1559,17 +1555,17 @@ public class RunnerEnemy : MonoBehaviour {
 			return;
 		}
 		
-		Renderer renderer = null;
+		Renderer modelRenderer = null;
 		if(playerModel != null && playerModel.renderer != null){
-			renderer = playerModel.renderer;
+			modelRenderer = playerModel.renderer;
 		}
 
 		if(playerModelRenderer != null && playerModelRenderer.renderer != null){
-			renderer = playerModelRenderer.renderer;
+			modelRenderer = playerModelRenderer.renderer;
 		}
 
-		if(renderer != null){
-			if(!renderer.isVisible){
+		if(modelRenderer != null){
+			if(!modelRenderer.isVisible){
 				if(haveAppearedOnScreen){
 					if(timeNotVisible < 0f) timeNotVisible = 0f;
 					timeNotVisible += Time.deltaTime;
@@ -1678,10 +1674,9 @@ public class RunnerEnemy : MonoBehaviour {
 			return;
 		}
 
-		float readyAttack = attackPrepareDistanceCurrent;
 		// A value of 0 means the prepare step already fired, so it runs at most once per spawn
 		// until RestartCurrent resets it.
-		if(attackPrepareDistanceCurrent != 0f && distance.z < readyAttack &&  distance.z > -readyAttack){
+		if(attackPrepareDistanceCurrent != 0f && distance.z < attackPrepareDistanceCurrent &&  distance.z > -attackPrepareDistanceCurrent){
 			ActivateState(m_AttackPrepare);
 			attackPrepareDistanceCurrent = 0f;
 			
@@ -1710,20 +1705,20 @@ public class RunnerEnemy : MonoBehaviour {
 	}
 
 	public void ShootAt_Player(){
-		GameObject obj = ShootAt();
-		obj.transform.LookAt(RunnerHero.current.playerModel.transform.position);
+		GameObject projectile = ShootAt();
+		projectile.transform.LookAt(RunnerHero.current.playerModel.transform.position);
 	}
 
 	public void ShootAt_Front(){
-		GameObject obj = ShootAt();
-		obj.transform.rotation = transform.rotation;
+		GameObject projectile = ShootAt();
+		projectile.transform.rotation = transform.rotation;
 	}
 
 	private GameObject ShootAt(){
-		GameObject obj = (GameObject) Instantiate(ShootsProjectile.gameObject);
-		obj.transform.position = new Vector3(transform.position.x, transform.position.y,  transform.position.z);
+		GameObject projectile = (GameObject) Instantiate(ShootsProjectile.gameObject);
+		projectile.transform.position = transform.position;
 
-		return obj;
+		return projectile;
 	}
 	
 	public void Attack(){
