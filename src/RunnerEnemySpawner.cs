@@ -502,8 +502,8 @@ public class RunnerEnemySpawner : MonoBehaviour
 
         Vector3 unSpawnable = new Vector3(-99, -99, -99);
         Vector3 error = new Vector3(-99, -100, -99);
-        Vector3 vector3 = transform.position;
-        vector3.y += 200;
+        Vector3 rayOrigin = transform.position;
+        rayOrigin.y += 200;
         // 256 is bit 8. Bits 18, 19 and 20 are added below only for layers other than the object's
         // own, so an object does not collide with its own kind. Bit 21 and the Default layer are
         // always cast against.
@@ -523,7 +523,7 @@ public class RunnerEnemySpawner : MonoBehaviour
 
         mask |= 1 << 0;
 
-        RaycastHit[] hits = Physics.RaycastAll(vector3, Vector3.down,400, mask);
+        RaycastHit[] hits = Physics.RaycastAll(rayOrigin, Vector3.down,400, mask);
         // Every hit is checked for a blocking tag before any point is taken. This makes a blocker
         // anywhere in the column veto the lane, even when it lies below the ground hit.
         foreach (RaycastHit h in hits)
@@ -676,44 +676,44 @@ public class RunnerEnemySpawner : MonoBehaviour
     /// </summary>
     public float getNextSpawnRate(float rate)
     {
-        float rate2 = GetDistance() + rate;
+        float nextDistance = GetDistance() + rate;
         if (suddenOffset > 0)
         {
             if (RunnerHero.DebugMode) Debug.LogError("suddenoffset" + suddenOffset);
-            rate2 = GetDistance() + suddenOffset;
+            nextDistance = GetDistance() + suddenOffset;
             suddenOffset = 0;
-            return rate2;
+            return nextDistance;
         }
         if (firstSpawnRate == true)
         {
             firstSpawnRate = false;
-            return rate2;
+            return nextDistance;
         }
         // Collect sections use a fixed spacing of rate + 0.8.
         if (condition == QuotaCondition.Collect)
         {
-            rate2 += .8f;
-            return rate2;
+            nextDistance += .8f;
+            return nextDistance;
         }
-        float cSpawned = 1;
-        cSpawned -= RunnerHero.current.GetSpawnCount() * .05f;
-        if (cSpawned < -.4f) cSpawned = -.4f;
-        rate2 += cSpawned;
-        rate2 += .8f;
+        float countAdjust = 1;
+        countAdjust -= RunnerHero.current.GetSpawnCount() * .05f;
+        if (countAdjust < -.4f) countAdjust = -.4f;
+        nextDistance += countAdjust;
+        nextDistance += .8f;
 
         if (condition == QuotaCondition.Platformer)
         {
-            rate2 += Random.Range(.8f, 1.2f);
+            nextDistance += Random.Range(.8f, 1.2f);
         }
 
-        rate2 += .5f;
+        nextDistance += .5f;
 
         if (condition != QuotaCondition.Platformer && condition != QuotaCondition.Collect)
         {
-            rate2 += Random.Range(0f, 2f);
+            nextDistance += Random.Range(0f, 2f);
         }
 
-        return rate2;
+        return nextDistance;
 
 
     }
@@ -1111,8 +1111,7 @@ public class RunnerEnemySpawner : MonoBehaviour
             // Shifting the global seed changes the Platformer pick. The item is chosen from the
             // whole array, not from the current set.
             Random.seed -= 203;
-            int id = Random.Range(0, enemySpawn.Length);
-            toSpawn = enemySpawn[id];
+            toSpawn = enemySpawn[Random.Range(0, enemySpawn.Length)];
             toSpawnData = toSpawn.spawnData;
         }
         else
@@ -1405,8 +1404,8 @@ public class RunnerEnemySpawner : MonoBehaviour
                     checkLane %= toSpawnAmount;
                     if (checkLane != lastPosition)
                     {
-                        GameObject toToSpawnObject2 = objectToSpawn.GetSpawn();
-                        toToSpawnObject2.transform.position = toSpawnAt[checkLane];
+                        GameObject magnetCopy = objectToSpawn.GetSpawn();
+                        magnetCopy.transform.position = toSpawnAt[checkLane];
                     }
                 }
 
@@ -1478,10 +1477,10 @@ public class RunnerEnemySpawner : MonoBehaviour
         // Activation comes after positioning and clip setup, so the object never appears at its
         // pooled location. RestartVariables then resets enemy state for reuse from the pool.
         toSpawnObject.SetActive(true);
-        RunnerEnemy re = toSpawnObject.GetComponent<RunnerEnemy>();
-        if (re != null)
+        RunnerEnemy enemy = toSpawnObject.GetComponent<RunnerEnemy>();
+        if (enemy != null)
         {
-            re.RestartVariables();
+            enemy.RestartVariables();
         }
         return true;
     }
@@ -1553,7 +1552,7 @@ public class RunnerEnemySpawner : MonoBehaviour
 
         // Instantiated before the tutorial check, so a dontSpawnTillDeath tutorial object appears
         // at its prefab position.
-        GameObject toToSpawnObject = (GameObject)Instantiate(objectToSpawn);
+        GameObject spawnedObject = (GameObject)Instantiate(objectToSpawn);
         if (condition == QuotaCondition.Tutorial && toSpawn.dontSpawnTillDeath)
         {
         }
@@ -1573,23 +1572,23 @@ public class RunnerEnemySpawner : MonoBehaviour
                         // When lanes were just re-rolled for collectables, the object goes halfway
                         // between the new and previous lanes. The catch covers a previous index
                         // past the array.
-                        toToSpawnObject.transform.position = (toSpawnAt[lastPosition] + toSpawnAt[lastPosition2]) * 0.5f;
+                        spawnedObject.transform.position = (toSpawnAt[lastPosition] + toSpawnAt[lastPosition2]) * 0.5f;
                     }
                     catch (System.IndexOutOfRangeException )
                     {
-                        toToSpawnObject.transform.position = toSpawnAt[lastPosition];
+                        spawnedObject.transform.position = toSpawnAt[lastPosition];
                     }
 
                 }
                 else
                 {
-                    toToSpawnObject.transform.position = toSpawnAt[lastPosition];
+                    spawnedObject.transform.position = toSpawnAt[lastPosition];
                 }
 
             }
             else
             {
-                toToSpawnObject.transform.position = toSpawnAt[lastPosition];
+                spawnedObject.transform.position = toSpawnAt[lastPosition];
             }
 
 
@@ -1622,19 +1621,19 @@ public class RunnerEnemySpawner : MonoBehaviour
 
             // Here the prefab's world position, not its local one, is used as the offset.
             if (!forceCollectable)
-                toToSpawnObject.transform.Translate(objectToSpawn.transform.position);
-            toToSpawnObject.transform.rotation = RunnerHero.current.transform.rotation;
-            toToSpawnObject.transform.Rotate(objectToSpawn.transform.rotation.eulerAngles);
+                spawnedObject.transform.Translate(objectToSpawn.transform.position);
+            spawnedObject.transform.rotation = RunnerHero.current.transform.rotation;
+            spawnedObject.transform.Rotate(objectToSpawn.transform.rotation.eulerAngles);
 
         }
         if (toSpawn.dontSpawnTillDeath)
         {
-            dontSpawnIfAlive = toToSpawnObject;
+            dontSpawnIfAlive = spawnedObject;
         }
         if (toSpawn.pattern != null)
         {
-            toToSpawnObject.animation.AddClip(toSpawn.pattern, toSpawn.pattern.name);
-            toToSpawnObject.animation.clip = toSpawn.pattern;
+            spawnedObject.animation.AddClip(toSpawn.pattern, toSpawn.pattern.name);
+            spawnedObject.animation.clip = toSpawn.pattern;
         }
     }
 
