@@ -140,11 +140,11 @@ public class EnemyPatternSystem : MonoBehaviour
             {
                 // Each frame moves 5*deltaTime of the remaining lane offset into x, and stops once
                 // less than 0.1 remains.
-                float lerp = Mathf.Lerp(0, moveLane, Time.deltaTime * 5);
-                moveLane -= lerp;
+                float laneStep = Mathf.Lerp(0, moveLane, Time.deltaTime * 5);
+                moveLane -= laneStep;
                 if (moveLane < 0)
                 {
-                    move.x += lerp;
+                    move.x += laneStep;
                     if (moveLane > -0.1f)
                     {
                         moveLane = 0;
@@ -153,7 +153,7 @@ public class EnemyPatternSystem : MonoBehaviour
 
                 if (moveLane > 0)
                 {
-                    move.x += lerp;
+                    move.x += laneStep;
                     if (moveLane < 0.1)
                     {
                         moveLane = 0;
@@ -175,7 +175,7 @@ public class EnemyPatternSystem : MonoBehaviour
                     }
                     else
                     {
-                        Vector3 position = Vector3.zero;
+                        Vector3 worldMove = Vector3.zero;
 
 
                         if (move.y > 0)
@@ -183,23 +183,23 @@ public class EnemyPatternSystem : MonoBehaviour
 
                             float y = move.y;
                             move.y = 0;
-                            position = runnerEnemy.transform.rotation * move + Vector3.up * y * 3;
+                            worldMove = runnerEnemy.transform.rotation * move + Vector3.up * y * 3;
                             runnerEnemy.rigidbody.useGravity = true;
                         }
                         else
                         {
                             move.y = 0;
-                            position = runnerEnemy.transform.rotation * move;
+                            worldMove = runnerEnemy.transform.rotation * move;
                             runnerEnemy.rigidbody.useGravity = true;
                         }
                         if (runnerEnemy)
                         {
                             // A downward step is flattened so the enemy stays grounded.
-                            if (position.y < 0)
+                            if (worldMove.y < 0)
                             {
-                                position.y = 0;
+                                worldMove.y = 0;
                             }
-                            runnerEnemy.rigidbody.MovePosition(runnerEnemy.transform.position + position);
+                            runnerEnemy.rigidbody.MovePosition(runnerEnemy.transform.position + worldMove);
                         }
                         move.y = 0;
                     }
