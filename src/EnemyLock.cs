@@ -9,7 +9,7 @@ public class EnemyLock : MonoBehaviour {
 
     public TextMesh shurikenText;
 
-    bool noProjectile;
+    bool shownProjectile;
 
     public bool initLock = true;
 
@@ -37,9 +37,9 @@ public class EnemyLock : MonoBehaviour {
     {
         // Animation and material change only when the shared state differs from what this lock
         // last showed, or when forced.
-        if (force || EnemyLock.currentProjectile != noProjectile)
+        if (force || EnemyLock.currentProjectile != shownProjectile)
         {
-            noProjectile = EnemyLock.currentProjectile;
+            shownProjectile = EnemyLock.currentProjectile;
             if (EnemyLock.currentProjectile)
             {
                 ActivateWhite();

@@ -31,11 +31,11 @@ public class Shuriken : MonoBehaviour {
 	/// <summary>
 	/// Any null reference while killing just retires the star instead of throwing.
 	/// </summary>
-	void KillTarget(Transform obj)
+	void KillTarget(Transform victim)
 	{
 		try
 		{
-		RunnerEnemy enemy = obj.transform.GetComponentInParent<RunnerEnemy>();
+		RunnerEnemy enemy = victim.transform.GetComponentInParent<RunnerEnemy>();
 		
 		// Hits on objects without a RunnerEnemy above them only retire the star.
 		if(enemy == null)
@@ -101,8 +101,7 @@ public class Shuriken : MonoBehaviour {
 			// Aims one unit along the target's own up axis.
 			transform.LookAt(target.position+target.rotation*new Vector3(0,1,0));
 		}
-		Vector3 move = Vector3.zero;
-		move = transform.rotation*Vector3.forward*speed*0.4f*Time.deltaTime;
+		Vector3 move = transform.rotation*Vector3.forward*speed*0.4f*Time.deltaTime;
 		if(target != null)
 		{
 			// At speed 400 the step is 160 units per second, about 2.7 per frame at 60 fps.

@@ -8,9 +8,9 @@ public class SpawnObjectOnDeath : MonoBehaviour {
 		// Disabling only this component leaves enabled false, so nothing spawns.
 		if(enabled)
 		{
-			Transform enObj = (Transform)Transform.Instantiate(deathObject);
-			enObj.transform.position = transform.position;
-			if(activateAfterSpawn) enObj.gameObject.SetActive(true);
+			Transform spawned = (Transform)Transform.Instantiate(deathObject);
+			spawned.transform.position = transform.position;
+			if(activateAfterSpawn) spawned.gameObject.SetActive(true);
 		}
 	}
 }

@@ -20,8 +20,8 @@ public class TurnTrap : MonoBehaviour
 	void Update ()
 	{
 		// Position in the hero's local space; z is the distance ahead of the hero.
-		var retVal = RunnerHero.current.GetTransformPoint(transform.position);
-		if(!trapAnimated && (retVal.z > activationDistance || retVal.z < 0))
+		var localPoint = RunnerHero.current.GetTransformPoint(transform.position);
+		if(!trapAnimated && (localPoint.z > activationDistance || localPoint.z < 0))
 		{
 			animation.Play(idleClip.name);
 		}
