@@ -228,9 +228,9 @@ public class RunnerEnemy : MonoBehaviour {
 
 		enemyWinPose = false;
 
-		foreach(GameObject obj in disableWhenKilled){
-			if(obj != null)
-				obj.SetActive(true);
+		foreach(GameObject part in disableWhenKilled){
+			if(part != null)
+				part.SetActive(true);
 		}
 		
 		shurikenLocked = false;
@@ -856,9 +856,9 @@ public class RunnerEnemy : MonoBehaviour {
 			patternObject.enabled = false;
 		}
 
-		foreach(GameObject obj in disableWhenKilled){
-			if(obj != null)
-				obj.SetActive(false);
+		foreach(GameObject part in disableWhenKilled){
+			if(part != null)
+				part.SetActive(false);
 		}
 
 
@@ -1058,9 +1058,9 @@ public class RunnerEnemy : MonoBehaviour {
 
 	public void EnemyWin(){
 
-		foreach(GameObject obj in disableWhenKilled){
-			if(obj != null)
-				obj.SetActive(false);
+		foreach(GameObject part in disableWhenKilled){
+			if(part != null)
+				part.SetActive(false);
 		}
 
 		if(rigidbody != null)
