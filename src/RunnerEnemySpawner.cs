@@ -1318,7 +1318,7 @@ public class RunnerEnemySpawner : MonoBehaviour
         Vector3 error = new Vector3(-99, -100, -99);
 
 
-        float dist = 0.95f;
+        float laneSpread = 0.95f;
         GameObject toSpawnObject = objectToSpawn.GetSpawn(false);
         bool lastPosSpawnOccupied = false;
         spawnCollectableCheckGap = false;
@@ -1335,7 +1335,7 @@ public class RunnerEnemySpawner : MonoBehaviour
                 // The spawner is moved to each lane in turn because CheckIfSpawnable casts from
                 // transform.position. The order left, middle, right is what fills toSpawnAt, so
                 // index 0 is the leftmost lane that passed, not lane 0 itself.
-                transform.localPosition = spawnPosition + Vector3.right * (dist * RunnerHero.current.laneSpot[0].localPosition.x);
+                transform.localPosition = spawnPosition + Vector3.right * (laneSpread * RunnerHero.current.laneSpot[0].localPosition.x);
                 toSpawnAt[toSpawnAmount] = CheckIfSpawnable(toSpawnObject, isCollectable);
                 if (toSpawnAt[toSpawnAmount] != unSpawnable && toSpawnAt[toSpawnAmount] != error)
                     toSpawnAmount++;
@@ -1360,7 +1360,7 @@ public class RunnerEnemySpawner : MonoBehaviour
             lastPosSpawnOccupied = false;
             if (!lastPosSpawnOccupied)
             {
-                transform.localPosition = spawnPosition + Vector3.right * (dist * RunnerHero.current.laneSpot[2].localPosition.x);
+                transform.localPosition = spawnPosition + Vector3.right * (laneSpread * RunnerHero.current.laneSpot[2].localPosition.x);
                 toSpawnAt[toSpawnAmount] = CheckIfSpawnable(toSpawnObject, isCollectable);
                 if (toSpawnAt[toSpawnAmount] != unSpawnable && toSpawnAt[toSpawnAmount] != error)
                     toSpawnAmount++;
@@ -1517,11 +1517,11 @@ public class RunnerEnemySpawner : MonoBehaviour
         Vector3 error = new Vector3(-99, -100, -99);
 
 
-        float dist = 0.8f;
+        float laneSpread = 0.8f;
 
         if (forceCollectable || (toSpawn.position != EnemySpawn.SpawnPosition.NoLeft && toSpawn.position != EnemySpawn.SpawnPosition.Middle && toSpawn.position != EnemySpawn.SpawnPosition.Right))
         {
-            transform.localPosition = spawnPosition + Vector3.right * (dist * RunnerHero.current.laneSpot[0].localPosition.x);
+            transform.localPosition = spawnPosition + Vector3.right * (laneSpread * RunnerHero.current.laneSpot[0].localPosition.x);
             toSpawnAt[toSpawnAmount] = CheckIfSpawnable(objectToSpawn, false);
             if (toSpawnAt[toSpawnAmount] != error)
                 toSpawnAmount++;
@@ -1535,7 +1535,7 @@ public class RunnerEnemySpawner : MonoBehaviour
         }
         if (forceCollectable || (toSpawn.position != EnemySpawn.SpawnPosition.NoRight && toSpawn.position != EnemySpawn.SpawnPosition.Left && toSpawn.position != EnemySpawn.SpawnPosition.Middle))
         {
-            transform.localPosition = spawnPosition + Vector3.right * (dist * RunnerHero.current.laneSpot[2].localPosition.x);
+            transform.localPosition = spawnPosition + Vector3.right * (laneSpread * RunnerHero.current.laneSpot[2].localPosition.x);
             toSpawnAt[toSpawnAmount] = CheckIfSpawnable(objectToSpawn, false);
             if (toSpawnAt[toSpawnAmount] != error)
                 toSpawnAmount++;
