@@ -229,16 +229,16 @@ public class MissionDetail
         if (RunnerHero.DebugMode)
             UnityEngine.Debug.Log("Mission" + presetLevel + "-" + presetRow + " saving current value" + currentValue);
 
-        string coinSaveName = "Mission" + presetLevel + "-" + presetRow;
-        PlayerPrefs.SetInt(coinSaveName, currentValue);
+        string valueSaveName = "Mission" + presetLevel + "-" + presetRow;
+        PlayerPrefs.SetInt(valueSaveName, currentValue);
         PlayerPrefs.Save();
     }
 
     public static void NextPreset()
     {
         MissionLevel++;
-        string coinSaveName = "MissionLevel";
-        PlayerPrefs.SetInt(coinSaveName, MissionLevel);
+        string missionLevelSaveName = "MissionLevel";
+        PlayerPrefs.SetInt(missionLevelSaveName, MissionLevel);
     }
 
     public static MissionDetail GetNewMission( int i)
@@ -260,16 +260,16 @@ public class MissionDetail
     }
     public static int GetPresetMissionCurrentValue(int missionLevel, int missionRow)
     {
-        string coinSaveName = "Mission" + missionLevel + "-" + missionRow;
+        string valueSaveName = "Mission" + missionLevel + "-" + missionRow;
 
-        if (PlayerPrefs.HasKey(coinSaveName))
+        if (PlayerPrefs.HasKey(valueSaveName))
         {
 
-            return PlayerPrefs.GetInt(coinSaveName);
+            return PlayerPrefs.GetInt(valueSaveName);
         }
         else
         {
-            PlayerPrefs.SetInt(coinSaveName, 0);
+            PlayerPrefs.SetInt(valueSaveName, 0);
 
             return 0;
         }

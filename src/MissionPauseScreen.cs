@@ -14,33 +14,33 @@ public class MissionPauseScreen : MonoBehaviour
 
     public static int GetAddNumber(ScoreTable endScore,MissionDetail mission, MissionType missionType, MissionType_Secondary missionType_second , bool resetScore)
     {
-        int c = 0;
+        int addNumber = 0;
         switch (missionType)
         {
             case MissionType.Collect:
-                c += endScore.collectableCount;
+                addNumber += endScore.collectableCount;
                 if (resetScore)
                     endScore.collectableCount = 0;
                 break;
             case MissionType.Bash:
-                c += endScore.bashed;
+                addNumber += endScore.bashed;
                 if (resetScore)
                     endScore.bashed = 0;
                 break;
             case MissionType.PowerUp:
-                c += endScore.powerups;
+                addNumber += endScore.powerups;
                 if (resetScore)
                     endScore.powerups = 0;
 
                 break;
             case MissionType.Revive:
-                c += endScore.revive;
+                addNumber += endScore.revive;
                 if (resetScore)
                     endScore.revive = 0;
 
                 break;
             case MissionType.Sakura:
-                c += endScore.sakuraCount;
+                addNumber += endScore.sakuraCount;
                 if (resetScore)
                     endScore.sakuraCount = 0;
                 break;
@@ -48,7 +48,7 @@ public class MissionPauseScreen : MonoBehaviour
                 break;
             case MissionType.UseSkill:
 
-                c += endScore.activeSkillUse;
+                addNumber += endScore.activeSkillUse;
 
                 if (resetScore)
                     endScore.activeSkillUse = 0;
@@ -59,16 +59,16 @@ public class MissionPauseScreen : MonoBehaviour
                 switch (missionType_second)
                 {
                     case MissionType_Secondary.Berserker:
-                        c += endScore.killCountBerserker;
+                        addNumber += endScore.killCountBerserker;
                         break;
                     case MissionType_Secondary.Jumper:
-                        c += endScore.killCountJumper;
+                        addNumber += endScore.killCountJumper;
                         break;
                     case MissionType_Secondary.SuddenMook:
-                        c += endScore.killCountSuddenMook;
+                        addNumber += endScore.killCountSuddenMook;
                         break;
                     default:
-                        c += endScore.killCount;
+                        addNumber += endScore.killCount;
                         break;
                 }
 
@@ -79,50 +79,50 @@ public class MissionPauseScreen : MonoBehaviour
                 break;
 
             case MissionType.Shuriken:
-                c += endScore.killShurikenCount;
+                addNumber += endScore.killShurikenCount;
 
                 break;
             case MissionType.SwipeKill:
-                c += endScore.killSwipeSlash;
+                addNumber += endScore.killSwipeSlash;
                 break;
 
             case MissionType.Score:
-                c += (int)endScore.currentScore;
+                addNumber += (int)endScore.currentScore;
                 if (resetScore)
                     endScore.currentScore = 0;
                 break;
             case MissionType.SurviveTime:
-                c += (int)endScore.time;
+                addNumber += (int)endScore.time;
                 break;
 
             case MissionType.Distance:
-                c += (int)endScore.distanceCount;
+                addNumber += (int)endScore.distanceCount;
                 if (resetScore)
                     endScore.distanceCount = 0;
 
                 break;
             case MissionType.Multiplier:
-                c += endScore.multiplierRecord - 1;
-                if( c > 1)
-                c--;
+                addNumber += endScore.multiplierRecord - 1;
+                if( addNumber > 1)
+                addNumber--;
                 if (resetScore)
                     endScore.multiplierRecord =0;
                 break;
             case MissionType.EvadeEnemies:
-                c += endScore.evadeEnemies;
+                addNumber += endScore.evadeEnemies;
 
                 if (resetScore)
                     endScore.evadeEnemies = 0;
                 break;
             case MissionType.RunWithoutRubies:
-                c += (int)endScore.runWithoutRubies;
+                addNumber += (int)endScore.runWithoutRubies;
 
                 if (resetScore)
                     endScore.runWithoutRubies = 0;
                 break;
             case MissionType.Boss:
 
-                c += endScore.bossCount ;
+                addNumber += endScore.bossCount ;
 
                 if (resetScore)
                     endScore.bossCount = 0;
@@ -133,7 +133,7 @@ public class MissionPauseScreen : MonoBehaviour
             case MissionType.Jump:
 
 
-                c += endScore.jumpCount;
+                addNumber += endScore.jumpCount;
 
                 if (resetScore)
                     endScore.jumpCount = 0;
@@ -142,7 +142,7 @@ public class MissionPauseScreen : MonoBehaviour
 
             case MissionType.Slide:
 
-                c += endScore.slideCount;
+                addNumber += endScore.slideCount;
 
                 if (resetScore)
                     endScore.slideCount = 0;
@@ -172,7 +172,7 @@ public class MissionPauseScreen : MonoBehaviour
 
         }
 
-        return c;
+        return addNumber;
     }
     void Awake()
     {
@@ -279,8 +279,7 @@ public class MissionPauseScreen : MonoBehaviour
         }
 
 
-        string text = mission.GetPrefix() + " <color=#ff0000>" + ((mission.goalValue - fill)) + "</color> " + mission.GetSuffix();
-        missionGui[i].headerText.text = text;
+        missionGui[i].headerText.text = mission.GetPrefix() + " <color=#ff0000>" + ((mission.goalValue - fill)) + "</color> " + mission.GetSuffix();
 
         float progress = fill / (float)mission.goalValue;
         missionGui[i].UpdateBar(progress);

@@ -38,22 +38,22 @@ public class SlotMachine : MonoBehaviour
     void Roll()
     {
         //randomize
-        int word = Random.Range(0, reward.Length);
+        int rewardIndex = Random.Range(0, reward.Length);
         // A repeat of lastRandom steps to the next reward, wrapping past the end: with 5 rewards,
         // 4 becomes 0.
-        if (lastRandom == word)
+        if (lastRandom == rewardIndex)
         {
-            word += 1;
+            rewardIndex += 1;
         }
         // An empty reward array throws here, because of the modulo by zero.
-        word = word % reward.Length;
-        lastRandom = word;
+        rewardIndex = rewardIndex % reward.Length;
+        lastRandom = rewardIndex;
 
-        spriteRenderer.sprite = reward[word].rewardSprite;
+        spriteRenderer.sprite = reward[rewardIndex].rewardSprite;
         if(GameSettings.GetSound())
         audio.PlayOneShot(audioRoll);
         
-        currentRoll = word;
+        currentRoll = rewardIndex;
     }
 
 
