@@ -232,7 +232,7 @@ public class EndScreen : MonoBehaviour {
 	/// The bar climbs by speed times 0.1 units per real second; it reaches endNumber exactly and
 	/// then shakes the camera.
 	/// </summary>
-	IEnumerator UpdateBar(ProgressGui missionGui, float startingNumber, float endNumber, float speed) {
+	IEnumerator UpdateBar(ProgressGui bar, float startingNumber, float endNumber, float speed) {
 		
 		speed*=0.1f;
 		float realTime = Time.realtimeSinceStartup;
@@ -242,7 +242,7 @@ public class EndScreen : MonoBehaviour {
 		while(currentNumber<endNumber) {
 			delta = Time.realtimeSinceStartup - realTime;
 
-			missionGui.UpdateBar(currentNumber);
+			bar.UpdateBar(currentNumber);
 			currentNumber += delta*speed;
 			
 			realTime = Time.realtimeSinceStartup;
@@ -251,7 +251,7 @@ public class EndScreen : MonoBehaviour {
 		}
 
 		
-		missionGui.UpdateBar(endNumber);
+		bar.UpdateBar(endNumber);
 		RunnerHero.current.HeavyAttackQuake();
 	}
 

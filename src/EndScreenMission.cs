@@ -521,20 +521,20 @@ public class EndScreenMission : MonoBehaviour
         {
             for (int i = 0; i < sliderStars.Length; i++)
             {
-                float val = 0;
+                float starFill = 0;
                 if (stars >= 1)
                 {
-                    val = 1;
+                    starFill = 1;
                 }
                 else if (stars > 0)
                 {
-                    val = stars;
+                    starFill = stars;
                 }
                 sliderStars[i].value = 0;
 
-                // The 0.03 tolerance stops the loop waiting forever, since a Lerp toward val never
+                // The 0.03 tolerance stops the loop waiting forever, since a Lerp toward starFill never
                 // quite reaches it.
-                while (sliderStars[i].value < val - 0.03f)
+                while (sliderStars[i].value < starFill - 0.03f)
                 {
                     if (justUnlockedAll)
                     {
@@ -542,17 +542,17 @@ public class EndScreenMission : MonoBehaviour
                         break;
                     }
 
-                    if (val >= 1)
+                    if (starFill >= 1)
                     {
                         sliderStars[i].value += Time.deltaTime * 6;
                     }
                     else
                     {
-                        sliderStars[i].value = Mathf.Lerp(sliderStars[i].value, val, Time.deltaTime * 3);
+                        sliderStars[i].value = Mathf.Lerp(sliderStars[i].value, starFill, Time.deltaTime * 3);
                     }
                     yield return new WaitForEndOfFrame();
                 }
-                sliderStars[i].value = val;
+                sliderStars[i].value = starFill;
                 stars--;
             }
         }
@@ -604,7 +604,7 @@ public class EndScreenMission : MonoBehaviour
 
         // Runs only once per screen because of finishedReplayStats, so a repeat Open after a paid
         // unlock does not count a second play.
-        UpdateReplayStats(unlockedMission, missionSettingsCurrent.missionNumber, (int)endScore.powerups);
+        UpdateReplayStats(unlockedMission, missionSettingsCurrent.missionNumber, endScore.powerups);
     }
 
     public void TrackDataMissionLose(int id, int replays, int powerups)
