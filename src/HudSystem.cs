@@ -424,7 +424,7 @@ public class HudSystem : MonoBehaviour
             return;
 
         UpdateOveralls();
-        scoreText.color = Color.Lerp(scoreText.color, new Color(0.9f, 0.9f, 0), (Time.deltaTime) * maxCharge);
+        scoreText.color = Color.Lerp(scoreText.color, new Color(0.9f, 0.9f, 0), (Time.deltaTime) * 10);
     }
     [HideInInspector]
     public bool tutorial = false;
@@ -573,34 +573,34 @@ public class HudSystem : MonoBehaviour
         return multiplier;
     }
 
-    public void AddScore(float i)
+    public void AddScore(float amount)
     {
         BlinkScore();
-        AddScoreWithoutBlink(i);
+        AddScoreWithoutBlink(amount);
     }
 
-    public void AddScoreWithoutBlink(float i)
+    public void AddScoreWithoutBlink(float amount)
     {
         // Zero and negative amounts are ignored before the multipliers are applied, so score never
         // decreases here.
-        if (i <= 0)
+        if (amount <= 0)
             return;
 
-        i *= ScoreTable.GetLevelScoreMultiplier();
+        amount *= ScoreTable.GetLevelScoreMultiplier();
         // The area multiplier is 1 + 0.5 × sceneId: a scene id of 2 gives 2X.
-        i *= GetAreaMultiplier();
+        amount *= GetAreaMultiplier();
 
         // Thresholds are tested against the score before the addition, so each alert can fire only
         // on the add that crosses it.
-        AlertReached(1000, i);
-        AlertReached(2000, i);
-        AlertReached(5000, i);
-        AlertReached(10000, i);
-        AlertReached(20000, i);
-        AlertReached(50000, i);
-        AlertReached(100000, i);
+        AlertReached(1000, amount);
+        AlertReached(2000, amount);
+        AlertReached(5000, amount);
+        AlertReached(10000, amount);
+        AlertReached(20000, amount);
+        AlertReached(50000, amount);
+        AlertReached(100000, amount);
 
-        currentScore.AddScore(i);
+        currentScore.AddScore(amount);
     }
 
     public void AddCombo()
@@ -928,16 +928,16 @@ public class HudSystem : MonoBehaviour
             missionSlidersParent.NoShake();
         }
         // Marks one slot per star already saved. A saved value of 1.5 dims only the first.
-        float savedStars2 = savedStars;
+        float starsLeft = savedStars;
         for (int i = 0; i < missions.Length; i++)
         {
 
-            if (savedStars2 >= 1)
+            if (starsLeft >= 1)
             {
                 missionShuriken[i].color = Color.white * .5f;
 
             }
-            savedStars2--;
+            starsLeft--;
 
         }
 
@@ -1092,15 +1092,14 @@ public class HudSystem : MonoBehaviour
         if (RunnerHero.current.isDying)
             return;
 
-        int direction = grid;
         if (!movementGrids[grid].gameObject.activeSelf)
         {
             movementGrids[grid].gameObject.SetActive(true);
         }
 
-        if (!movementGridsAlert[direction].gameObject.activeSelf)
+        if (!movementGridsAlert[grid].gameObject.activeSelf)
         {
-            movementGridsAlert[direction].gameObject.SetActive(true);
+            movementGridsAlert[grid].gameObject.SetActive(true);
         }
         // The alert sprite survives four more expired-grid passes before it is hidden.
         gridUpdated = 4;
@@ -1320,7 +1319,7 @@ public class HudSystem : MonoBehaviour
         {
             // The bar scales to the charge fraction, so 3 of 4 gives 0.75. A full value of 0 is
             // taken by the first branch only when the charge is at least 0.
-            newScale.x = (float)skillCharge / (float)skillChargeFull;
+            newScale.x = skillCharge / (float)skillChargeFull;
             chargeSpriteFull.SetActive(false);
             chargeSpriteEmpty.SetActive(true);
         }
@@ -1329,7 +1328,7 @@ public class HudSystem : MonoBehaviour
 
     public void UpdateSkillBar()
     {
-        chargeBar.color = Color.Lerp(chargeBar.color, Color.white, Time.deltaTime * maxCharge);
+        chargeBar.color = Color.Lerp(chargeBar.color, Color.white, Time.deltaTime * 10);
     }
 
 
@@ -1461,7 +1460,7 @@ public class HudSystem : MonoBehaviour
         foreach (GridAlert grid in movementGridsAlert)
         {
             grid.transform.rotation = Camera.allCameras[0].transform.rotation;
-            grid.sprite.transform.localPosition = Vector3.Lerp(grid.sprite.transform.localPosition, Vector3.zero, (Time.deltaTime) * maxCharge);
+            grid.sprite.transform.localPosition = Vector3.Lerp(grid.sprite.transform.localPosition, Vector3.zero, (Time.deltaTime) * 10);
 
         }
     }
@@ -1613,7 +1612,7 @@ public class HudSystem : MonoBehaviour
 
             return;
         }
-        MeshProgressBar mBar = missionSliders[currentMissionStar];
+        MeshProgressBar bar = missionSliders[currentMissionStar];
 
         // addValue is assigned but never read again in this method.
         int addValue = mission.currentValue;
@@ -1636,8 +1635,6 @@ public class HudSystem : MonoBehaviour
 
         }
 
-        float myaddNumber = addNumber;
-
         // The slider shakes only when the counter rises from the previous frame. A drop or an
         // unchanged value leaves it still.
         if (lastMissionAddNumber < addNumber)
@@ -1647,26 +1644,26 @@ public class HudSystem : MonoBehaviour
         }
         lastMissionAddNumber = addNumber;
 
-        float addcheck = 0;
+        float targetProgress = 0;
 
         if (currentMissionStar > 0)
         {
             // Progress of the current star is measured from the previous star's goal, not from
             // zero: with goals 100 and 300 and a count of 200, the bar reads (200-100)/(300-100) =
             // 0.5. Two equal consecutive goals make the divisor zero.
-            addcheck = (myaddNumber - missions[currentMissionStar - 1].goalValue) / (mission.goalValue - missions[currentMissionStar - 1].goalValue);
+            targetProgress = (addNumber - missions[currentMissionStar - 1].goalValue) / (mission.goalValue - missions[currentMissionStar - 1].goalValue);
         }
         else
-            addcheck = myaddNumber / (mission.goalValue);
+            targetProgress = addNumber / (mission.goalValue);
 
         // A bar more than 0.1 behind its target jumps to 0.1 below it and eases the rest, so large
         // gains never crawl across the screen.
-        if (mBar.progress < addcheck - .1f)
+        if (bar.progress < targetProgress - .1f)
         {
-            mBar.progress = addcheck - .1f;
+            bar.progress = targetProgress - .1f;
         }
         else
-            mBar.progress = Mathf.Lerp(mBar.progress, addcheck, Time.deltaTime * 8);
+            bar.progress = Mathf.Lerp(bar.progress, targetProgress, Time.deltaTime * 8);
 
 
         if (mission.missionType == MissionType.SurviveTime)

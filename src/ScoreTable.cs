@@ -310,9 +310,9 @@ public class ScoreTable
         return OverallScore;
     }
 
-    public void AddScore(float i)
+    public void AddScore(float amount)
     {
-        currentScore += i;
+        currentScore += amount;
     }
 
     public void AddCollectable()
