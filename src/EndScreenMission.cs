@@ -201,18 +201,18 @@ public class EndScreenMission : MonoBehaviour
         }
     }
 
-    bool highscorePopupped = false;
+    bool highscorePopupShown = false;
     /// <summary>
     /// The flag makes the popup open at most once per screen, even though UpdateHighscore can run
     /// twice.
     /// </summary>
     void PopupHighscore()
     {
-        if (highscorePopupped)
+        if (highscorePopupShown)
         {
             return;
         }
-        highscorePopupped = true;
+        highscorePopupShown = true;
         highscorePopup.SetActive(true);
         highscorePopupText.text = ScoreTable.HighScore.ToString("n0");
     }

@@ -280,13 +280,13 @@ public class HudSystem : MonoBehaviour
         return false;
     }
 
-    bool audioCollectabled = false;
+    bool useSecondPickupClip = false;
     public AudioClip GetAudioCollectable()
     {
         // Alternates between the two pickup clips on every call, starting with audioCollectable2.
-        audioCollectabled = !audioCollectabled;
+        useSecondPickupClip = !useSecondPickupClip;
 
-        if (audioCollectabled)
+        if (useSecondPickupClip)
             return audioCollectable2;
 
         return audioCollectable;
