@@ -49,7 +49,7 @@ public class TipDatabase : MonoBehaviour
         
         // Case numbers must match the PlayerDeath values. Any id past 13 falls through default to
         // the general tips.
-        switch((int)GetTipId())
+        switch(GetTipId())
         {
             default:
             case 0:

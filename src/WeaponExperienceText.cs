@@ -15,18 +15,18 @@ public class WeaponExperienceText : MonoBehaviour
 		{
 			return currentExp;
 		}
-		int num = 0;
+		int experience = 0;
 		// Ids 1 to 19 give 10 each, so 3 unlocked gears make 30 and the cap is 190; id 0 is never
 		// counted.
 		for (int i = 1; i < 20; i++)
 		{
 			if (WeaponExperienceText.IsUnlocked(i))
 			{
-				num += 10;
+				experience += 10;
 			}
 		}
-		currentExp = num;
-		return num;
+		currentExp = experience;
+		return experience;
 	}
 
 	public static bool IsUnlocked(int id)
@@ -56,10 +56,9 @@ public class WeaponExperienceText : MonoBehaviour
 		// Runs once per RefreshExperience, since GetExperience below refills the cache.
 		if (WeaponExperienceText.currentExp < 0)
 		{
-			GearUseButton[] array = this.gears;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.gears.Length; i++)
 			{
-				GearUseButton gearUseButton = array[i];
+				GearUseButton gearUseButton = this.gears[i];
 				if (WeaponExperienceText.IsUnlocked(gearUseButton.costumeId) && gearUseButton.additionalExperience != null)
 				{
 					gearUseButton.additionalExperience.gameObject.SetActive(false);
