@@ -70,11 +70,11 @@ public class MissionLevelIcon : MonoBehaviour
             for(int i = 0; i < missions.Length; i++) {
                 missions[i] = new MissionDetail(this.missionSettings.GetMissionType(), this.missionSettings.GetMissionTypeSecondary(), 0, this.missionSettings.GetMissionGoal()[i], false);
             }
-            MissionDetail missionOne = missions[this.missionSettings.GetMissionGoal().Length - 1];
-            string pre = missionOne.GetPrefix() + " <color=#ff0000>";
-            string end = "</color> " + missionOne.GetSuffix();
-            if(missionOne.missionType == MissionType.SurviveTime) {
-                int time = missionOne.goalValue;
+            MissionDetail hardestMission = missions[this.missionSettings.GetMissionGoal().Length - 1];
+            string pre = hardestMission.GetPrefix() + " <color=#ff0000>";
+            string end = "</color> " + hardestMission.GetSuffix();
+            if(hardestMission.missionType == MissionType.SurviveTime) {
+                int time = hardestMission.goalValue;
                 // Goal read as seconds: 125 shows as 2:05.
                 int min = Mathf.FloorToInt(time / 60f);
                 int sec = Mathf.FloorToInt(time - (min * 60));
@@ -82,7 +82,7 @@ public class MissionLevelIcon : MonoBehaviour
                 string totalTime = string.Format("{0:0}:{1:00}", min, sec);
                 this.descriptionText.text = pre + totalTime + end;
             } else {
-                this.descriptionText.text = pre + missionOne.goalValue.ToString("n0") + end;
+                this.descriptionText.text = pre + hardestMission.goalValue.ToString("n0") + end;
             }
         }
 
@@ -97,11 +97,11 @@ public class MissionLevelIcon : MonoBehaviour
         }
         missionIcon.ChangeIcon(missionSettings.GetMissionType(), missionSettings.GetMissionTypeSecondary());
 
-        string ret = ("Unlocked Mission " + missionSettings.missionNumber);
+        string key = ("Unlocked Mission " + missionSettings.missionNumber);
         // A stored value wins; otherwise only missions needing zero stars start unlocked, and the
         // result is saved.
-        if (PlayerPrefs.HasKey(ret)) {
-            this.unlocked = PlayerPrefs.GetInt(ret) == 1 ? true : false;
+        if (PlayerPrefs.HasKey(key)) {
+            this.unlocked = PlayerPrefs.GetInt(key) == 1 ? true : false;
         } else {
 
             if (missionSettings.GetStarsNeeded() <= 0) {
@@ -109,9 +109,9 @@ public class MissionLevelIcon : MonoBehaviour
             }
 
             if (this.unlocked) {
-                PlayerPrefs.SetInt(ret, 1);
+                PlayerPrefs.SetInt(key, 1);
             } else {
-                PlayerPrefs.SetInt(ret, 0);
+                PlayerPrefs.SetInt(key, 0);
             }
         }
 
@@ -166,13 +166,13 @@ public class MissionLevelIcon : MonoBehaviour
         }
 
         //Change the number of stars for this mission
-        ret = "Star Mission " + this.missionSettings.missionNumber;
+        key = "Star Mission " + this.missionSettings.missionNumber;
         // Stars default to 0 and are saved, so the key always exists after first display.
-        if (PlayerPrefs.HasKey(ret)) {
-            stars = PlayerPrefs.GetFloat(ret);
+        if (PlayerPrefs.HasKey(key)) {
+            stars = PlayerPrefs.GetFloat(key);
         } else {
             stars = 0;
-            PlayerPrefs.SetFloat(ret, stars);
+            PlayerPrefs.SetFloat(key, stars);
         }
         if (buttonText != null) {
             buttonText.text = "Mission " + this.missionSettings.missionNumber;
@@ -238,8 +238,8 @@ public class MissionLevelIcon : MonoBehaviour
     /// </summary>
     public void UnlockStars() {
         this.stars = 3;
-        string ret = "Star Mission " + this.missionSettings.missionNumber;
-        PlayerPrefs.SetFloat(ret, this.stars);
+        string key = "Star Mission " + this.missionSettings.missionNumber;
+        PlayerPrefs.SetFloat(key, this.stars);
         ScoreTable.loadedKeys = false;
         UpdateStars();
     }
@@ -266,19 +266,19 @@ public class MissionLevelIcon : MonoBehaviour
     /// </summary>
     public static bool IsUnlockable(MissionMapSettings missionSettings) {
         // Mission 1 checks key 0, which must exist for it to unlock this way.
-        string ret = ("Unlocked Mission " + (missionSettings.missionNumber - 1));
+        string key = ("Unlocked Mission " + (missionSettings.missionNumber - 1));
         bool missionReqLevel = false;
-        if (PlayerPrefs.HasKey(ret)) {
-            missionReqLevel = PlayerPrefs.GetInt(ret) == 1 ? true : false;
+        if (PlayerPrefs.HasKey(key)) {
+            missionReqLevel = PlayerPrefs.GetInt(key) == 1 ? true : false;
         } else {
             missionReqLevel = false;
         }
         if (missionReqLevel == false) { return false; }
 
-        ret = "Star Mission " + (missionSettings.missionNumber - 1);
+        key = "Star Mission " + (missionSettings.missionNumber - 1);
         float stars = 0;
-        if (PlayerPrefs.HasKey(ret)) {
-            stars = PlayerPrefs.GetFloat(ret);
+        if (PlayerPrefs.HasKey(key)) {
+            stars = PlayerPrefs.GetFloat(key);
         }
         if ((int)stars == 0) { return false; }
 
@@ -291,10 +291,10 @@ public class MissionLevelIcon : MonoBehaviour
         if (unlocked) {
             return;
         }
-        string ret = ("Unlocked Mission " + missionSettings.missionNumber);
+        string key = ("Unlocked Mission " + missionSettings.missionNumber);
         ScoreTable.loadedKeys = false;
         this.unlocked = true;
-        PlayerPrefs.SetInt(ret, 1);
+        PlayerPrefs.SetInt(key, 1);
         if (withAwake) {
             Awake();
         }

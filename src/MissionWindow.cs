@@ -129,7 +129,7 @@ public class MissionWindow : MonoBehaviour {
 
 		textMissionMain.text = GetMissionMainName(missionSettings.GetMissionType(), missionSettings.GetMissionTypeSecondary());
 
-		MissionDetail[] missionTypes = new MissionDetail[missionSettings.GetMissionGoal().Length];
+		MissionDetail[] missions = new MissionDetail[missionSettings.GetMissionGoal().Length];
 		// The saved stars are fractional. Each slider takes one unit: 1.4 stars fills the first
 		// slider and sets the second to 0.4.
 		float missionStars = GetSavedStars(missionSettings.missionNumber);
@@ -137,7 +137,7 @@ public class MissionWindow : MonoBehaviour {
 		//Save the original missionStars value since we're decrementing it for the 'for' loop below.
 		float missionStarsOriginal = missionStars;
 
-		for (int i = 0; i < missionTypes.Length; ++i){
+		for (int i = 0; i < missions.Length; ++i){
 			textStars[i].text = missionSettings.GetMissionGoal()[i].ToString("n0");
 			if (missionStars >= 1.0f){
 				sliderStars[i].value = 1.0f;
@@ -149,20 +149,20 @@ public class MissionWindow : MonoBehaviour {
 
 			missionStars -= 1.0f;
 
-			missionTypes[i] = new MissionDetail(missionSettings.GetMissionType(), missionSettings.GetMissionTypeSecondary(), 0, missionSettings.GetMissionGoal()[i],false);
+			missions[i] = new MissionDetail(missionSettings.GetMissionType(), missionSettings.GetMissionTypeSecondary(), 0, missionSettings.GetMissionGoal()[i],false);
 		}
 
 		// The text uses the last goal, which is the three-star target. An empty goal array would
 		// throw here.
-		MissionDetail missionType1 = missionTypes[missionSettings.GetMissionGoal().Length-1];
+		MissionDetail hardestMission = missions[missionSettings.GetMissionGoal().Length-1];
 
 		imageMission.ChangeIcon(missionSettings.GetMissionType(), missionSettings.GetMissionTypeSecondary());
 
-		string prefix = missionType1.GetPrefix() + " <color=#ff0000>";
-		string postfix = "</color> " + missionType1.GetSuffix();
+		string prefix = hardestMission.GetPrefix() + " <color=#ff0000>";
+		string postfix = "</color> " + hardestMission.GetSuffix();
 
-		if (missionType1.missionType == MissionType.SurviveTime){
-			int seconds = missionType1.goalValue;
+		if (hardestMission.missionType == MissionType.SurviveTime){
+			int seconds = hardestMission.goalValue;
 			// Formats seconds as m:ss, so 125 gives 2:05.
 			int minutes = Mathf.FloorToInt(seconds / 60f);
 			int remainingSeconds = Mathf.FloorToInt(seconds - minutes*60);
@@ -170,7 +170,7 @@ public class MissionWindow : MonoBehaviour {
 
 			textMissionSecondary.text = prefix + secondText + postfix;
 		} else {
-			textMissionSecondary.text = prefix + missionType1.goalValue.ToString("n0") + postfix;
+			textMissionSecondary.text = prefix + hardestMission.goalValue.ToString("n0") + postfix;
 		}
 
 		if (missionCameras != null){
