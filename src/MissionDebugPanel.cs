@@ -16,11 +16,11 @@ public class MissionDebugPanel : MonoBehaviour
 
             GameObject newIcon = (GameObject) GameObject.Instantiate(missionLevelIcon.gameObject);
             newIcon.transform.parent = missionLevelIcon.transform.parent;
-            MissionLevelIcon levelIconOther = newIcon.GetComponent<MissionLevelIcon>();
-            levelIconOther.missionSettings = missions[i];
+            MissionLevelIcon levelIcon = newIcon.GetComponent<MissionLevelIcon>();
+            levelIcon.missionSettings = missions[i];
             // Awake runs again by hand so the icon picks up the mission just assigned instead of
             // the template's.
-            levelIconOther.Awake();
+            levelIcon.Awake();
 
             newIcon.SetActive(true);
 
@@ -31,17 +31,17 @@ public class MissionDebugPanel : MonoBehaviour
     /// <summary>
     /// Toggles the icon off and back on a few frames later so enable-driven layout refreshes.
     /// </summary>
-    IEnumerator Refresh(GameObject obj) {
+    IEnumerator Refresh(GameObject icon) {
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
-        obj.SetActive(false);
+        icon.SetActive(false);
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
-        obj.SetActive(true);
+        icon.SetActive(true);
     }
 
 }

@@ -186,8 +186,8 @@ public class MissionMapUI : MonoBehaviour{
 	}
 
 	public void UnlockAll() {
-		foreach(MissionLevelIcon script in levelIcons) {
-			script.ForceUnlock(true);
+		foreach(MissionLevelIcon icon in levelIcons) {
+			icon.ForceUnlock(true);
 		}
 	}
 
@@ -197,12 +197,12 @@ public class MissionMapUI : MonoBehaviour{
 		lastSpeed = 0.0f;
 		titleScreenCharacter.animator[titleScreenCharacter.currentCharacter].SetFloat("Run",0.0f);
 	}
-	private void ChangeMapText(Vector3 newPosition){
+	private void ChangeMapText(Vector3 cameraPosition){
 		int mapId = 0;
 		// mapChecks must be sorted by ascending Z; the last check at or below the camera Z wins,
 		// and the default is 0.
 		for (int i = 0; i < mapChecks.Length; ++i){
-			if (newPosition.z >= mapChecks[i].localPosition.z){
+			if (cameraPosition.z >= mapChecks[i].localPosition.z){
 				mapId = i;
 			}
 		}

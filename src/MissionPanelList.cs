@@ -28,11 +28,11 @@ public class MissionPanelList : MonoBehaviour {
 				}
 
 				if( unlocked ) {
-					GameObject obj = (GameObject)Instantiate(missionIconSet.gameObject);
-					obj.GetComponent<MissionLevelIcon>().missionSettings = mission;
-					obj.transform.SetParent(missionIconSet.transform.parent);
-					obj.transform.localScale = Vector3.one;
-					obj.SetActive(true);
+					GameObject icon = (GameObject)Instantiate(missionIconSet.gameObject);
+					icon.GetComponent<MissionLevelIcon>().missionSettings = mission;
+					icon.transform.SetParent(missionIconSet.transform.parent);
+					icon.transform.localScale = Vector3.one;
+					icon.SetActive(true);
 				}
 			}
 		}

@@ -166,9 +166,9 @@ public class MissionWindow : MonoBehaviour {
 			// Formats seconds as m:ss, so 125 gives 2:05.
 			int minutes = Mathf.FloorToInt(seconds / 60f);
 			int remainingSeconds = Mathf.FloorToInt(seconds - minutes*60);
-			string secondText = string.Format("{0:0}:{1:00}", minutes, remainingSeconds );
+			string timeText = string.Format("{0:0}:{1:00}", minutes, remainingSeconds );
 
-			textMissionSecondary.text = prefix + secondText + postfix;
+			textMissionSecondary.text = prefix + timeText + postfix;
 		} else {
 			textMissionSecondary.text = prefix + hardestMission.goalValue.ToString("n0") + postfix;
 		}
