@@ -26,10 +26,10 @@ public class FirstSessionData : MonoBehaviour {
                 return;
             }
 
-            string strXP = string.Empty;
-                string strBoost = string.Empty;
-                string strCoins = string.Empty;
-                string strMagnetorb = string.Empty;
+            string magnetLevel = string.Empty;
+                string speedLevel = string.Empty;
+                string comboLevel = string.Empty;
+                string shurikenLevel = string.Empty;
 
                 if (PlayerPrefs.HasKey("EQUIPPED_" + Equipment.Sword))
                 {
@@ -45,22 +45,22 @@ public class FirstSessionData : MonoBehaviour {
                 // A buff level never saved stays an empty string in the payload.
                 if (PlayerPrefs.HasKey("BuffSkillLevel5"))
                 {
-                    strCoins = PlayerPrefs.GetInt("BuffSkillLevel5").ToString();
+                    comboLevel = PlayerPrefs.GetInt("BuffSkillLevel5").ToString();
                 }
 
                 if (PlayerPrefs.HasKey("BuffSkillLevel6"))
                 {
-                    strMagnetorb = PlayerPrefs.GetInt("BuffSkillLevel6").ToString();
+                    shurikenLevel = PlayerPrefs.GetInt("BuffSkillLevel6").ToString();
                 }
 
                 if (PlayerPrefs.HasKey("BuffSkillLevel8"))
                 {
-                    strXP = PlayerPrefs.GetInt("BuffSkillLevel8").ToString();
+                    magnetLevel = PlayerPrefs.GetInt("BuffSkillLevel8").ToString();
                 }
 
                 if (PlayerPrefs.HasKey("BuffSkillLevel9"))
                 {
-                    strBoost = PlayerPrefs.GetInt("BuffSkillLevel9").ToString();
+                    speedLevel = PlayerPrefs.GetInt("BuffSkillLevel9").ToString();
                 }
 
                 // Missing keys read as 0, so character and weapon are sent as "0" before any are
@@ -71,12 +71,11 @@ public class FirstSessionData : MonoBehaviour {
                 Hashtable data = new Hashtable();
                 data.Add("Character", characterEquip);
                 data.Add("Weapon", weaponEquip);
-                // Labels do not match the variable names; AutoShuriken takes level 6, SpeedSlash
-                // 9, ComboMultiplier 5, MagneticShield 8.
-                data.Add("AutoShuriken_Level", strMagnetorb);
-                data.Add("SpeedSlash_Level", strBoost);
-                data.Add("ComboMultiplier_Level", strCoins);
-                data.Add("MagneticShield_Level", strXP);
+                // Levels by BuffSkills value: 5 ComboMaker, 6 UnlimitedShuriken, 8 Magnet, 9 SpeedUp.
+                data.Add("AutoShuriken_Level", shurikenLevel);
+                data.Add("SpeedSlash_Level", speedLevel);
+                data.Add("ComboMultiplier_Level", comboLevel);
+                data.Add("MagneticShield_Level", magnetLevel);
                 FuseboxxTracking.Instance.FirstSession("STORE", "CHARACTER", data);
                 // Set after the send, so if FirstSession throws, the store visit is tried again on
                 // the next call.

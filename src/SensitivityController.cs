@@ -32,14 +32,14 @@ public class SensitivityController:MonoBehaviour
 			val = 2;
 		
 		
-		bool flag = false;
+		bool isHigh = false;
 		if(val == 2)
 		{
-			flag = true;
+			isHigh = true;
 		}
-		if(toggle.isOn != flag)
+		if(toggle.isOn != isHigh)
 		{
-			toggle.isOn = flag;
+			toggle.isOn = isHigh;
 		}
 		sensitivity = val;
 	}

@@ -35,12 +35,12 @@ public class VersionText : MonoBehaviour
 
 	private void Start()
 	{
-		string text = this.versionNumber;
+		string version = this.versionNumber;
 		if (this.addName)
 		{
-			text = text + " - " + this.versionName;
+			version = version + " - " + this.versionName;
 		}
-		this.resultText = this.preffix + text + this.suffix;
+		this.resultText = this.preffix + version + this.suffix;
 		if (this.textGUI != null)
 		{
 			this.textGUI.text = this.resultText;
@@ -71,7 +71,7 @@ public class VersionText : MonoBehaviour
 		// a paused game adds 0.
 		this.accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
 		this.frames++;
-		if ((double)this.timeleft <= 0.0)
+		if (this.timeleft <= 0.0)
 		{
 			this.UpdateText();
 		}
@@ -81,30 +81,30 @@ public class VersionText : MonoBehaviour
 	{
 		// Mean rate over the interval, capped at 60; frames of 0 gives 0/0, NaN, which drops the
 		// FPS part.
-		float num = this.accum / (float)this.frames;
-		if (num >= 60f)
+		float fps = this.accum / this.frames;
+		if (fps >= 60f)
 		{
-			num = 60f;
+			fps = 60f;
 		}
-		string text = string.Empty;
-		if (!float.IsNaN(num))
+		string fpsText = string.Empty;
+		if (!float.IsNaN(fps))
 		{
-			text = string.Format(" {0:F2} FPS", num);
+			fpsText = string.Format(" {0:F2} FPS", fps);
 		}
 		this.timeleft = this.updateInterval;
 		this.accum = 0f;
 		this.frames = 0;
 		if (this.textGUI != null)
 		{
-			this.textGUI.text = this.resultText + text;
+			this.textGUI.text = this.resultText + fpsText;
 		}
 		if (this.textMesh != null)
 		{
-			this.textMesh.text = this.resultText + text;
+			this.textMesh.text = this.resultText + fpsText;
 		}
 		if (this.textUI != null)
 		{
-			this.textUI.text = this.resultText + text;
+			this.textUI.text = this.resultText + fpsText;
 		}
 	}
 }
