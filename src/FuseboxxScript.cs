@@ -46,9 +46,9 @@ public class FuseboxxScript : MonoBehaviour {
 	{
 	}
 	
-	void FuseSDK_SessionLoginError (FuseError obj)
+	void FuseSDK_SessionLoginError (FuseError error)
 	{
-		MonoBehaviour.print(obj.ToString());
+		MonoBehaviour.print(error.ToString());
 	}
 	
 	void CheckAdAvailable()

@@ -31,10 +31,10 @@ public class GuiSlideable : MonoBehaviour
         // Casts from the first camera up to 100 units; a miss returns the previous point, so that
         // frame moves nothing.
         Ray screenRay = Camera.allCameras[0].ScreenPointToRay(Input.mousePosition);
-        RaycastHit temp;
-        if (Physics.Raycast(screenRay, out temp, 100))
+        RaycastHit hit;
+        if (Physics.Raycast(screenRay, out hit, 100))
         {
-            return temp.point;
+            return hit.point;
         }
         return lastPosition;
     }
@@ -67,8 +67,8 @@ public class GuiSlideable : MonoBehaviour
             touchHeld = false;
             return;
         }
-        Vector3 vectorDifference = UpdateLastPosition();
-        Vector3 newPositionMove = (lastPosition - vectorDifference) * -scrollSpeed;
+        Vector3 touchPoint = UpdateLastPosition();
+        Vector3 newPositionMove = (lastPosition - touchPoint) * -scrollSpeed;
 
         if (verticalScroll)
         {
@@ -109,6 +109,6 @@ public class GuiSlideable : MonoBehaviour
 
         interfaceGui.localPosition = position;
         // Stored after moving so the next frame measures only the new drag.
-        lastPosition = vectorDifference;
+        lastPosition = touchPoint;
     }
 }

@@ -21,7 +21,7 @@ public class ModelPanel : MonoBehaviour {
 	}
 
 	public void MoveTo(CharacterUseButton thumbnail){
-		RectTransform transform = thumbnail.GetComponent<RectTransform>();
+		RectTransform thumbnailRect = thumbnail.GetComponent<RectTransform>();
 	}
 
 	private CharacterUseButton selected; 

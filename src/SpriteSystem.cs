@@ -22,7 +22,7 @@ public class SpriteSystem : MonoBehaviour
 
         // Square cells sized to the font size, e.g. 32 gives 32×32.
         grid.cellSize = new Vector2(text.fontSize, text.fontSize);
-        temp = text.text;
+        lastText = text.text;
         Rebuild();
     }
 
@@ -99,14 +99,14 @@ public class SpriteSystem : MonoBehaviour
     {
         textToChar = text.text.ToCharArray();
         CharToSprite(textToChar);
-        temp = text.text;
+        lastText = text.text;
     }
-    string temp;
+    string lastText;
     // Update is called once per frame
     void Update()
     {
-        // Rebuilds only when the text changes; Rebuild records the new text in temp.
-        if(temp != text.text)
+        // Rebuilds only when the text changes; Rebuild records the new text in lastText.
+        if(lastText != text.text)
         {
             DestroyImages(transform);
             Rebuild();

@@ -33,11 +33,11 @@ public class TapToPlayButton : MonoBehaviour
     int lastUpdate;
     public void Update()
     {
-        int get = GetLatestStageUnlocked();
-        if (lastUpdate == get)
+        int latestStage = GetLatestStageUnlocked();
+        if (lastUpdate == latestStage)
             return;
-        image.sprite = thumbnails[get];
-        lastUpdate = get;
+        image.sprite = thumbnails[latestStage];
+        lastUpdate = latestStage;
     }
 
     /// <summary>

@@ -118,8 +118,8 @@ public class TitleScreenCharacter : MonoBehaviour {
 			// driven by this controller.
 			animator[i].runtimeAnimatorController = controller;
 			
-			PlayerCostume comp = costume[i].GetComponent<PlayerCostume>();
-			comp.enabled = false;
+			PlayerCostume playerCostume = costume[i].GetComponent<PlayerCostume>();
+			playerCostume.enabled = false;
 			
 			costume[i].transform.parent = transform;
 			costume[i].transform.localPosition = Vector3.zero;
@@ -148,8 +148,8 @@ public class TitleScreenCharacter : MonoBehaviour {
 			animator[i] = costume[i].GetComponent<Animator>();
 			animator[i].runtimeAnimatorController = controller;
 			
-			PlayerCostume comp = costume[i].GetComponent<PlayerCostume>();
-			comp.enabled = false;
+			PlayerCostume playerCostume = costume[i].GetComponent<PlayerCostume>();
+			playerCostume.enabled = false;
 			
 			costume[i].transform.parent = transform;
 			costume[i].transform.localPosition = Vector3.zero;

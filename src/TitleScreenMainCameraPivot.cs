@@ -21,10 +21,10 @@ public class TitleScreenMainCameraPivot : MonoBehaviour
 		current = this;
 	}
 	
-	public void ChangePivot( int id, TitleScreenPivot pivotCompo )
+	public void ChangePivot( int id, TitleScreenPivot pivot )
 	{
 		// Choosing the pivot already in use does nothing, so the transition is not restarted.
-		if(currentPivot == pivotCompo)
+		if(currentPivot == pivot)
 			return;
 		
 		fromDiorama = false;
@@ -33,7 +33,7 @@ public class TitleScreenMainCameraPivot : MonoBehaviour
 			fromDiorama = true;
 		}
 		
-		currentPivot = pivotCompo;
+		currentPivot = pivot;
 		currentId = id;
 		TitleScreen.current.RevertCharacterChange();
 		

@@ -117,10 +117,10 @@ public class TitleScreenWeaponPreview : MonoBehaviour {
 			set.transform.localRotation = Quaternion.identity;
 			
 			if(set.weaponLeft != null)
-				ResetEquipToPlayer(set.weaponLeft.gameObject, origSet.weaponLeft.gameObject, set.transform.transform);
+				ResetEquipToPlayer(set.weaponLeft.gameObject, origSet.weaponLeft.gameObject, set.transform);
 			
 			if(set.weaponRight != null)
-				ResetEquipToPlayer(set.weaponRight.gameObject, origSet.weaponRight.gameObject, set.transform.transform);
+				ResetEquipToPlayer(set.weaponRight.gameObject, origSet.weaponRight.gameObject, set.transform);
 		}
 		catch(System.NullReferenceException ex)
 		{

@@ -12,9 +12,9 @@ public class TransitionAnimation : MonoBehaviour
 	public GameObject messageObject;
 	public string callback = "Open";
 
-	public void UpdateGameObject( GameObject obj )
+	public void UpdateGameObject( GameObject target )
 	{
-		messageObject = obj;
+		messageObject = target;
 	}
 
 	public void PressMissionPlay( MissionPlay missionPlayNew )
@@ -41,9 +41,9 @@ public class TransitionAnimation : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
-	public void UpdateFunction( string str )
+	public void UpdateFunction( string functionName )
 	{
-		callback = str;
+		callback = functionName;
 	}
 
 	/// <summary>
