@@ -13,10 +13,10 @@ public class LoadingScreen : MonoBehaviour
     private static int loadNumber;
     public enum LoadList { CampaignGameplay_3 = 3, CampaignGameplay_4 = 4, CampaignGameplay_5 = 5 }
 
-    public static void LoadScene(int GotoScene)
+    public static void LoadScene(int scene)
     {
         AdditiveLoadSystem.isIntroLoad = false;
-        gotoScene = GotoScene;
+        gotoScene = scene;
         TitleScreen.sceneAtTitleScreen = false;
         Time.timeScale = 1;
         int id = 0;

@@ -25,23 +25,23 @@ public class MenuCategorySliderSystem : MonoBehaviour {
         }
     }
 
-    public void SetPosition(int i) {
-        currentSlider = i;
-        sliderButton[i].ChangeToPivot();
+    public void SetPosition(int id) {
+        currentSlider = id;
+        sliderButton[id].ChangeToPivot();
     }
 
     /// <summary>
-    /// Steps by i; a step that would leave 0 to Length minus 1 is ignored, so the ends do not wrap.
+    /// Moves by step; a step that would leave 0 to Length minus 1 is ignored, so the ends do not wrap.
     /// </summary>
-    public void ChangePosition(int i) {
-        if (currentSlider + i >= sliderButton.Length) {
+    public void ChangePosition(int step) {
+        if (currentSlider + step >= sliderButton.Length) {
             return;
         }
-        if (currentSlider + i < 0) {
+        if (currentSlider + step < 0) {
             return;
         }
 
-        currentSlider += i;
+        currentSlider += step;
         current.SetPosition(currentSlider);
     }
 

@@ -84,30 +84,30 @@ public class TitleScreen : MonoBehaviour {
 	/// the group's first id; before the start it goes to the group's last filled id.
 	/// </summary>
 	public void ChangeCharacterCostumeMove(int move) {
-		int basenum = currentCharacterId+move;
+		int newId = currentCharacterId+move;
 		
 		if (move == -1) {
-			if ((basenum < 0 || character.costume[basenum] == null)) {
+			if ((newId < 0 || character.costume[newId] == null)) {
 				
-				// The group is the current id's: from its first id, basenum is already in the group before.
+				// The group is the current id's: from its first id, newId is already in the group before.
 				int lastNum = (int)(currentCharacterId*0.1f) * 10;
 				
 				while (character.costume[lastNum] != null) {
 					lastNum ++;
 				}
 				
-				basenum = lastNum-1;
+				newId = lastNum-1;
 			}
 		} else if (move == 1) {
-			if (basenum >= character.costume.Length || character.costume[basenum] == null) {
+			if (newId >= character.costume.Length || character.costume[newId] == null) {
 				
-				int goto0 = (int)(currentCharacterId*0.1f) * 10;
+				int groupFirstId = (int)(currentCharacterId*0.1f) * 10;
 				
-				basenum = goto0;
+				newId = groupFirstId;
 			}
 		}
 		
-		ChangeCharacter(basenum);
+		ChangeCharacter(newId);
 	}
 	
 	private void HideAllCostumes () {

@@ -160,14 +160,14 @@ public class TitleScreenCharacter : MonoBehaviour {
 		titleScreenWeaponPreview.InitFull();
 	}
 	
-	public void MoveEquips( int character )
+	public void MoveEquips( int costumeId )
 	{
 		// The scarf moves only to costumes that have one; the weapon always moves to the upper
 		// body.
-		if(costume[character].GetComponent<PlayerCostume>().hasScarf)
-			CharacterEquipments.EquipToPlayer(scarf, costume[character].GetComponent<PlayerCostume>().scarfParent );
+		if(costume[costumeId].GetComponent<PlayerCostume>().hasScarf)
+			CharacterEquipments.EquipToPlayer(scarf, costume[costumeId].GetComponent<PlayerCostume>().scarfParent );
 		
-		CharacterEquipments.EquipToPlayer(weapon, costume[character].GetComponent<PlayerCostume>().characterUpperBody );
+		CharacterEquipments.EquipToPlayer(weapon, costume[costumeId].GetComponent<PlayerCostume>().characterUpperBody );
 	}
 	
 	public PlayerCostume GetCharacter()
