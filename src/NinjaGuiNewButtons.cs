@@ -42,9 +42,9 @@ public class NinjaGuiNewButtons : MonoBehaviour
         }
         if (RunnerHero.controlScheme == ControlScheme.Default)
                 return;
-        if ((Input.GetMouseButton(0)) )
+        if (Input.GetMouseButton(0))
 
-            if ((swiped))
+            if (swiped)
             {
                 swiped = false;
                 if (RunnerHero.DebugMode)
@@ -85,7 +85,7 @@ public class NinjaGuiNewButtons : MonoBehaviour
             {
                 return;
             }
-            if (((holdTime < 0.2f)))
+            if (holdTime < 0.2f)
             {
                 RunnerHero.current.Slash(0);
             }
@@ -100,7 +100,7 @@ public class NinjaGuiNewButtons : MonoBehaviour
                 {
                     return;
                 }
-                if (((holdTime < 0.2f)))
+                if (holdTime < 0.2f)
                 {
                     RunnerHero.current.SlashButton();
                 }
@@ -125,7 +125,7 @@ public class NinjaGuiNewButtons : MonoBehaviour
             }
             if (RunnerHero.DebugMode)
                 Debug.Log("pressed1x" + Time.time);
-            if (!(RunnerHero.current.allowButtonMove))
+            if (!RunnerHero.current.allowButtonMove)
             {
                 return;
             }

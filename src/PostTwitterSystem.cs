@@ -41,24 +41,24 @@ public class PostTwitterSystem : MonoBehaviour
         return hasPosted;
     }
 
-    void AlertSuccess(string text)
+    void AlertSuccess(string message)
     {
         hasPosted = true;
         isPosting = false;
-        alertText.text = text;
+        alertText.text = message;
     }
 
-    void AlertFail(string text)
+    void AlertFail(string message)
     {
         isPosting = false;
-        alertText.text = text;
+        alertText.text = message;
         alertText.gameObject.SetActive(false);
     }
 
-    void Alert(string text)
+    void Alert(string message)
     {
         alertText.gameObject.SetActive(true);
-        alertText.text = text;
+        alertText.text = message;
     }
         
     void OnGUI()

@@ -36,7 +36,7 @@ public class SpriteSystem : MonoBehaviour
         {
             int digit = CharToInt(ch);
             GameObject imageTempClone = Instantiate(imageTemp) as GameObject;
-            imageTempClone.gameObject.GetComponent<SpriteRenderer>().sprite = numbers[digit];
+            imageTempClone.GetComponent<SpriteRenderer>().sprite = numbers[digit];
             imageTempClone.transform.localScale = new Vector3(text.fontSize, text.fontSize, 1);
             imageTempClone.transform.SetParent(transform);
             
