@@ -162,7 +162,7 @@ public class MovingTrap : MonoBehaviour
     {
         float dist = distancePlay + 5;
 
-        dist *= 1 + (RunnerHero.current.GetSpawnCountForSpeed() * 0.01f); ;
+        dist *= 1 + (RunnerHero.current.GetSpawnCountForSpeed() * 0.01f);
 
         return dist;
     }
