@@ -109,7 +109,7 @@ public class MissionPlayLatest : MonoBehaviour {
 				preferedMission = mission;
 			}
 
-			//Attempt to give him mission 1.00f
+			//Attempt to give him mission 1
 			if (mission.missionNumber == 1 && preferedMission == null){
 				idLatest = mission.missionNumber;
 				preferedMission = mission;
@@ -152,7 +152,7 @@ public class MissionPlayLatest : MonoBehaviour {
 				preferedMission = mission;
 			}
 
-			//Attempt to give him mission 1.00f
+			//Attempt to give him mission 1
 			if (mission.missionNumber == 1 && preferedMission == null){
 				lastestId = mission.missionNumber;
 				preferedMission = mission;
