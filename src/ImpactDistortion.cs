@@ -22,15 +22,15 @@ public class ImpactDistortion : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		effectShuriken.SetActive(value: false);
-		effectCombo.SetActive(value: false);
+		effectShuriken.SetActive(false);
+		effectCombo.SetActive(false);
 		if (RunnerHero.current.isSkillUsable(BuffSkills.ComboMaker))
 		{
-			effectCombo.SetActive(value: true);
+			effectCombo.SetActive(true);
 		}
 		if (RunnerHero.current.isSkillUsable(BuffSkills.UnlimitedShuriken))
 		{
-			effectShuriken.SetActive(value: true);
+			effectShuriken.SetActive(true);
 		}
 		timeToDisable = 0.1f;
 		if (shuriken)
@@ -39,19 +39,19 @@ public class ImpactDistortion : MonoBehaviour
 		}
 		if (mini)
 		{
-			base.transform.localScale = new Vector3(2f, 1f, 2f);
+			transform.localScale = new Vector3(2f, 1f, 2f);
 		}
 		else
 		{
-			base.transform.localScale = new Vector3(7f, 4f, 7f);
+			transform.localScale = new Vector3(7f, 4f, 7f);
 		}
 		if (shuriken)
 		{
-			base.transform.parent.localRotation = Quaternion.Euler(-45f, 0f, 0f);
+			transform.parent.localRotation = Quaternion.Euler(-45f, 0f, 0f);
 		}
 		else
 		{
-			base.transform.parent.localRotation = Quaternion.Euler(Random.Range(-10, 10), 0f, Random.Range(-10, 10));
+			transform.parent.localRotation = Quaternion.Euler(Random.Range(-10, 10), 0f, Random.Range(-10, 10));
 		}
 	}
 
@@ -59,19 +59,19 @@ public class ImpactDistortion : MonoBehaviour
 	{
 		// Growth is 10 per frame scaled by timeScale, not deltaTime. At timeScale 1 a mini ring
 		// goes from 2 to 12 after one frame, and Y flattens to 1.
-		float width = base.transform.localScale.x + Time.timeScale * 10f;
-		base.transform.localScale = new Vector3(width, 1f, width);
+		float width = transform.localScale.x + Time.timeScale * 10f;
+		transform.localScale = new Vector3(width, 1f, width);
 		timeToDisable -= Time.deltaTime;
 		if (timeToDisable < 0f)
 		{
 			// Hides the parent so the whole effect group goes away; OnEnable re-arms it on the
 			// next activation.
-			base.transform.parent.gameObject.SetActive(value: false);
+			transform.parent.gameObject.SetActive(false);
 		}
 		// Shuriken impacts hide once below 0.05, so they last about half of the 0.1 s.
 		if (shuriken && timeToDisable < 0.05f)
 		{
-			base.transform.parent.gameObject.SetActive(value: false);
+			transform.parent.gameObject.SetActive(false);
 		}
 	}
 }

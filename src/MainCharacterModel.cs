@@ -60,7 +60,7 @@ public class MainCharacterModel : MonoBehaviour
 		GameObject costumeObject = (GameObject)Object.Instantiate(playerCostume.gameObject);
 		// Reparenting keeps world values, so the prefab's local offsets are copied back to place
 		// the copy relative to this model.
-		costumeObject.transform.parent = base.transform;
+		costumeObject.transform.parent = transform;
 		costumeObject.transform.localPosition = playerCostume.transform.localPosition;
 		costumeObject.transform.localRotation = playerCostume.transform.localRotation;
 		costumeObject.transform.localScale = playerCostume.transform.localScale;
@@ -197,7 +197,7 @@ public class MainCharacterModel : MonoBehaviour
 						projectileMover.SpawnDeathObject();
 					}
 					// Hidden only after its death object has been spawned from the same transform.
-					target.gameObject.SetActive(value: false);
+					target.gameObject.SetActive(false);
 				}
 				RunnerEnemy.RemoveRemainingEnemiesToKill(target.gameObject);
 				RunnerHero.current.KillMe(playerDeath, target);

@@ -164,7 +164,7 @@ public class MapSectionLoopStart : MonoBehaviour
 				}
 				spawner.RestartNumbers();
 			}
-			currentSpawnerObject.gameObject.SetActive(value: true);
+			currentSpawnerObject.gameObject.SetActive(true);
 		}
 		catch (NullReferenceException)
 		{
@@ -187,7 +187,7 @@ public class MapSectionLoopStart : MonoBehaviour
 		{
 			// Clearing this makes the next GetCurrentSpawner generate a new spawner.
 			hasNewSpawner = false;
-			currentSpawnerObject.gameObject.SetActive(value: false);
+			currentSpawnerObject.gameObject.SetActive(false);
 			currentSpawnerObject.transform.parent = null;
 			currentSpawnerObject = null;
 		}
