@@ -74,17 +74,17 @@ public class MecanimTestScript : MonoBehaviour
 
 	private void ResetMecanim()
 	{
-		anim.SetBool(m_Slash, value: false);
-		anim.SetBool(m_ShurikenShot, value: false);
-		anim.SetBool(m_Slide, value: false);
-		anim.SetBool(m_Jump, value: false);
-		anim.SetBool(m_Death, value: false);
+		anim.SetBool(m_Slash, false);
+		anim.SetBool(m_ShurikenShot, false);
+		anim.SetBool(m_Slide, false);
+		anim.SetBool(m_Jump, false);
+		anim.SetBool(m_Death, false);
 		anim.SetFloat(m_Direction, 0f);
 	}
 
 	private void ActivateState(int state)
 	{
-		anim.SetBool(state, value: true);
+		anim.SetBool(state, true);
 	}
 
 	private void ToggleState(int state)
