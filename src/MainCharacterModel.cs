@@ -312,16 +312,16 @@ public class MainCharacterModel : MonoBehaviour
 				}
 				else
 				{
-					PlayerDeath death2 = PlayerDeath.TrapStatic;
+					PlayerDeath death = PlayerDeath.TrapStatic;
 					if (staticObstacle.platformState == PlatformState.Jump)
 					{
-						death2 = PlayerDeath.TrapJump;
+						death = PlayerDeath.TrapJump;
 					}
 					if (staticObstacle.platformState == PlatformState.Slide)
 					{
-						death2 = PlayerDeath.TrapSlide;
+						death = PlayerDeath.TrapSlide;
 					}
-					RunnerHero.current.KillMe(death2);
+					RunnerHero.current.KillMe(death);
 				}
 				break;
 			}
